@@ -1,0 +1,14 @@
+using BestHTTP.Authentication;
+
+namespace BestHTTP.Authentication
+{
+    public enum AuthenticationTypes
+    {
+        /// <summary>
+        /// Unknown is 0, so an unset value reads as Unknown, not Basic.
+        /// </summary>
+        Unknown,
+        Basic,
+        Digest
+    }
+}

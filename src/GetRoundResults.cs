@@ -1,0 +1,6 @@
+[System.Serializable]
+public class GetRoundResults
+{
+    public string userId;
+    public string tableId;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Unlike RejoinData, this class has no Serializable attribute.
+/// </summary>
+public class ResendOtpData
+{
+    public string mobile;
+}

@@ -1,0 +1,7 @@
+public interface iCopyable
+{
+    /// <summary>
+    /// Returns the interface type, so callers cast back to reach concrete members.
+    /// </summary>
+    iCopyable Copy();
+}
