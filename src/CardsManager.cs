@@ -467,7 +467,7 @@ public class CardsManager : MonoBehaviour
     public static CardData GetCardFrom(CardType cardType)
     {
         CardData output = null;
-        if (cardType == CardType.NormalCard)
+        if (cardType == CardType.Stack)
         {
             if (GlobalGameManager.instance.GetGameMode() == GameMode.OFFLINE)
             {
@@ -932,15 +932,15 @@ public class CardsManager : MonoBehaviour
     {
         switch (GlobalGameManager.instance.gamePackage)
         {
-            case GamePackage.ThunderRummy:
+            case GamePackage.SelnoVan:
                 cardBackSideVariations = thunderNormal;
                 cardStackVariation = thunderStack;
-                break; case GamePackage.FairRummy:
+                break; case GamePackage.GalteTec:
                 cardBackSideVariations = fairNormal;
                 cardStackVariation = fairStack;
                 break;
 
-            case GamePackage.RockRummy:
+            case GamePackage.PriveRex:
                 cardBackSideVariations = rockNormal;
                 cardStackVariation = rockStack;
                 break;

@@ -183,7 +183,7 @@ public class DragHandller : MonoBehaviour {
         GameObject touchedObject = PickObject();
         if (touchedObject != null )
         {
-            if (playerAction == PlayerAction.PickCard)
+            if (playerAction == PlayerAction.TakeCard)
             {
                 if (touchedObject.tag == STACK_CARD_TAG)
                 {

@@ -50,9 +50,9 @@ public class FortuneWheelScript : MonoBehaviour
         PlayerPersonalDetails playerPersonalDetails = GlobalGameManager.instance.GetPlayerPersonalDetails();
         LoginData loginData = new LoginData();
         LoginType loginType = GlobalGameManager.instance.GetLoginType();
-        loginData.email = ((loginType != LoginType.PHONE) ? playerPersonalDetails.socialId : playerPersonalDetails.mobileNo);
-        loginData.password = ((loginType != LoginType.PHONE) ? playerPersonalDetails.socialId : playerPersonalDetails.password);
-        loginData.LoginType = ((loginType != LoginType.PHONE) ? "Facebook" : "phone");
+        loginData.email = ((loginType != LoginType.Normal) ? playerPersonalDetails.socialId : playerPersonalDetails.mobileNo);
+        loginData.password = ((loginType != LoginType.Normal) ? playerPersonalDetails.socialId : playerPersonalDetails.password);
+        loginData.LoginType = ((loginType != LoginType.Normal) ? "Facebook" : "phone");
         loginData.deviceId = GlobalGameManager.instance.GetDeviceId();
         string str = JsonMapper.ToJson(loginData);
         MainMenuController.instance.ToggleScreen(ScreenType.LOADING, true, true, "", false, true, null, null, null, "", "");

@@ -36,7 +36,7 @@ public class GameConstants : MonoBehaviour
     public const float PROGRESS_BAR_UPDATE_DELAY = 0.1f;
     public const float MAX_WAITING_TIME_TO_START_RECONNECT_PROTOCOl = 4f;
 
-    public const GamePackage GAME_PACKAGE = GamePackage.RockRummy;
+    public const GamePackage GAME_PACKAGE = GamePackage.PriveRex;
 
     public const string GAME_PORTAL_URL = "";
     public const string COMMON_API_URL = "http://203.0.113.10:3005";

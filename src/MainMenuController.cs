@@ -291,9 +291,9 @@ public class MainMenuController : MonoBehaviour
         LoginData loginData = new LoginData();
         LoginType loginType = GlobalGameManager.instance.GetLoginType();
 
-        loginData.email = (loginType == LoginType.Mobile) ? pDetails.mobileNo : pDetails.socialId;
-        loginData.password = (loginType == LoginType.Mobile) ? pDetails.password : pDetails.socialId;
-        loginData.LoginType = (loginType == LoginType.Mobile) ? "phone" : "Facebook";
+        loginData.email = (loginType == LoginType.Normal) ? pDetails.mobileNo : pDetails.socialId;
+        loginData.password = (loginType == LoginType.Normal) ? pDetails.password : pDetails.socialId;
+        loginData.LoginType = (loginType == LoginType.Normal) ? "phone" : "Facebook";
 
         loginData.deviceId = GlobalGameManager.instance.GetDeviceId();
 
@@ -322,7 +322,7 @@ public class MainMenuController : MonoBehaviour
     {
         GlobalGameManager.instance.LogOut();
         Screen.orientation = ScreenOrientation.Portrait;
-        ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreenType.LOGIN).ToString());
+        ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreens.LOGIN).ToString());
         instance.UpdateAllText();
     }
 
@@ -560,10 +560,10 @@ public class MainMenuController : MonoBehaviour
                 {
                     ShowMessage("Please login to continue", () =>
                     {
-                        ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreenType.LOGIN).ToString());
+                        ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreens.LOGIN).ToString());
                     }, () =>
                     {
-                        ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreenType.COUNTRY_AND_AGE_SELECTION).ToString());
+                        ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreens.REGISTER).ToString());
                     }, "Login", "Register");
                     return;
                 }
@@ -636,10 +636,10 @@ public class MainMenuController : MonoBehaviour
                 {
                     ShowMessage("Please login to continue", () =>
                     {
-                        ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreenType.LOGIN).ToString());
+                        ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreens.LOGIN).ToString());
                     }, () =>
                     {
-                        ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreenType.COUNTRY_AND_AGE_SELECTION).ToString());
+                        ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreens.REGISTER).ToString());
                     }, "Login", "Register");
                     return;
                 }
@@ -661,10 +661,10 @@ public class MainMenuController : MonoBehaviour
                 {
                     ShowMessage("Please login to continue", () =>
                     {
-                        ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreenType.LOGIN).ToString());
+                        ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreens.LOGIN).ToString());
                     }, () =>
                     {
-                        ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreenType.COUNTRY_AND_AGE_SELECTION).ToString());
+                        ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreens.REGISTER).ToString());
                     }, "Login", "Register");
                     return;
                 }
@@ -742,10 +742,10 @@ public class MainMenuController : MonoBehaviour
                     {
                         ShowMessage("Please login to continue", () =>
                         {
-                            ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreenType.LOGIN).ToString());
+                            ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreens.LOGIN).ToString());
                         }, () =>
                         {
-                            ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreenType.COUNTRY_AND_AGE_SELECTION).ToString());
+                            ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreens.REGISTER).ToString());
                         }, "Login", "Register");
                         return;
                     }
@@ -811,10 +811,10 @@ public class MainMenuController : MonoBehaviour
                 {
                     ShowMessage("Please login to continue", () =>
                     {
-                        ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreenType.LOGIN).ToString());
+                        ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreens.LOGIN).ToString());
                     }, () =>
                     {
-                        ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreenType.COUNTRY_AND_AGE_SELECTION).ToString());
+                        ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreens.REGISTER).ToString());
                     }, "Login", "Register");
 
 
@@ -1120,7 +1120,7 @@ public class MainMenuController : MonoBehaviour
                         }
                         else if (message.Contains("User Not Verified"))
                         {
-                            ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreenType.OTP).ToString());
+                            ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreens.ENTER_OTP).ToString());
                             return;
                         }
                         else if (message.Contains("Device Id not matched"))
@@ -1134,7 +1134,7 @@ public class MainMenuController : MonoBehaviour
                         {
                             GlobalGameManager.instance.LogOut();
                             UpdateAllText();
-                            ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreenType.LOGIN).ToString());
+                            ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreens.LOGIN).ToString());
                             ShowMessage("Authorization failed " + loginResult["message"] + " please login again to continue", null, "OK");
 
                             return;
@@ -1181,20 +1181,20 @@ public class MainMenuController : MonoBehaviour
                         // an empty or missing wallet reads as "000".
                         if (loginResult["result"]["mainWallet"] == null || loginResult["result"]["mainWallet"].ToString().Length <= 0)
                         {
-                            pDetails.gamePoints[(int)GameMoney.BONUS_AMOUNT] = "000";
+                            pDetails.gamePoints[(int)GamePoints.Bonus] = "000";
                         }
                         else
                         {
-                            pDetails.gamePoints[(int)GameMoney.BONUS_AMOUNT] = Utility.DeleteDecimals(loginResult["result"]["mainWallet"].ToString());
+                            pDetails.gamePoints[(int)GamePoints.Bonus] = Utility.DeleteDecimals(loginResult["result"]["mainWallet"].ToString());
                         }
 
                         if (loginResult["result"]["mainWallet"] == null || loginResult["result"]["mainWallet"].ToString().Length <= 0)
                         {
-                            pDetails.gamePoints[(int)GameMoney.REAL_MONEY] = "000";
+                            pDetails.gamePoints[(int)GamePoints.Coin] = "000";
                         }
                         else
                         {
-                            pDetails.gamePoints[(int)GameMoney.REAL_MONEY] = Utility.DeleteDecimals(loginResult["result"]["mainWallet"].ToString());
+                            pDetails.gamePoints[(int)GamePoints.Coin] = Utility.DeleteDecimals(loginResult["result"]["mainWallet"].ToString());
                         }
 
                         // A positive referral amount first calls the referral update, whose reply
@@ -1338,9 +1338,9 @@ public class MainMenuController : MonoBehaviour
 
                 LoginType loginType = GlobalGameManager.instance.GetLoginType();
 
-                ldata.email = (loginType == LoginType.Mobile) ? pDetails.mobileNo : pDetails.socialId;
-                ldata.password = (loginType == LoginType.Mobile) ? pDetails.password : pDetails.socialId;
-                ldata.LoginType = (loginType == LoginType.Mobile) ? "phone" : "Facebook";
+                ldata.email = (loginType == LoginType.Normal) ? pDetails.mobileNo : pDetails.socialId;
+                ldata.password = (loginType == LoginType.Normal) ? pDetails.password : pDetails.socialId;
+                ldata.LoginType = (loginType == LoginType.Normal) ? "phone" : "Facebook";
                 ldata.deviceId = GlobalGameManager.instance.GetDeviceId();
 
                 string jsonStr = LitJson.JsonMapper.ToJson(ldata);
@@ -1350,7 +1350,7 @@ public class MainMenuController : MonoBehaviour
             else
             {
                 DestroyOldScreens(ScreenType.LOADING, false);
-                ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreenType.LOGIN).ToString());
+                ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreens.LOGIN).ToString());
                 pDetails.IsOtpVerified = false;
 
                 string message = "";
@@ -1393,9 +1393,9 @@ public class MainMenuController : MonoBehaviour
 
             LoginType loginType = GlobalGameManager.instance.GetLoginType();
 
-            ldata.email = (loginType == LoginType.Mobile) ? pDetails.mobileNo : pDetails.socialId;
-            ldata.password = (loginType == LoginType.Mobile) ? pDetails.password : pDetails.socialId;
-            ldata.LoginType = (loginType == LoginType.Mobile) ? "phone" : "Facebook";
+            ldata.email = (loginType == LoginType.Normal) ? pDetails.mobileNo : pDetails.socialId;
+            ldata.password = (loginType == LoginType.Normal) ? pDetails.password : pDetails.socialId;
+            ldata.LoginType = (loginType == LoginType.Normal) ? "phone" : "Facebook";
             ldata.deviceId = GlobalGameManager.instance.GetDeviceId();
 
             string jsonStr = LitJson.JsonMapper.ToJson(ldata);
@@ -1467,7 +1467,7 @@ public class MainMenuController : MonoBehaviour
     {
         RoomData cRoom = GlobalGameManager.instance.GetRoomDetails();
 
-        if (cRoom.gameMode == GameMode.OFFLINE || float.Parse(cRoom.requireAmountForEntry) <= float.Parse(GlobalGameManager.instance.GetPlayerPersonalDetails().gamePoints[(int)GameMoney.REAL_MONEY]))
+        if (cRoom.gameMode == GameMode.OFFLINE || float.Parse(cRoom.requireAmountForEntry) <= float.Parse(GlobalGameManager.instance.GetPlayerPersonalDetails().gamePoints[(int)GamePoints.Coin]))
         {
             if (cRoom.gameMode != GameMode.OFFLINE && WebServices.instance.IsInternetAvailable() == false)
             {
@@ -1561,11 +1561,11 @@ public class MainMenuController : MonoBehaviour
         }
         else if (screenType == ScreenType.SPLASH)
         {
-            if (GlobalGameManager.instance.gamePackage == GamePackage.ThunderGames)
+            if (GlobalGameManager.instance.gamePackage == GamePackage.SelnoVan)
             {
                 go.transform.Find("Icon").GetComponent<Image>().sprite = thunderLogo;
             }
-            else if (GlobalGameManager.instance.gamePackage == GamePackage.RockRummy)
+            else if (GlobalGameManager.instance.gamePackage == GamePackage.PriveRex)
             {
                 go.transform.Find("Icon").GetComponent<Image>().sprite = rockLogo;
             }
@@ -1591,10 +1591,10 @@ public class MainMenuController : MonoBehaviour
         {
             ShowMessage("Please login to continue", () =>
             {
-                ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreenType.LOGIN).ToString());
+                ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreens.LOGIN).ToString());
             }, () =>
             {
-                ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreenType.COUNTRY_AND_AGE_SELECTION).ToString());
+                ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreens.REGISTER).ToString());
             }, "Login", "Register");
             return;
         }
@@ -1603,7 +1603,7 @@ public class MainMenuController : MonoBehaviour
 
         // isPractice bypasses the balance check. It is tested last, after the fee and balance have
         // already been parsed.
-        if (room.gameMode == GameMode.OFFLINE || float.Parse(room.requireAmountForEntry) <= float.Parse(GlobalGameManager.instance.GetPlayerPersonalDetails().gamePoints[(int)GameMoney.REAL_MONEY]) || GlobalGameManager.instance.isPractice)
+        if (room.gameMode == GameMode.OFFLINE || float.Parse(room.requireAmountForEntry) <= float.Parse(GlobalGameManager.instance.GetPlayerPersonalDetails().gamePoints[(int)GamePoints.Coin]) || GlobalGameManager.instance.isPractice)
         {
             if (room.gameMode != GameMode.OFFLINE && WebServices.instance.IsInternetAvailable() == false)
             {
@@ -1811,7 +1811,7 @@ public class MainMenuController : MonoBehaviour
         PlayerPersonalDetails playerdetails = GlobalGameManager.instance.GetPlayerPersonalDetails();
 
         // A null real money slot is shown as the result of converting an empty string.
-        coinText.text = Utility.ConvertAmountText(playerdetails.gamePoints[(int)GameMoney.REAL_MONEY] ?? "");
+        coinText.text = Utility.ConvertAmountText(playerdetails.gamePoints[(int)GamePoints.Coin] ?? "");
         userName.text = playerdetails.userName;
         ReferralCodeText.text = playerdetails.referralCode;
     }
@@ -1848,7 +1848,7 @@ public class MainMenuController : MonoBehaviour
             LoginType loginType = GlobalGameManager.instance.GetLoginType();
 
             udpdi.email = mobile;
-            udpdi.password = (loginType == LoginType.Mobile) ? password : GlobalGameManager.instance.GetPlayerPersonalDetails().socialId;
+            udpdi.password = (loginType == LoginType.Normal) ? password : GlobalGameManager.instance.GetPlayerPersonalDetails().socialId;
             udpdi.LoginType = "phone";
             udpdi.deviceId = GlobalGameManager.instance.GetDeviceId();
             udpdi.playerId = "playerID";
@@ -1874,7 +1874,7 @@ public class MainMenuController : MonoBehaviour
         {
             GlobalGameManager.instance.LogOut();
             UpdateAllText();
-            ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreenType.LOGIN).ToString());
+            ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreens.LOGIN).ToString());
         }, "Yes", "No");
     }
 
@@ -1938,7 +1938,7 @@ public class MainMenuController : MonoBehaviour
             Screen.orientation = ScreenOrientation.Portrait;
             GlobalGameManager.instance.LogOut();
             UpdateAllText();
-            ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreenType.LOGIN).ToString());
+            ToggleScreen(ScreenType.REGISTRATION, true, false, ((int)RegistrationScreens.LOGIN).ToString());
         }
         else
         {

@@ -42,9 +42,9 @@ public class PaymentManager : MonoBehaviour
             PlayerPersonalDetails playerPersonalDetails = GlobalGameManager.instance.GetPlayerPersonalDetails();
             LoginData loginData = new LoginData();
             LoginType loginType = GlobalGameManager.instance.GetLoginType();
-            loginData.email = (loginType == LoginType.NUMBER) ? playerPersonalDetails.mobileNo : playerPersonalDetails.socialId;
-            loginData.password = ((loginType == LoginType.NUMBER) ? playerPersonalDetails.password : playerPersonalDetails.socialId);
-            loginData.LoginType = ((loginType == LoginType.NUMBER) ? "phone" : "Facebook");
+            loginData.email = (loginType == LoginType.Normal) ? playerPersonalDetails.mobileNo : playerPersonalDetails.socialId;
+            loginData.password = ((loginType == LoginType.Normal) ? playerPersonalDetails.password : playerPersonalDetails.socialId);
+            loginData.LoginType = ((loginType == LoginType.Normal) ? "phone" : "Facebook");
             loginData.deviceId = GlobalGameManager.instance.GetDeviceId();
             string D = JsonMapper.ToJson(loginData);
 
@@ -127,13 +127,13 @@ public class PaymentManager : MonoBehaviour
             if (jsonData["status"].Equals(true))
             {
                 if (jsonData["result"]["mainWallet"] != null && jsonData["result"]["mainWallet"].ToString().Length > 0)
-                    playerDetails.gamePoints[(int)GameType.DEFAULT] = Utility.DeleteDecimals(jsonData["result"]["mainWallet"].ToString());
+                    playerDetails.gamePoints[(int)GamePoints.Coin] = Utility.DeleteDecimals(jsonData["result"]["mainWallet"].ToString());
                 else
-                    playerDetails.gamePoints[(int)GameType.DEFAULT] = "000";
+                    playerDetails.gamePoints[(int)GamePoints.Coin] = "000";
 
                 GlobalGameManager.instance.SetPlayerPersonalDetails(playerDetails);
 
-                CheckIfAmountAdded(float.Parse(playerDetails.gamePoints[(int)GameType.DEFAULT]));
+                CheckIfAmountAdded(float.Parse(playerDetails.gamePoints[(int)GamePoints.Coin]));
             }
             else
             {

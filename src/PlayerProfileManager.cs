@@ -10,15 +10,6 @@ using DG.Tweening;
 using System.Text.RegularExpressions;
 
 /// <summary>
-/// Request body holding only the user id, sent as JSON to fetch the transaction history.
-/// </summary>
-[System.Serializable]
-public class GetTransactionData
-{
-    public string userId;
-}
-
-/// <summary>
 /// Drives the profile sub-screens. It shows only one subScreens entry at a time and handles every
 /// server reply through OnServerResponseFound.
 /// </summary>
@@ -1178,9 +1169,9 @@ public class PlayerProfileManager : MonoBehaviour
 
                 // A mobile login sends the number and password, while any other type sends the
                 // social id as both the email and the password.
-                loginData.email = (loginType == LoginType.MOBILE) ? playerPersonalDetails.mobileNo : playerPersonalDetails.socialId;
-                loginData.password = (loginType == LoginType.MOBILE) ? playerPersonalDetails.password : playerPersonalDetails.socialId;
-                loginData.LoginType = (loginType == LoginType.MOBILE) ? "phone" : "Facebook";
+                loginData.email = (loginType == LoginType.Normal) ? playerPersonalDetails.mobileNo : playerPersonalDetails.socialId;
+                loginData.password = (loginType == LoginType.Normal) ? playerPersonalDetails.password : playerPersonalDetails.socialId;
+                loginData.LoginType = (loginType == LoginType.Normal) ? "phone" : "Facebook";
                 loginData.deviceId = GlobalGameManager.instance.GetDeviceId();
 
                 string json = JsonMapper.ToJson(loginData);
@@ -1441,9 +1432,9 @@ public class PlayerProfileManager : MonoBehaviour
 
         LoginType loginType = GlobalGameManager.instance.GetLoginType();
 
-        loginData.email = (loginType == LoginType.MOBILE) ? playerPersonalDetails.mobileNo : playerPersonalDetails.socialId;
-        loginData.password = (loginType == LoginType.MOBILE) ? playerPersonalDetails.password : playerPersonalDetails.socialId;
-        loginData.LoginType = (loginType == LoginType.MOBILE) ? "phone" : "Facebook";
+        loginData.email = (loginType == LoginType.Normal) ? playerPersonalDetails.mobileNo : playerPersonalDetails.socialId;
+        loginData.password = (loginType == LoginType.Normal) ? playerPersonalDetails.password : playerPersonalDetails.socialId;
+        loginData.LoginType = (loginType == LoginType.Normal) ? "phone" : "Facebook";
         loginData.deviceId = GlobalGameManager.instance.GetDeviceId();
 
         // The bar is reset to empty before each profile reload, so the creeping fill starts from

@@ -1,0 +1,5 @@
+public class AddBonus
+{
+    public string userId;
+    public string amount;
+}

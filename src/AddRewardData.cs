@@ -1,0 +1,5 @@
+public class AddRewardData
+{
+    public string userId;
+    public string coins;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CardData
+{
+    public int cardId;
+    public int cardIndex;
+    public CardIcon cardIcon;
+    public CardNumber cardNumber;
+    public Sprite cardsSprite;
+    public ServerCardObject serverCardObject;
+}

@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+public class CardGroupData
+{
+    public List<CardsGroupType> cardGroupType;
+    public int totalCardGroupPoint;
+}

@@ -1,0 +1,6 @@
+public class PlayerData
+{
+    public int userId;
+    public string userName;
+    public string socketId;
+}

@@ -1,0 +1,5 @@
+public class PlayerProgressData
+{
+    public int[] totalMatches;
+    public int[] winMatches;
+}

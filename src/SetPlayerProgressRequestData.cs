@@ -1,0 +1,5 @@
+public class SetPlayerProgressRequestData
+{
+    public string userId;
+    public string playerProgress;
+}

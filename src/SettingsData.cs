@@ -1,0 +1,4 @@
+public class SettingsData
+{
+    public bool[] settings;
+}

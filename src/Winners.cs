@@ -1,0 +1,5 @@
+public class Winners
+{
+    public string name;
+    public string winningPrize;
+}

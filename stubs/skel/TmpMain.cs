@@ -1,0 +1,1 @@
+public static class TmpMain { public static void Main() {} }
