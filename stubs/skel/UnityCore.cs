@@ -60,6 +60,7 @@ namespace UnityEngine
         public static GameObject Find(string name) => default;
         public static GameObject FindWithTag(string tag) => default;
         public T GetComponentInChildren<T>(bool includeInactive = false) => default;
+        public Component GetComponent(Type t) => default;
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => default;
         public Transform transform => default;
         public string tag { get; set; }

@@ -13,16 +13,23 @@ namespace UnityEngine
     public class Texture : Object { }
     public class Texture2D : Texture
     {
+        public Texture2D(int width, int height) { }
+        public int width => default;
+        public int height => default;
+        public bool LoadImage(byte[] data) => default;
         public byte[] EncodeToPNG() => default;                                 // Unity: ImageConversion extension
     }
     public class Sprite : Object
     {
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => default;
         public Texture2D texture => default;
     }
     public class Renderer : Component { }
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
+        public int sortingOrder { get; set; }
+        public Color color { get; set; }
     }
     public class Camera : Behaviour
     {
@@ -54,15 +61,21 @@ namespace UnityEngine
     }
     public struct Vector2
     {
+        public float x, y;
+        public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static Vector2 zero => default;
         public static implicit operator Vector2(Vector3 v) => default;          // Physics2D.Raycast(Vector3, ...)
     }
+    public struct Rect { public Rect(float x, float y, float width, float height) { } }
+    public class BoxCollider2D : Collider2D { public Vector2 size { get; set; } }
     public struct Quaternion
     {
         public static Quaternion identity => default;
     }
     public struct Color
     {
+        public float r, g, b, a;
+        public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public static Color yellow => default;
         public static Color green => default;
         public static Color red => default;
