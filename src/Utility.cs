@@ -15,9 +15,6 @@ public static class Utility
     public static string ConvertAmountText(string value) => default;
     public static Texture2D DuplicateTexture(Texture2D source) => default;
     public static string GetOrderId() => default;
-    public static DateTime ParseTime(string date, string time)
-    {
-        return DateTime.Parse(date + " " + time);
-    }
+    public static DateTime ParseTime(string date, string time) => default;
     public static int[] GetUserLevel(PlayerProgressData progressData) => default;
 }
