@@ -36,6 +36,7 @@ namespace UnityEngine
         public static Camera main => default;
         public float orthographicSize { get; set; }
         public Vector3 ScreenToWorldPoint(Vector3 position) => default;
+        public Vector3 WorldToScreenPoint(Vector3 position) => default;       // console `screen`
     }
     public class Animator : Behaviour
     {
@@ -71,6 +72,8 @@ namespace UnityEngine
     public struct Quaternion
     {
         public static Quaternion identity => default;
+        public static Quaternion Euler(Vector3 euler) => default;              // Transform.eulerAngles
+        public Vector3 eulerAngles => default;
     }
     public struct Color
     {
@@ -98,7 +101,6 @@ namespace UnityEngine
     {
         public static int Range(int minInclusive, int maxExclusive) => default;
     }
-    public enum RuntimePlatform { Android }
     public sealed class Screen
     {
         public static int width => default;
@@ -170,7 +172,7 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public class UnityEvent { public void AddListener(UnityAction call) { } }
+    public class UnityEvent { public void AddListener(UnityAction call) { } public void Invoke() { } }
     public class UnityEvent<T0> { public void AddListener(UnityAction<T0> call) { } }
 }
 
