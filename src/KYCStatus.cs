@@ -1,3 +1,4 @@
+[System.Serializable]
 public class KYCStatus
 {
     public string adharNumber;

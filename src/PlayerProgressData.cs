@@ -1,3 +1,4 @@
+[System.Serializable]
 public class PlayerProgressData
 {
     public int[] totalMatches;

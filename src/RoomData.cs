@@ -1,3 +1,4 @@
+[System.Serializable]
 public class RoomData
 {
     public string roomId;

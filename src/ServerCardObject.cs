@@ -1,3 +1,4 @@
+[System.Serializable]
 public class ServerCardObject
 {
     public int cardId;

@@ -1,5 +1,6 @@
 using System;
 
+[System.Serializable]
 public class Tournament
 {
     public string tournamentId;

@@ -13,8 +13,8 @@ public class transaction
     public string orderId;
     public dynamic amount;
     public dynamic tableId;
-    public dynamic betvalue;
-    public dynamic coins;
-    public dynamic winWallet;
+    public float? betvalue;
+    public float? coins;
+    public float? winWallet;
     public DateTime created;
 }

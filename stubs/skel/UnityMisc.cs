@@ -130,6 +130,11 @@ namespace UnityEngine
     public class PlayerPrefs
     {
         public static void SetString(string key, string value) { }
+        public static string GetString(string key, string defaultValue) => default;
+        public static void SetInt(string key, int value) { }
+        public static int GetInt(string key, int defaultValue) => default;
+        public static bool HasKey(string key) => default;
+        public static void Save() { }
         public static void DeleteAll() { }
     }
 
