@@ -78,11 +78,11 @@ namespace StandIn
         {
             for (Type k = type; k != null && k != typeof(object) && !engineTypes.Contains(k); k = k.BaseType)
                 foreach (FieldInfo f in k.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (Copy(f.GetValue(src), map, out object v)) f.SetValue(dst, v);
+                    if (!f.IsNotSerialized && Copy(f.GetValue(src), map, out object v)) f.SetValue(dst, v);
         }
 
-        // Copies a field value as Unity's serialization would; false for a value it would not keep
-        // (the copy then keeps its own initial value). References inside the copied hierarchy are remapped.
+        // Copies a field value as Unity's serialization would ([NonSerialized] fields are left out); false for
+        // a value it would not keep (the copy keeps its own initial value). References inside the copy are remapped.
         static bool Copy(object v, Dictionary<object, object> map, out object copy)
         {
             copy = v;

@@ -15,10 +15,6 @@ namespace StandIn
 
         public static bool IsQuitting { get; private set; }
 
-        // Raised each frame after the Update messages (tweens tick here), and on Reset.
-        public static event Action Updating;
-        public static event Action Resetting;
-
         // Thread-safe: the action runs on the main thread at the start of the next frame.
         public static void MainThread(Action action) => queued.Enqueue(action);
 
@@ -27,12 +23,15 @@ namespace StandIn
             if (IsQuitting) return;
             inFrame = true;
             Time.NextFrame();
-            while (queued.TryDequeue(out Action action)) Guard(action);
+            while (queued.TryDequeue(out Action action))
+            {
+                try { action(); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
             StartNew();
             if (!focusSent) { focusSent = true; Broadcast("OnApplicationFocus", true); }
             foreach (MonoBehaviour mb in Scene.Behaviours())
                 if (mb.onEnabled && mb.started) Scene.Send(mb, "Update");
-            Guard(() => Updating?.Invoke());
             Scheduler.RunInvokes();
             Scheduler.Resume(false);
             foreach (MonoBehaviour mb in Scene.Behaviours())
@@ -121,13 +120,6 @@ namespace StandIn
             queued.Clear();
             Input.Clear();
             quitRequested = IsQuitting = focusSent = false;
-            Guard(() => Resetting?.Invoke());
-        }
-
-        static void Guard(Action action)
-        {
-            try { action(); }
-            catch (Exception e) { Debug.LogException(e); }
         }
     }
 }

@@ -75,8 +75,6 @@ namespace UnityEngine
             Console.WriteLine(prefix + (message?.ToString() ?? "Null").Replace("\r", "").Replace("\n", "\\n"));
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-
     public class Application
     {
         public static bool isEditor => true;
