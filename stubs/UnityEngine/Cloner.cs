@@ -78,7 +78,7 @@ namespace StandIn
         {
             for (Type k = type; k != null && k != typeof(object) && !engineTypes.Contains(k); k = k.BaseType)
                 foreach (FieldInfo f in k.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsNotSerialized && Copy(f.GetValue(src), map, out object v)) f.SetValue(dst, v);
+                    if (!f.IsDefined(typeof(NonSerializedAttribute), false) && Copy(f.GetValue(src), map, out object v)) f.SetValue(dst, v);
         }
 
         // Copies a field value as Unity's serialization would ([NonSerialized] fields are left out); false for
@@ -108,7 +108,7 @@ namespace StandIn
                     foreach (object item in list) { Copy(item, map, out object e); items.Add(e); }
                     return true;
             }
-            if (t.Namespace?.StartsWith("System") == true || !t.IsSerializable && t.Namespace?.StartsWith("UnityEngine") != true) return false;
+            if (t.Namespace?.StartsWith("System") == true || !t.IsDefined(typeof(SerializableAttribute), false) && t.Namespace?.StartsWith("UnityEngine") != true) return false;
             map[v] = copy = New(t);
             CopyFields(v, copy, t, map);
             return true;
