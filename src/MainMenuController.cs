@@ -110,6 +110,7 @@ public class MainMenuController : MonoBehaviour
 
     public void CheckAppVersion()
     {
+        WebServices.instance.SendRequest(RequestType.GetAppVersion, "{}", true, true, OnServerResponseFound);
     }
 
     void CheckInternetConnectivity()
@@ -1245,6 +1246,7 @@ public class MainMenuController : MonoBehaviour
 
                             GlobalGameManager.instance.SetPlayerPersonalDetails(pDetails);
                             UpdateAllText();
+                            WebServices.instance.SendRequest(RequestType.GetPlayerProgressData, "{\"userId\":\"" + GlobalGameManager.USER_ID + "\"}", true, true, OnServerResponseFound);
 
                             // isLoadInGame is cleared before joining the room, so each pending
                             // join runs only once after a fresh login.

@@ -98,7 +98,9 @@ namespace UnityEngine
         public static RuntimePlatform platform => default;
         public static void OpenURL(string url) { }
         public static void Quit() { }
+        public static NetworkReachability internetReachability => default;
     }
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
     public class Time
     {
         public static float time => default;

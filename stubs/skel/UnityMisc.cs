@@ -136,7 +136,12 @@ namespace UnityEngine
     // ---------------- legacy networking ----------------
     public class WWW
     {
+        public WWW(string url) { }
         public WWW(string url, WWWForm form) { }
+        public WWW(string url, byte[] postData, System.Collections.Generic.Dictionary<string, string> headers) { }
+        public bool isDone => default;
+        public string error => default;
+        public byte[] bytes => default;
         public float progress => default;
         public string text => default;
     }

@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The main menu screens that the start's jobs only open: each gets its component and the objects
+/// that its Start looks up. The screens' own issues give them their full content.
+/// </summary>
+public static class MenuScreensView
+{
+    public static GameObject Build(ScreenType screenType)
+    {
+        GameObject screen = MainMenuView.NewScreen(screenType.ToString(), AnimationDirection.LEFT);
+        switch (screenType)
+        {
+            case ScreenType.PLAYER_PROFILE:
+                PlayerProfile(screen);
+                break;
+            case ScreenType.PAYMENT:
+                screen.AddComponent<PaymentManager>().amountField = ViewBuilder.Make<InputField>(screen.transform, "Amount");
+                break;
+            case ScreenType.FORTUNE_WHEEL:
+                FortuneWheelScript fortuneWheel = screen.AddComponent<FortuneWheelScript>();
+                fortuneWheel.wheel = ViewBuilder.Make(screen.transform, "Wheel").transform;
+                fortuneWheel.remainingTimeText = MainMenuView.Label(screen.transform, "RemainingTime", "");
+                break;
+            case ScreenType.IDENTITY_SCREEN:
+                screen.AddComponent<DummyIDVerification>();
+                break;
+            case ScreenType.LEADERBOARD:
+                LeaderboardScreen leaderboard = screen.AddComponent<LeaderboardScreen>();
+                leaderboard.container = ViewBuilder.Make(screen.transform, "Container").transform;
+                leaderboard.leaderboardObj = ViewBuilder.Prefab("LeaderboardRow");
+                break;
+            case ScreenType.TOURNAMENT:
+                TournamentManager tournament = screen.AddComponent<TournamentManager>();
+                tournament.tournamentListPanel = ViewBuilder.Make(screen.transform, "ListPanel");
+                tournament.container = ViewBuilder.Make(screen.transform, "ListPanel/Content").transform;
+                tournament.tournamentDetailsPanel = ViewBuilder.Make(screen.transform, "DetailsPanel");
+                tournament.tournamentWinnerPopUp = ViewBuilder.Make(screen.transform, "WinnersPopUp");
+                break;
+            case ScreenType.TUTORIAL:
+                TutorialManager tutorial = screen.AddComponent<TutorialManager>();
+                tutorial.textBg = ViewBuilder.Make(screen.transform, "TextBg", typeof(Image));
+                tutorial.text = MainMenuView.Label(tutorial.textBg.transform, "Text", "");
+                tutorial.nextButton = MainMenuView.MakeButton(screen.transform, "NextButton", "Next");
+                break;
+            case ScreenType.HOW_TO_PLAY:
+                GuideManager guide = screen.AddComponent<GuideManager>();
+                guide.scrollbar = ViewBuilder.Make<Scrollbar>(screen.transform, "Scrollbar");
+                guide.scrollBarValues = new List<float> { 1f };
+                guide.indications = new List<GameObject> { ViewBuilder.Make(screen.transform, "Indicator", typeof(Image)) };
+                break;
+        }
+        return screen;
+    }
+
+    static void PlayerProfile(GameObject screen)
+    {
+        PlayerProfileManager profile = screen.AddComponent<PlayerProfileManager>();
+        profile.headerText = MainMenuView.Label(screen.transform, "Header", "");
+        profile.loadingScreen = ViewBuilder.Make(screen.transform, "Loading");
+        profile.loadingScreen.SetActive(false);
+        profile.profileImage = ViewBuilder.Make<Image>(screen.transform, "ProfileImage");
+        ViewBuilder.Make(screen.transform, "ProfileImage/Mask/Photo", typeof(RawImage));
+        ViewBuilder.Make(screen.transform, "ProfileImage/Loading", typeof(Image));
+        profile.playerDetailsPanel = ViewBuilder.Make(screen.transform, "PlayerDetails");
+        ViewBuilder.Make(screen.transform, "PlayerDetails/PlayerProfile/Mask/Photo", typeof(RawImage));
+        profile.subScreens = new GameObject[10];
+        for (int i = 0; i < profile.subScreens.Length; i++)
+        {
+            profile.subScreens[i] = ViewBuilder.Make(screen.transform, "SubScreens/Screen" + i);
+        }
+    }
+}
