@@ -41,7 +41,14 @@ public class MainMenuRoomHandller : MonoBehaviour
             return;
         }
 
-        JsonData rooms = JsonMapper.ToObject(serverResponse)["result"];
+        JsonData result = JsonMapper.ToObject(serverResponse);
+        if (!result["status"].Equals(true))
+        {
+            MainMenuController.instance.ShowMessage(result["message"].ToString());
+            return;
+        }
+
+        JsonData rooms = result["result"];
         for (int i = 0; i < rooms.Count; i++)
         {
             RoomData room = JsonUtility.FromJson<RoomData>(rooms[i].ToJson());

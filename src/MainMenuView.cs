@@ -172,7 +172,7 @@ public static class MainMenuView
         {
             new string[] { "UserName", "Mobile", "Email", "Password", "ReferralCode" },
             new string[] { "Mobile", "Password" },
-            new string[] { "OldPassword", "NewPassword" },
+            new string[] { "OldPassword", "Otp", "NewPassword" },
             new string[] { "Mobile" },
             new string[] { "Otp" },
             new string[] { "Email" },

@@ -101,19 +101,21 @@ public class RegistrationManager : MonoBehaviour
                 break;
 
             case RegistrationButtonEvents.FORGOT_PASSWORD:
-                data["mobile"] = GetInputText(RegistrationScreens.FORGOT_PASSWORD, "Mobile");
+                pDetails.mobileNo = GetInputText(RegistrationScreens.FORGOT_PASSWORD, "Mobile");
+                data["mobile"] = pDetails.mobileNo;
                 SendRequest(RequestType.ForgotPassword, data.ToJson());
                 break;
 
             case RegistrationButtonEvents.SUBMIT:
+                // After forgot password the OTP that the server sent stands for the old password.
+                string otp = GetInputText(RegistrationScreens.CHANGE_PASSWORD, "Otp");
                 data["mobile"] = pDetails.mobileNo;
-                data["oldPassword"] = GetInputText(RegistrationScreens.CHANGE_PASSWORD, "OldPassword");
+                data[otp.Length > 0 ? "otp" : "oldPassword"] = otp.Length > 0 ? otp : GetInputText(RegistrationScreens.CHANGE_PASSWORD, "OldPassword");
                 data["newPassword"] = GetInputText(RegistrationScreens.CHANGE_PASSWORD, "NewPassword");
                 SendRequest(RequestType.ChangePassword, data.ToJson());
                 break;
 
             case RegistrationButtonEvents.CHANGE_EMAIL:
-                data["mobile"] = pDetails.mobileNo;
                 data["email"] = GetInputText(RegistrationScreens.CHANGE_EMAIL, "Email");
                 SendRequest(RequestType.ChangeEmail, data.ToJson());
                 break;
@@ -198,7 +200,8 @@ public class RegistrationManager : MonoBehaviour
                 break;
 
             case RequestType.OTP_Verification:
-                SendLogin(LoginType.Normal, pDetails.mobileNo, pDetails.password);
+                loginType = LoginType.Normal;
+                OnLoginSuccessful(result["result"]);
                 break;
 
             case RequestType.Login:
@@ -206,22 +209,28 @@ public class RegistrationManager : MonoBehaviour
                 break;
 
             case RequestType.ForgotPassword:
-                ShowScreen("" + (int)RegistrationScreens.LOGIN);
+                ShowScreen("" + (int)RegistrationScreens.CHANGE_PASSWORD);
                 MainMenuController.instance.ShowMessage(message);
                 break;
 
             case RequestType.ChangePassword:
                 pDetails.password = GetInputText(RegistrationScreens.CHANGE_PASSWORD, "NewPassword");
                 GlobalGameManager.instance.SetPlayerPersonalDetails(pDetails);
-                MainMenuController.instance.ToggleScreen(ScreenType.REGISTRATION, false);
+                if (pDetails.IsOtpVerified)
+                {
+                    MainMenuController.instance.ToggleScreen(ScreenType.REGISTRATION, false);
+                }
+                else
+                {
+                    ShowScreen("" + (int)RegistrationScreens.LOGIN);
+                }
                 MainMenuController.instance.ShowMessage(message);
                 break;
 
             case RequestType.ChangeEmail:
-                pDetails.emailId = GetInputText(RegistrationScreens.CHANGE_EMAIL, "Email");
-                GlobalGameManager.instance.SetPlayerPersonalDetails(pDetails);
-                MainMenuController.instance.ToggleScreen(ScreenType.REGISTRATION, false);
-                MainMenuController.instance.ShowMessage(message);
+                // The account found by its e-mail address is signed in with its mobile number.
+                ShowScreen("" + (int)RegistrationScreens.LOGIN);
+                screens[(int)RegistrationScreens.LOGIN].transform.Find("Mobile").GetComponent<InputField>().text = result["result"]["mobile"].ToString();
                 break;
         }
     }
