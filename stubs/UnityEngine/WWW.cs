@@ -25,7 +25,7 @@ namespace UnityEngine
 
         public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
 
-        WWW(string url, byte[] postData, Dictionary<string, string> headers)
+        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
             Task.Run(() => Send(postData, headers));
