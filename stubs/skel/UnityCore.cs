@@ -133,6 +133,7 @@ namespace StandIn
         public static bool RunUntil(Func<bool> condition, float timeout) => default;
         public static void Run() { }
         public static void Reset() { }
+        public static bool IsQuitting => default;
     }
     public static class Prefabs
     {
