@@ -55,9 +55,9 @@ public class MainMenuTests
         float barFill = 0;
         Assert.True(Until(() =>
         {
-            ScreenScript fetching = Find(ScreenType.FETCHING_DATA);
+            ScreenScript fetching = UnityEngine.Object.FindObjectsOfType<ScreenScript>().FirstOrDefault(s => s.screenType == ScreenType.FETCHING_DATA);
             barFill = fetching == null ? barFill : Math.Max(barFill, fetching.transform.Find("BarBg/Bar").GetComponent<Image>().fillAmount);
-            return GlobalGameManager.instance.GetPlayerPrgressData().totalMatches[0] == 12;
+            return GlobalGameManager.instance.GetPlayerPrgressData().totalMatches?[0] == 12;
         }));
         Assert.Equal(1, barFill);
         Assert.True(SignedInAs("Asha Verma"));
@@ -221,6 +221,7 @@ public class MainMenuTests
         Assert.True(Says("Please login to continue"));
         Answer("no");
         Assert.True(Until(() => Showing(RegistrationScreens.REGISTER)));
+        RegistrationManager.instance.ShowScreen("" + (int)RegistrationScreens.LOGIN);
         SignIn(Asha, AshaPassword);
         Assert.True(SignedInAs("Asha Verma"));
 
