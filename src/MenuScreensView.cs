@@ -59,6 +59,7 @@ public static class MenuScreensView
     {
         PlayerProfileManager profile = screen.AddComponent<PlayerProfileManager>();
         profile.headerText = MainMenuView.Label(screen.transform, "Header", "");
+        profile.dummyDataIndices = new List<int>();
         profile.loadingScreen = ViewBuilder.Make(screen.transform, "Loading");
         profile.loadingScreen.SetActive(false);
         profile.profileImage = ViewBuilder.Make<Image>(screen.transform, "ProfileImage");
