@@ -183,6 +183,13 @@ public class RegistrationManager : MonoBehaviour
 
         if (!result["status"].Equals(true))
         {
+            // The takeover prompt moves the account to this device; the player then logs in again.
+            if (message.Contains("Device Id not matched"))
+            {
+                MainMenuController.instance.UpdateDeviceID(pDetails.mobileNo, pDetails.password);
+                return;
+            }
+
             MainMenuController.instance.ShowMessage(message);
             if (message.Contains("User Not Verified"))
             {
