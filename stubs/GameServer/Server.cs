@@ -1,6 +1,7 @@
 // Stand-in for the game's servers (REST API, KYC and withdrawal pages, tournament server, table
-// server's forceLeftPlayer) and for the SMS gateway: one HTTP server on 127.0.0.1 answering the
-// paths of GameConstants.GAME_URLS from in-memory state. It prints each request and each OTP.
+// server's forceLeftPlayer and web socket, see Table.cs) and for the SMS gateway: one HTTP server on
+// 127.0.0.1 answering the paths of GameConstants.GAME_URLS from in-memory state. It prints each
+// request and each OTP.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -41,7 +42,9 @@ namespace GameServer
             builder.Logging.ClearProviders();
             builder.WebHost.UseUrls("http://127.0.0.1:" + port);
             WebApplication app = builder.Build();
-            app.Run(context => Handle(context, state));
+            List<Table> tables = new List<Table>();
+            app.UseWebSockets();
+            app.Run(context => context.WebSockets.IsWebSocketRequest ? Table.Accept(context, tables, app.Lifetime.ApplicationStopping) : Handle(context, state));
             app.StartAsync().GetAwaiter().GetResult();
             lock (running) running.Add(state);
             return new Running(app, state);
