@@ -1,6 +1,6 @@
 // Stand-in for the BestHTTP networking library, written for this project: the types that the
 // files under src/BestHTTP name (as parameter and property types only). No member of them is
-// called, so they are empty. BestHTTP.WebSocket holds only a placeholder until its stand-in lands.
+// called, so they are empty. BestHTTP.WebSocket: see WebSocket.cs.
 namespace BestHTTP
 {
     public class HTTPRequest { }
@@ -33,5 +33,3 @@ namespace BestHTTP.SignalR.Messages
 namespace BestHTTP.SignalR.Authentication { public interface IAuthenticationProvider { } }
 
 namespace BestHTTP.SignalR.JsonEncoders { internal static class NamespacePlaceholder { } }
-
-namespace BestHTTP.WebSocket { internal static class NamespacePlaceholder { } }

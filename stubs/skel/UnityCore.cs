@@ -131,6 +131,7 @@ namespace StandIn
         public static bool RunUntil(Func<bool> condition, float timeout) => default;
         public static void Run() { }
         public static void Reset() { }
+        public static void MainThread(Action action) { }
     }
     public static class Prefabs
     {
