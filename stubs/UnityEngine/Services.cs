@@ -83,5 +83,8 @@ namespace UnityEngine
             OperatingSystem.IsWindows() ? RuntimePlatform.WindowsEditor : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXEditor : RuntimePlatform.LinuxEditor;
         public static void OpenURL(string url) => Console.WriteLine("OPEN URL " + url);
         public static void Quit() => StandIn.Player.RequestQuit();
+        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
     }
+
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 }
