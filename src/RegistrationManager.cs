@@ -65,14 +65,12 @@ public class RegistrationManager : MonoBehaviour
                 break;
 
             case RegistrationButtonEvents.REGISTER:
-                pDetails.userName = GetInputText(RegistrationScreens.REGISTER, "UserName");
                 pDetails.mobileNo = GetInputText(RegistrationScreens.REGISTER, "Mobile");
-                pDetails.emailId = GetInputText(RegistrationScreens.REGISTER, "Email");
                 pDetails.password = GetInputText(RegistrationScreens.REGISTER, "Password");
 
-                data["userName"] = pDetails.userName;
+                data["userName"] = GetInputText(RegistrationScreens.REGISTER, "UserName");
                 data["mobile"] = pDetails.mobileNo;
-                data["email"] = pDetails.emailId;
+                data["email"] = GetInputText(RegistrationScreens.REGISTER, "Email");
                 data["password"] = pDetails.password;
                 data["referralCode"] = GetInputText(RegistrationScreens.REGISTER, "ReferralCode");
                 data["deviceId"] = GlobalGameManager.instance.GetDeviceId();
