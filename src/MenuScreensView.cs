@@ -32,13 +32,6 @@ public static class MenuScreensView
                 leaderboard.container = ViewBuilder.Make(screen.transform, "Container").transform;
                 leaderboard.leaderboardObj = ViewBuilder.Prefab("LeaderboardRow");
                 break;
-            case ScreenType.TOURNAMENT:
-                TournamentManager tournament = screen.AddComponent<TournamentManager>();
-                tournament.tournamentListPanel = ViewBuilder.Make(screen.transform, "ListPanel");
-                tournament.container = ViewBuilder.Make(screen.transform, "ListPanel/Content").transform;
-                tournament.tournamentDetailsPanel = ViewBuilder.Make(screen.transform, "DetailsPanel");
-                tournament.tournamentWinnerPopUp = ViewBuilder.Make(screen.transform, "WinnersPopUp");
-                break;
             case ScreenType.TUTORIAL:
                 TutorialManager tutorial = screen.AddComponent<TutorialManager>();
                 tutorial.textBg = ViewBuilder.Make(screen.transform, "TextBg", typeof(Image));

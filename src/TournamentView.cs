@@ -8,7 +8,7 @@ public static class TournamentView
 {
     public static GameObject Build()
     {
-        GameObject root = ViewBuilder.Prefab("TournamentScreen");
+        GameObject root = MainMenuView.NewScreen("Tournament", AnimationDirection.LEFT);
         TournamentManager manager = root.AddComponent<TournamentManager>();
 
         GameObject row = ViewBuilder.Prefab("TournamentRow");
@@ -30,8 +30,8 @@ public static class TournamentView
         manager.tournamentStatusText = ViewBuilder.Make<Text>(details.transform, "Status/Status");
         manager.tournamentRemainingTimeText = ViewBuilder.Make<Text>(details.transform, "Status/RemainingTime");
         manager.tournamentStatusDescText = ViewBuilder.Make<Text>(details.transform, "Status/Description");
-        manager.tournamentButton = ViewBuilder.Make(details.transform, "ActionButton", typeof(Button));
-        manager.tournamentButtonText = ViewBuilder.Make<Text>(details.transform, "ActionButton/Text");
+        manager.tournamentButton = MainMenuView.MakeButton(details.transform, "ActionButton", "");
+        manager.tournamentButtonText = manager.tournamentButton.transform.Find("Text").GetComponent<Text>();
 
         GameObject winner = ViewBuilder.Prefab("WinnerRow");
         foreach (string path in new[] { "Rank", "Name", "Prize" })
