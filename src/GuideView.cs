@@ -10,21 +10,20 @@ public static class GuideView
 {
     public static GameObject Build()
     {
-        GameObject root = ViewBuilder.Prefab("HowToPlay");
-        root.AddComponent<ScreenScript>();
-        GuideManager manager = root.AddComponent<GuideManager>();
-
-        manager.myScrollRect = ViewBuilder.Make<ScrollRect>(root.transform, "Scroll View");
-        manager.scrollbar = ViewBuilder.Make<Scrollbar>(root.transform, "Scroll View/Scrollbar");
-        manager.scrollbar.value = 1;
-        manager.scrollBarValues = new List<float> { 1f, .75f, .5f, .25f, 0f };
-        manager.indications = new List<GameObject>();
-        for (int i = 0; i < manager.scrollBarValues.Count; i++)
+        GameObject screen = MainMenuView.NewScreen("HowToPlay", AnimationDirection.LEFT);
+        screen.GetComponent<ScreenScript>().screenType = ScreenType.HOW_TO_PLAY;
+        GuideManager guide = screen.AddComponent<GuideManager>();
+        guide.myScrollRect = ViewBuilder.Make<ScrollRect>(screen.transform, "Scroll View");
+        guide.scrollbar = ViewBuilder.Make<Scrollbar>(screen.transform, "Scroll View/Scrollbar");
+        guide.scrollbar.value = 1;
+        guide.scrollBarValues = new List<float> { 1f, .75f, .5f, .25f, 0f };
+        guide.indications = new List<GameObject>();
+        for (int i = 0; i < guide.scrollBarValues.Count; i++)
         {
-            GameObject indicator = ViewBuilder.Make(root.transform, "Indicators/Page" + i, typeof(Image));
+            GameObject indicator = ViewBuilder.Make(screen.transform, "Indicators/Page" + i, typeof(Image));
             indicator.SetActive(i == 0);
-            manager.indications.Add(indicator);
+            guide.indications.Add(indicator);
         }
-        return root;
+        return screen;
     }
 }

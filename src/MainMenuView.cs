@@ -81,6 +81,8 @@ public static class MainMenuView
             case ScreenType.SPLASH: return SplashScreen();
             case ScreenType.FETCHING_DATA: return FetchingDataScreen();
             case ScreenType.ROOM_SELECTION: return RoomSelectionScreen();
+            case ScreenType.TUTORIAL: return TutorialView.Build();
+            case ScreenType.HOW_TO_PLAY: return GuideView.Build();
             default: return MenuScreensView.Build(screenType);
         }
     }

@@ -39,18 +39,6 @@ public static class MenuScreensView
                 tournament.tournamentDetailsPanel = ViewBuilder.Make(screen.transform, "DetailsPanel");
                 tournament.tournamentWinnerPopUp = ViewBuilder.Make(screen.transform, "WinnersPopUp");
                 break;
-            case ScreenType.TUTORIAL:
-                TutorialManager tutorial = screen.AddComponent<TutorialManager>();
-                tutorial.textBg = ViewBuilder.Make(screen.transform, "TextBg", typeof(Image));
-                tutorial.text = MainMenuView.Label(tutorial.textBg.transform, "Text", "");
-                tutorial.nextButton = MainMenuView.MakeButton(screen.transform, "NextButton", "Next");
-                break;
-            case ScreenType.HOW_TO_PLAY:
-                GuideManager guide = screen.AddComponent<GuideManager>();
-                guide.scrollbar = ViewBuilder.Make<Scrollbar>(screen.transform, "Scrollbar");
-                guide.scrollBarValues = new List<float> { 1f };
-                guide.indications = new List<GameObject> { ViewBuilder.Make(screen.transform, "Indicator", typeof(Image)) };
-                break;
         }
         return screen;
     }
