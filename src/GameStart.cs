@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -25,7 +24,6 @@ public static class GameStart
         globalGameManager.gamePackage = GameConstants.GAME_PACKAGE;
         globalGameManager.gameScensPrefabs = new GameObject[] { MainMenuView.Build(), GamePlayView.Build() };
         globalGameManager.defaultUserProfileSprite = MainMenuView.Art("DefaultProfile");
-        typeof(GlobalGameManager).GetField("currentRoomDetails", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(globalGameManager, new RoomData());
 
         ViewBuilder.Make(scene.transform, "SoundManager", typeof(SoundManager));
         ViewBuilder.Make(scene.transform, "WebServices", typeof(WebServices));

@@ -537,7 +537,6 @@ public class TournamentManager : MonoBehaviour
                 #endregion
 
                 GameObject tournament = Instantiate(tournamentPrefab, container);
-                tournament.name = "Tournament" + i;
                 tournament.transform.Find("Name").GetComponent<Text>().text = dataToAdd.title;
                 tournament.transform.Find("Entry/Text").GetComponent<Text>().text = "" + dataToAdd.entryFee;
                 tournament.transform.Find("Players/Text").GetComponent<Text>().text = "" + dataToAdd.playerLimitInRoom;

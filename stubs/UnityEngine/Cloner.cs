@@ -78,7 +78,17 @@ namespace StandIn
         {
             for (Type k = type; k != null && k != typeof(object) && !engineTypes.Contains(k); k = k.BaseType)
                 foreach (FieldInfo f in k.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsDefined(typeof(NonSerializedAttribute), false) && Copy(f.GetValue(src), map, out object v)) f.SetValue(dst, v);
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
+                    else if (f.GetValue(src) == null && SerializedClass(f)) f.SetValue(dst, New(f.FieldType));
+                    else if (Copy(f.GetValue(src), map, out object v)) f.SetValue(dst, v);
+        }
+
+        // A serialized field of a [Serializable] class is never null in a loaded object, as in Unity.
+        static bool SerializedClass(FieldInfo f)
+        {
+            Type t = f.FieldType;
+            return (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && t.IsClass && !t.IsArray && !t.IsGenericType
+                && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t) && t.Namespace?.StartsWith("System") != true;
         }
 
         // Copies a field value as Unity's serialization would ([NonSerialized] fields are left out); false for

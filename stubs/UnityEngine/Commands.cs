@@ -81,14 +81,17 @@ namespace StandIn
             return words;
         }
 
-        // A path from a scene root; each name may also match with "(Clone)" after it.
+        // A path from a scene root; each name may also match with "(Clone)" after it, and "name#n" is the
+        // object after n others of that name (as `screen` prints it).
         static GameObject Find(string path)
         {
             IEnumerable<Transform> level = Scene.roots;
             Transform t = null;
             foreach (string part in path.Trim('/').Split('/'))
             {
-                t = level.FirstOrDefault(c => c.name == part) ?? level.FirstOrDefault(c => c.name == part + "(Clone)");
+                string[] name = part.Split('#');
+                int n = name.Length > 1 ? int.Parse(name[1]) : 0;
+                t = level.Where(c => c.name == name[0]).Skip(n).FirstOrDefault() ?? level.Where(c => c.name == name[0] + "(Clone)").Skip(n).FirstOrDefault();
                 if (t is null) throw new ArgumentException("no object " + path);
                 level = t.children;
             }

@@ -38,7 +38,14 @@ namespace StandIn
 
         internal static List<MonoBehaviour> Behaviours() => Walk(true).SelectMany(go => go.components.OfType<MonoBehaviour>()).ToList();
 
-        internal static string PathOf(GameObject go) => go.transform.parentT is null ? go.name : PathOf(go.transform.parentT.gameObject) + "/" + go.name;
+        // Its path from a scene root; a name that an earlier sibling also has gets "#n", its place among them.
+        internal static string PathOf(GameObject go)
+        {
+            Transform t = go.transform;
+            List<Transform> level = t.parentT is null ? roots : t.parentT.children;
+            int n = level.TakeWhile(s => s != t).Count(s => s.name == go.name);
+            return (t.parentT is null ? "" : PathOf(t.parentT.gameObject) + "/") + go.name + (n > 0 ? "#" + n : "");
+        }
 
         internal static void Detach(Transform t)
         {
