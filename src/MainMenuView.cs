@@ -81,6 +81,7 @@ public static class MainMenuView
             case ScreenType.SPLASH: return SplashScreen();
             case ScreenType.FETCHING_DATA: return FetchingDataScreen();
             case ScreenType.ROOM_SELECTION: return RoomSelectionScreen();
+            case ScreenType.PLAYER_PROFILE: return ProfileView.Build();
             default: return MenuScreensView.Build(screenType);
         }
     }

@@ -13,9 +13,6 @@ public static class MenuScreensView
         GameObject screen = MainMenuView.NewScreen(screenType.ToString(), AnimationDirection.LEFT);
         switch (screenType)
         {
-            case ScreenType.PLAYER_PROFILE:
-                PlayerProfile(screen);
-                break;
             case ScreenType.PAYMENT:
                 screen.AddComponent<PaymentManager>().amountField = ViewBuilder.Make<InputField>(screen.transform, "Amount");
                 break;
@@ -53,24 +50,5 @@ public static class MenuScreensView
                 break;
         }
         return screen;
-    }
-
-    static void PlayerProfile(GameObject screen)
-    {
-        PlayerProfileManager profile = screen.AddComponent<PlayerProfileManager>();
-        profile.headerText = MainMenuView.Label(screen.transform, "Header", "");
-        profile.dummyDataIndices = new List<int>();
-        profile.loadingScreen = ViewBuilder.Make(screen.transform, "Loading");
-        profile.loadingScreen.SetActive(false);
-        profile.profileImage = ViewBuilder.Make<Image>(screen.transform, "ProfileImage");
-        ViewBuilder.Make(screen.transform, "ProfileImage/Mask/Photo", typeof(RawImage));
-        ViewBuilder.Make(screen.transform, "ProfileImage/Loading", typeof(Image));
-        profile.playerDetailsPanel = ViewBuilder.Make(screen.transform, "PlayerDetails");
-        ViewBuilder.Make(screen.transform, "PlayerDetails/PlayerProfile/Mask/Photo", typeof(RawImage));
-        profile.subScreens = new GameObject[10];
-        for (int i = 0; i < profile.subScreens.Length; i++)
-        {
-            profile.subScreens[i] = ViewBuilder.Make(screen.transform, "SubScreens/Screen" + i);
-        }
     }
 }
