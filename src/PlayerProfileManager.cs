@@ -705,7 +705,9 @@ public class PlayerProfileManager : MonoBehaviour
     public void OnImageLoadedFromGallary(string imagePath)
     {
         Debug.LogError("0");
-        Sprite sprite = null;
+        Texture2D texture = new Texture2D(2, 2);
+        texture.LoadImage(System.IO.File.ReadAllBytes(imagePath));
+        Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(.5f, .5f));
         Debug.LogError("1");
         // imageName decides which preview and which GlobalGameManager texture receive the picked
         // image. Names other than the four cases are only logged.
