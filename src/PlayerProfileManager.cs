@@ -288,7 +288,7 @@ public class PlayerProfileManager : MonoBehaviour
     {
         // Screen changes are refused while the loading screen is up, so a history list being
         // filled cannot be cleared or swapped midway.
-        if(loadingScreen.activeInHierarchy)
+        if(MainMenuController.instance.screenLayer[(int)UIScreenLayers.LAYER_7].childCount > 0)
         {
             Debug.LogError("loading screen is active cannot change screen");
             return;
@@ -321,7 +321,7 @@ public class PlayerProfileManager : MonoBehaviour
     //Just activate only one screen from total number of subscreens
     public void OnClickOnArrowButtons(bool isClickOnLeftArrow)
     {
-        if (loadingScreen.activeInHierarchy)
+        if (MainMenuController.instance.screenLayer[(int)UIScreenLayers.LAYER_7].childCount > 0)
         {
             Debug.LogError("loading screen is active cannot change screen");
             return;
