@@ -82,6 +82,7 @@ public static class MainMenuView
             case ScreenType.FETCHING_DATA: return FetchingDataScreen();
             case ScreenType.ROOM_SELECTION: return RoomSelectionScreen();
             case ScreenType.TOURNAMENT: return TournamentView.Build();
+            case ScreenType.PLAYER_PROFILE: return ProfileView.Build();
             case ScreenType.TUTORIAL: return TutorialView.Build();
             case ScreenType.HOW_TO_PLAY: return GuideView.Build();
             default: return MenuScreensView.Build(screenType);

@@ -288,7 +288,7 @@ public class PlayerProfileManager : MonoBehaviour
     {
         // Screen changes are refused while the loading screen is up, so a history list being
         // filled cannot be cleared or swapped midway.
-        if(loadingScreen.activeInHierarchy)
+        if(MainMenuController.instance.screenLayer[(int)UIScreenLayers.LAYER_7].childCount > 0)
         {
             Debug.LogError("loading screen is active cannot change screen");
             return;
@@ -321,7 +321,7 @@ public class PlayerProfileManager : MonoBehaviour
     //Just activate only one screen from total number of subscreens
     public void OnClickOnArrowButtons(bool isClickOnLeftArrow)
     {
-        if (loadingScreen.activeInHierarchy)
+        if (MainMenuController.instance.screenLayer[(int)UIScreenLayers.LAYER_7].childCount > 0)
         {
             Debug.LogError("loading screen is active cannot change screen");
             return;
@@ -705,7 +705,9 @@ public class PlayerProfileManager : MonoBehaviour
     public void OnImageLoadedFromGallary(string imagePath)
     {
         Debug.LogError("0");
-        Sprite sprite = null;
+        Texture2D texture = new Texture2D(2, 2);
+        texture.LoadImage(System.IO.File.ReadAllBytes(imagePath));
+        Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(.5f, .5f));
         Debug.LogError("1");
         // imageName decides which preview and which GlobalGameManager texture receive the picked
         // image. Names other than the four cases are only logged.
