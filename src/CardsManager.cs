@@ -531,6 +531,7 @@ public class CardsManager : MonoBehaviour
                     {
                         discardedCard.ShowCardPicture(instance.blackTransperentCard);
                         discardedCard.ToggleJokerIcon(false);
+                        SetOldDiscardedCard(null);
                     }
                     else
                     {

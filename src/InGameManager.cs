@@ -1,0 +1,592 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class InGameManager : MonoBehaviour
+{
+    #region variables
+    public static InGameManager instance;
+    public Sprite[] emojiSprites;
+    public string emojiRecieverID;
+    public GameObject[] tableCards;
+    public GameObject cardsPrefab;
+    public Transform cardsAnimationStartPos;
+    public Transform allCardsParent;
+    public Transform[] seats;
+    public Vector3 myCardsMidPos;
+
+    private static readonly string[] BOTS_NAME = { "Aarav", "Diya", "Kabir", "Meera", "Rohan", "Ishita", "Vihaan", "Ananya" };
+    private RoomData roomData;
+    private InGameState gameState = InGameState.NULL;
+    private List<Player> allPlayers = new List<Player>();
+    private List<List<Card>> myCardGroups = new List<List<Card>>();
+    private List<string> scoreboard = new List<string>();
+    private int currentTurn;
+    private bool isUserBlock;
+    private bool isFirstDropAvailable;
+    private Card lastTakenCard;
+    private List<List<Card>> bestCardGroups;
+    private int bestCardPoints;
+    private Card bestCardToDrop;
+    #endregion
+
+    void Awake()
+    {
+        instance = this;
+    }
+
+    void Start()
+    {
+        roomData = GlobalGameManager.instance.GetRoomDetails();
+        PlayerPrefsData.SaveData(PrefsKey.PreviousMatchDetails, JsonUtility.ToJson(roomData));
+        CardsManager.instance.LoadCardFrontAndBack();
+        CardsManager.Init();
+        if (GlobalGameManager.instance.GetGameMode() == GameMode.OFFLINE)
+        {
+            StartOfflineGame();
+        }
+    }
+
+    #region offline game
+    void StartOfflineGame()
+    {
+        Debug.Log("Starting offline game, players = " + roomData.playersCount);
+        gameState = InGameState.LOADING_GAME;
+        isUserBlock = false;
+        isFirstDropAvailable = true;
+        myCardGroups.Clear();
+        DragHandller.instance.ToggleDragging(true);
+        DragHandller.instance.SetPlayerAction(PlayerAction.NULL);
+        CardsManager.SetDiscardedCard(null, false);
+        InGameUiManager.instance.UpdatePointsText("");
+        InGameUiManager.instance.ToggleScreen(InGameScreens.Loading, true);
+        CardsManager.InitializeOfflineGame(int.Parse(roomData.playersCount), OnOfflineCardsDistributed);
+    }
+
+    void OnOfflineCardsDistributed(List<AllPlayersCard> allPlayersCards, int firstTurn)
+    {
+        InGameUiManager.instance.ToggleScreen(InGameScreens.Loading, false);
+        allPlayers.Clear();
+        for (int i = 0; i < seats.Length; i++)
+        {
+            seats[i].gameObject.SetActive(i < allPlayersCards.Count);
+        }
+        for (int i = 0; i < allPlayersCards.Count; i++)
+        {
+            allPlayersCards[i].cardTargetPos = myCardsMidPos;
+            allPlayersCards[i].points = GameConstants.MAX_CARDS_POINT;
+            allPlayers.Add(new Player(allPlayersCards[i], seats[i]));
+            seats[i].Find("Name").GetComponent<Text>().text = allPlayersCards[i].playerData.userName;
+            seats[i].Find("Status").GetComponent<Text>().text = "";
+        }
+        CardsManager.ShowCardAnimation(allPlayersCards.ToArray(), firstTurn, OnCardAnimationCompleted);
+    }
+
+    void OnCardAnimationCompleted(int playerWhosTurn, bool isFirstTurn)
+    {
+        Player myPlayer = GetMyPlayerObject();
+        foreach (Player player in allPlayers)
+        {
+            foreach (Card card in player.availableCards)
+            {
+                if (player == myPlayer)
+                {
+                    card.ShowCardPicture(false);
+                }
+                else
+                {
+                    card.gameObject.SetActive(false);
+                }
+            }
+        }
+        myCardGroups = CardsManager.CreateCardGroup(myPlayer.availableCards, 4);
+        RefreshMyCards();
+        CardsManager.SetDiscardedCard(CardsManager.GetCardFrom(CardType.Stack));
+        StartTurn(playerWhosTurn);
+    }
+
+    void StartTurn(int userId)
+    {
+        currentTurn = userId;
+        gameState = InGameState.GAME_RUNNING;
+        Player player = GetPlayer(userId);
+        Debug.Log("Turn of " + player.playerCards.playerData.userName);
+        Timer.instance.StartTimer(player.seat, OnTurnTimeOut);
+        if (userId == GlobalGameManager.USER_ID)
+        {
+            DragHandller.instance.SetPlayerAction(PlayerAction.TakeCard);
+        }
+        else
+        {
+            StartCoroutine(PlayComputerTurn(player));
+        }
+    }
+
+    //next seat that has not dropped, or the result when only one is left
+    void ChangeTurn()
+    {
+        List<Player> activePlayers = allPlayers.FindAll(player => !player.playerCards.isBlock);
+        if (activePlayers.Count == 1)
+        {
+            activePlayers[0].playerCards.points = 0;
+            StartCoroutine(WaitAndShowResult(activePlayers[0]));
+            return;
+        }
+        int index = allPlayers.IndexOf(GetPlayer(currentTurn));
+        do
+        {
+            index = (index + 1) % allPlayers.Count;
+        } while (allPlayers[index].playerCards.isBlock);
+        StartTurn(allPlayers[index].playerCards.playerData.userId);
+    }
+
+    //the turn is played for the player: a card from the stack is taken and discarded
+    void OnTurnTimeOut()
+    {
+        if (currentTurn != GlobalGameManager.USER_ID)
+        {
+            return;
+        }
+        if (DragHandller.instance.playerAction == PlayerAction.TakeCard)
+        {
+            OnPlayerActionCompleted(PlayerAction.TakeCard, CardType.Stack, null);
+        }
+        OnPlayerActionCompleted(PlayerAction.PutCard, CardType.DiscardedCard, lastTakenCard);
+    }
+
+    IEnumerator PlayComputerTurn(Player player)
+    {
+        yield return new WaitForSeconds(1f);
+        yield return WaitAndFindBestCardSequence(new List<Card>(player.availableCards) { tableCards[1].GetComponent<Card>() });
+        CardData cardData = null;
+        if (bestCardPoints < player.playerCards.points)
+        {
+            cardData = CardsManager.GetCardFrom(CardType.DiscardedCard);
+            if (cardData != null)
+            {
+                CardsManager.TakeOutDiscardedCard();
+            }
+        }
+        if (cardData == null)
+        {
+            cardData = CardsManager.GetCardFrom(CardType.Stack);
+        }
+        if (cardData == null)
+        {
+            cardData = CardsManager.GetCardFrom(CardType.DiscardedCard);
+            CardsManager.TakeOutDiscardedCard();
+        }
+        Card takenCard = CardsManager.SpawnCard(cardsPrefab, cardsAnimationStartPos, cardData, allCardsParent);
+        takenCard.gameObject.SetActive(false);
+        player.availableCards.Add(takenCard);
+        yield return WaitAndFindBestCardSequence(player.availableCards);
+        if (gameState != InGameState.GAME_RUNNING)
+        {
+            yield break;
+        }
+
+        // melds first, the rest by suit and number, so that the next search finds them side by side
+        List<Card> melds = bestCardGroups == null ? new List<Card>() : bestCardGroups.Where(group => CardsManager.GetGroupType(group) != CardsGroupType.NORMAL).SelectMany(group => group).ToList();
+        if (!player.availableCards.Contains(bestCardToDrop))
+        {
+            bestCardToDrop = player.availableCards.Except(melds).FirstOrDefault() ?? AIBrainScript.GetDiscardableCard(player.availableCards);
+        }
+        melds.AddRange(player.availableCards.Except(melds).OrderBy(card => card.GetCardData().cardIcon).ThenBy(card => card.GetCardData().cardNumber));
+        melds.Remove(bestCardToDrop);
+        melds.Add(bestCardToDrop);
+        player.availableCards = melds;
+        player.playerCards.points = bestCardPoints;
+        Debug.Log(player.playerCards.playerData.userName + " took " + cardData.cardNumber + " " + cardData.cardIcon + ", points = " + bestCardPoints);
+        if (bestCardPoints == 0)
+        {
+            DeclareCards(player, bestCardToDrop);
+        }
+        else
+        {
+            DiscardCard(player, bestCardToDrop);
+        }
+    }
+
+    IEnumerator WaitAndFindBestCardSequence(List<Card> cards, bool isGetRemovableCard = true)
+    {
+        bool isFound = false;
+        AIBrainScript.instance.FindBestCardSequence(cards, (cardGroups, points, card) =>
+        {
+            bestCardGroups = cardGroups;
+            bestCardPoints = points;
+            bestCardToDrop = card;
+            isFound = true;
+        }, isGetRemovableCard);
+        yield return new WaitUntil(() => isFound);
+    }
+
+    void DiscardCard(Player player, Card card)
+    {
+        Debug.Log(player.playerCards.playerData.userName + " discards " + card.GetCardData().cardNumber + " " + card.GetCardData().cardIcon);
+        Timer.instance.StopTimer();
+        RemoveCard(player, card);
+        CardsManager.SetDiscardedCard(card.GetCardData());
+        Destroy(card.gameObject);
+        DragHandller.instance.SetPlayerAction(PlayerAction.NULL);
+        CardsManager.CheckAvailableCardsInDeck();
+        ChangeTurn();
+    }
+
+    void DeclareCards(Player player, Card card)
+    {
+        Debug.Log(player.playerCards.playerData.userName + " declares");
+        Timer.instance.StopTimer();
+        RemoveCard(player, card);
+        card.gameObject.SetActive(true);
+        card.SetSubmited(true);
+        card.ShowCardPicture(false);
+        card.SetLayer(1);
+        card.Move(tableCards[2].transform.position, GameConstants.CARD_MOVE_ANIMATION_DURATION);
+        player.playerCards.points = player == GetMyPlayerObject() ? AIBrainScript.CalculateCardPoints(myCardGroups).totalCardGroupPoint : 0;
+        StartCoroutine(WaitAndShowResult(player));
+    }
+
+    void RemoveCard(Player player, Card card)
+    {
+        player.availableCards.Remove(card);
+        if (player == GetMyPlayerObject())
+        {
+            foreach (Card selectedCard in GetSelectedCards())
+            {
+                selectedCard.UnSelectCard();
+            }
+            foreach (List<Card> group in myCardGroups)
+            {
+                group.Remove(card);
+            }
+            HideCardActionPopUps();
+            RefreshMyCards();
+        }
+    }
+
+    //a 0 point declaration wins, more is a wrong show; every other seat is scored by its best grouping
+    IEnumerator WaitAndShowResult(Player declarer)
+    {
+        gameState = InGameState.CARD_SUBMISSION;
+        DragHandller.instance.SetPlayerAction(PlayerAction.NULL);
+        Player myPlayer = GetMyPlayerObject();
+        foreach (Player player in allPlayers)
+        {
+            if (player == declarer || player.playerCards.isBlock)
+            {
+                continue;
+            }
+            if (player == myPlayer)
+            {
+                player.playerCards.points = AIBrainScript.CalculateCardPoints(myCardGroups).totalCardGroupPoint;
+            }
+            else
+            {
+                yield return WaitAndFindBestCardSequence(player.availableCards, false);
+                player.playerCards.points = bestCardPoints;
+            }
+        }
+        bool isWrongShow = declarer.playerCards.points > 0;
+        if (isWrongShow)
+        {
+            declarer.playerCards.points = GameConstants.MAX_CARDS_POINT;
+        }
+        Player winner = allPlayers.Where(player => !player.playerCards.isBlock).OrderBy(player => player.playerCards.points).First();
+        gameState = InGameState.RESULT;
+
+        PlayerProgressData progressData = GlobalGameManager.instance.GetPlayerPrgressData();
+        progressData.totalMatches[(int)roomData.gameType]++;
+        if (winner == myPlayer)
+        {
+            progressData.winMatches[(int)roomData.gameType]++;
+        }
+        GlobalGameManager.instance.SetPlayerProgressData(progressData, true);
+
+        string result = "";
+        string scores = "";
+        foreach (Player player in allPlayers)
+        {
+            string status = player.playerCards.isBlock ? "Drop" : (player == declarer && isWrongShow ? "Wrong Show" : (player == winner ? "Winner" : ""));
+            result += player.playerCards.playerData.userName + " : " + player.playerCards.points + " " + status + "\n";
+            scores += "  " + player.playerCards.playerData.userName + " " + player.playerCards.points;
+            player.seat.Find("Status").GetComponent<Text>().text = status;
+        }
+        scoreboard.Add("Game " + (scoreboard.Count + 1) + " :" + scores);
+        Debug.Log("Game result, winner = " + winner.playerCards.playerData.userName);
+        InGameUiManager.instance.ToggleScreen(InGameScreens.MessageScreen, false);
+        InGameUiManager.instance.ShowScreenMessage(InGameScreens.ResultScreen, result + "Winner : " + winner.playerCards.playerData.userName);
+    }
+
+    public void StartNextGame()
+    {
+        for (int i = 0; i < allCardsParent.childCount; i++)
+        {
+            Destroy(allCardsParent.GetChild(i).gameObject);
+        }
+        CardsManager.DestroyAllCardStrip();
+        StartOfflineGame();
+    }
+    #endregion
+
+    #region player actions
+    public void OnPlayerActionCompleted(PlayerAction playerAction, CardType cardType, Card card)
+    {
+        if (currentTurn != GlobalGameManager.USER_ID || gameState != InGameState.GAME_RUNNING)
+        {
+            return;
+        }
+        Player myPlayer = GetMyPlayerObject();
+        if (playerAction == PlayerAction.TakeCard)
+        {
+            CardData cardData = CardsManager.GetCardFrom(cardType);
+            if (cardData == null)
+            {
+                return;
+            }
+            if (cardType == CardType.DiscardedCard)
+            {
+                CardsManager.TakeOutDiscardedCard();
+            }
+            lastTakenCard = CardsManager.SpawnCard(cardsPrefab, tableCards[(int)cardType].transform, cardData, allCardsParent, 0, true);
+            isFirstDropAvailable = false;
+            myCardGroups.Add(new List<Card>() { lastTakenCard });
+            RefreshMyCards();
+            DragHandller.instance.SetPlayerAction(PlayerAction.PutCard);
+            UpdateCardActionPopUps();
+        }
+        else if (myPlayer.availableCards.Contains(card))
+        {
+            if (cardType == CardType.FinishCard)
+            {
+                DeclareCards(myPlayer, card);
+            }
+            else
+            {
+                DiscardCard(myPlayer, card);
+            }
+        }
+    }
+
+    public void OnSelectCard(Card card, PlayerAction playerAction)
+    {
+        if (isUserBlock || !CardsManager.ConvertInToSingleList(myCardGroups).Contains(card))
+        {
+            return;
+        }
+        if (card.IsSelected())
+        {
+            card.UnSelectCard();
+        }
+        else
+        {
+            card.SelectCard();
+        }
+        UpdateCardActionPopUps();
+    }
+
+    //the card joins the group of the card nearest to where it was dropped
+    public void OnCardDragComplete(Card card, Vector3 cardPos, int cardInitialLayer)
+    {
+        List<Card> myCards = CardsManager.ConvertInToSingleList(myCardGroups);
+        if (!myCards.Contains(card))
+        {
+            return;
+        }
+        Vector3 dropPos = card.transform.position;
+        Card nearestCard = myCards.Where(myCard => myCard != card).OrderBy(myCard => Math.Abs(myCard.transform.position.x - dropPos.x)).FirstOrDefault();
+        if (nearestCard != null && Math.Abs(dropPos.y - myCardsMidPos.y) < 2f)
+        {
+            myCardGroups.Find(group => group.Contains(card)).Remove(card);
+            List<Card> targetGroup = myCardGroups.Find(group => group.Contains(nearestCard));
+            int index = targetGroup.IndexOf(nearestCard);
+            targetGroup.Insert(dropPos.x > nearestCard.transform.position.x ? index + 1 : index, card);
+        }
+        RefreshMyCards();
+    }
+
+    public void GroupSelectedCards()
+    {
+        List<Card> selectedCards = GetSelectedCards();
+        if (selectedCards.Count < 2)
+        {
+            return;
+        }
+        foreach (List<Card> group in myCardGroups)
+        {
+            group.RemoveAll(card => selectedCards.Contains(card));
+        }
+        foreach (Card card in selectedCards)
+        {
+            card.UnSelectCard();
+        }
+        myCardGroups.Add(selectedCards);
+        HideCardActionPopUps();
+        RefreshMyCards();
+    }
+
+    public void SortCards()
+    {
+        if (myCardGroups.Count == 0 || isUserBlock)
+        {
+            return;
+        }
+        myCardGroups = CardsManager.AlignCard(myCardGroups);
+        RefreshMyCards();
+    }
+
+    //first drop before any card is taken, middle drop after
+    public void DropCards()
+    {
+        if (currentTurn != GlobalGameManager.USER_ID || gameState != InGameState.GAME_RUNNING || DragHandller.instance.playerAction != PlayerAction.TakeCard)
+        {
+            return;
+        }
+        Player myPlayer = GetMyPlayerObject();
+        myPlayer.playerCards.isBlock = true;
+        myPlayer.playerCards.isFirstDrop = isFirstDropAvailable;
+        myPlayer.playerCards.isMiddleDrop = !isFirstDropAvailable;
+        myPlayer.playerCards.points = int.Parse(isFirstDropAvailable ? roomData.firstDrop : roomData.middleDrop);
+        isUserBlock = true;
+        Timer.instance.StopTimer();
+        foreach (Card card in GetSelectedCards())
+        {
+            card.UnSelectCard();
+        }
+        HideCardActionPopUps();
+        RefreshMyCards();
+        myPlayer.ToggleFoldCard(true);
+        DragHandller.instance.SetPlayerAction(PlayerAction.NULL);
+        DragHandller.instance.ToggleDragging(false);
+        myPlayer.seat.Find("Status").GetComponent<Text>().text = "Drop";
+        InGameUiManager.instance.ShowScreenMessage(InGameScreens.MessageScreen, "You dropped : " + myPlayer.playerCards.points + " points. Wait for this game to end.");
+        ChangeTurn();
+    }
+
+    public void LeaveTable()
+    {
+        Debug.Log("Leaving the table");
+        gameState = InGameState.NULL;
+        Timer.instance.StopTimer();
+        GlobalGameManager.instance.LoadScene(GameScenes.MainMenu);
+        gameObject.SetActive(false);
+    }
+
+    public void FlushGameData(bool isGoToLobby)
+    {
+        Debug.Log("Flush game data");
+        PlayerPrefsData.SaveData(PrefsKey.PreviousMatchDetails, "");
+        GlobalGameManager.instance.TogglePreviousMatchStatus(false);
+        if (isGoToLobby)
+        {
+            LeaveTable();
+        }
+    }
+
+    public void SendOfflineChat(string receiverId, string s1, string s2, string emojiName)
+    {
+        Player player = allPlayers.Find(seatPlayer => seatPlayer.playerCards.playerData.socketId == receiverId);
+        if (player != null)
+        {
+            StartCoroutine(WaitAndShowEmoji(player.seat.Find("Emoji").GetComponent<Image>(), Array.Find(emojiSprites, sprite => sprite.name == emojiName)));
+        }
+    }
+
+    IEnumerator WaitAndShowEmoji(Image emojiImage, Sprite emojiSprite)
+    {
+        emojiImage.sprite = emojiSprite;
+        emojiImage.gameObject.SetActive(true);
+        yield return new WaitForSeconds(GameConstants.TABLE_NOTIFICATION_DELAY);
+        emojiImage.gameObject.SetActive(false);
+    }
+    #endregion
+
+    #region helping functions
+    void RefreshMyCards()
+    {
+        Player myPlayer = GetMyPlayerObject();
+        myCardGroups.RemoveAll(group => group.Count == 0);
+        myPlayer.availableCards = CardsManager.ConvertInToSingleList(myCardGroups);
+        myPlayer.totalCardGroups = myCardGroups.Count;
+        CardsManager.SetCardGroupPos(myCardGroups, myCardsMidPos, myPlayer.availableCards.Count);
+    }
+
+    void UpdateCardActionPopUps()
+    {
+        int selectedCount = GetSelectedCards().Count;
+        InGameUiManager.instance.ToggleScreen(InGameScreens.DiscardPopUp, selectedCount == 1 && DragHandller.instance.playerAction == PlayerAction.PutCard);
+        InGameUiManager.instance.ToggleScreen(InGameScreens.GroupPopUp, selectedCount > 1);
+    }
+
+    public void HideCardActionPopUps()
+    {
+        InGameUiManager.instance.ToggleScreen(InGameScreens.DiscardPopUp, false);
+        InGameUiManager.instance.ToggleScreen(InGameScreens.GroupPopUp, false);
+    }
+
+    public void ToggleCardHighLight(bool isShow, CardType cardType, bool isShowAll = false)
+    {
+        tableCards[1].transform.Find("HighLight").gameObject.SetActive(isShow && (isShowAll || cardType == CardType.DiscardedCard));
+        tableCards[2].transform.Find("HighLight").gameObject.SetActive(isShow && (isShowAll || cardType == CardType.FinishCard));
+    }
+
+    List<Card> GetSelectedCards()
+    {
+        return CardsManager.ConvertInToSingleList(myCardGroups).FindAll(card => card.IsSelected());
+    }
+
+    public Card GetSelectedCard()
+    {
+        List<Card> selectedCards = GetSelectedCards();
+        return selectedCards.Count == 1 ? selectedCards[0] : null;
+    }
+
+    Player GetPlayer(int userId)
+    {
+        return allPlayers.Find(player => player.playerCards.playerData.userId == userId);
+    }
+
+    public Player GetMyPlayerObject()
+    {
+        return GetPlayer(GlobalGameManager.USER_ID);
+    }
+
+    public List<Player> GetAllPlayers()
+    {
+        return allPlayers;
+    }
+
+    public int GetCurrentTurn()
+    {
+        return currentTurn;
+    }
+
+    public bool IsUserBlock()
+    {
+        return isUserBlock;
+    }
+
+    public string GetOpponentId()
+    {
+        return allPlayers.Count > 1 ? allPlayers[1].playerCards.playerData.socketId : "";
+    }
+
+    public string GetScoreboard()
+    {
+        return scoreboard.Count == 0 ? "No game finished yet" : string.Join("\n", scoreboard);
+    }
+
+    public string[] GetBotsName(int playerCount)
+    {
+        string[] botsName = new string[playerCount];
+        int startIndex = UnityEngine.Random.Range(0, BOTS_NAME.Length);
+        for (int i = 0; i < playerCount; i++)
+        {
+            botsName[i] = BOTS_NAME[(startIndex + i) % BOTS_NAME.Length];
+        }
+        return botsName;
+    }
+    #endregion
+}
