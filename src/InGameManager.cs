@@ -160,9 +160,13 @@ public class InGameManager : MonoBehaviour
     IEnumerator PlayComputerTurn(Player player)
     {
         yield return new WaitForSeconds(1f);
-        yield return WaitAndFindBestCardSequence(new List<Card>(player.availableCards) { tableCards[1].GetComponent<Card>() });
+        // the card in front may be dropped by the search: the open card helps when another one is dropped
+        Card openCard = tableCards[1].GetComponent<Card>();
+        List<Card> cards = new List<Card>(player.availableCards);
+        cards.Insert(0, openCard);
+        yield return WaitAndFindBestCardSequence(cards);
         CardData cardData = null;
-        if (bestCardPoints < player.playerCards.points)
+        if (bestCardPoints < player.playerCards.points && bestCardToDrop != openCard)
         {
             cardData = CardsManager.GetCardFrom(CardType.DiscardedCard);
             if (cardData != null)
@@ -181,7 +185,7 @@ public class InGameManager : MonoBehaviour
         }
         Card takenCard = CardsManager.SpawnCard(cardsPrefab, cardsAnimationStartPos, cardData, allCardsParent);
         takenCard.gameObject.SetActive(false);
-        player.availableCards.Add(takenCard);
+        player.availableCards.Insert(0, takenCard);
         yield return WaitAndFindBestCardSequence(player.availableCards);
         if (gameState != InGameState.GAME_RUNNING)
         {

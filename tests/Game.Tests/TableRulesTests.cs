@@ -1,0 +1,111 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+// Issue 8: the rules the table rests on, one test per group.
+public class TableRulesTests
+{
+    static void Open(CardNumber wildJoker)
+    {
+        Table.Open(10);
+        CardsManager.SetWildJokerCard(new CardData { cardNumber = wildJoker, cardIcon = CardIcon.CLUB });
+    }
+
+    static string Names(List<Card> cards) => string.Join(" ", cards.Select(card => card.GetCardData().cardNumber + "" + card.GetCardData().cardIcon));
+
+    [Fact]
+    public void GroupsAndPoints()
+    {
+        Open(CardNumber.FIVE);
+        Assert.True(AIBrainScript.IsPureSequence(Table.Cards("3H 4H 2H")));
+        Assert.True(AIBrainScript.IsPureSequence(Table.Cards("QS AS KS")));
+        Assert.False(AIBrainScript.IsPureSequence(Table.Cards("3H 4H 6H")));
+        Assert.False(AIBrainScript.IsPureSequence(Table.Cards("3H 4S 2H")));
+        Assert.False(AIBrainScript.IsPureSequence(Table.Cards("3H 4H JK")));
+        Assert.True(AIBrainScript.IsImPureSequence(Table.Cards("3H 4H JK")));
+        Assert.True(AIBrainScript.IsImPureSequence(Table.Cards("3H 5D 4H")));
+        Assert.False(AIBrainScript.IsImPureSequence(Table.Cards("3H 5D 6H")));
+        Assert.False(AIBrainScript.IsImPureSequence(Table.Cards("3H 4H 6H")));
+        Assert.True(AIBrainScript.IsSet(Table.Cards("7H 7S 7D")));
+        Assert.True(AIBrainScript.IsSet(Table.Cards("7H 7S 5C")));
+        Assert.False(AIBrainScript.IsSet(Table.Cards("7H 7H 7D")));
+        Assert.False(AIBrainScript.IsSet(Table.Cards("JK 5S 5H")));
+        Assert.True(AIBrainScript.IsImPureSequence(Table.Cards("JK 5S 5H")));
+
+        List<List<Card>> noPure = new List<List<Card>> { Table.Cards("7H 7S 7D"), Table.Cards("KH 2C") };
+        Assert.Equal(33, AIBrainScript.CalculateCardPoints(noPure).totalCardGroupPoint);
+        List<List<Card>> onePure = new List<List<Card>> { Table.Cards("2S 3S 4S"), Table.Cards("7H 7S 7D"), Table.Cards("KH 5C") };
+        Assert.Equal(31, AIBrainScript.CalculateCardPoints(onePure).totalCardGroupPoint);
+        List<List<Card>> valid = new List<List<Card>> { Table.Cards("2S 3S 4S"), Table.Cards("9H JK JH"), Table.Cards("7H 7S 7D"), Table.Cards("KH KS 5C") };
+        CardGroupData data = AIBrainScript.CalculateCardPoints(valid);
+        Assert.Equal(0, data.totalCardGroupPoint);
+        Assert.Equal(new[] { CardsGroupType.PURE_SEQUENCE, CardsGroupType.IMPURE_SEQUENCE, CardsGroupType.SET, CardsGroupType.SET }, data.cardGroupType);
+        valid.Add(Table.Cards("AH 9D"));
+        Assert.Equal(19, AIBrainScript.CalculateCardPoints(valid).totalCardGroupPoint);
+    }
+
+    [Fact]
+    public void SortCardAcesLowAndHigh()
+    {
+        Open(CardNumber.KING);
+        Assert.Equal("TWOSPADES THREESPADES FOURSPADES", Names(CardsManager.SortCard(Table.Cards("4S 2S 3S"), true)));
+        Assert.Equal("ACESPADES TWOSPADES THREESPADES", Names(CardsManager.SortCard(Table.Cards("3S AS 2S"), true)));
+        Assert.Equal("QUEENSPADES KINGSPADES ACESPADES", Names(CardsManager.SortCard(Table.Cards("AS QS KS"), true)));
+        Assert.Equal("ACEHEART KINGHEART QUEENHEART", Names(CardsManager.SortCard(Table.Cards("KH AH QH"), false)));
+        Assert.Equal("ACECLUB ACESPADES TWOHEART THREEHEART", Names(CardsManager.SortCard(Table.Cards("3H AS 2H AC"), true)));
+    }
+
+    [Fact]
+    public void CountCardsDistance()
+    {
+        Open(CardNumber.KING);
+        Assert.Equal(0, CardsManager.CountCardsDistance(CardNumber.THREE, CardNumber.FOUR));
+        Assert.Equal(2, CardsManager.CountCardsDistance(CardNumber.THREE, CardNumber.SIX));
+        Assert.Equal(13, CardsManager.CountCardsDistance(CardNumber.NINE, CardNumber.NINE));
+        Assert.Equal(0, CardsManager.CountCardsDistance(CardNumber.ACE, CardNumber.TWO));
+        Assert.Equal(11, CardsManager.CountCardsDistance(CardNumber.TWO, CardNumber.ACE));
+        Assert.Equal(0, CardsManager.CountCardsDistance(CardNumber.KING, CardNumber.ACE));
+        Assert.Equal(4, CardsManager.CountCardsDistance(CardNumber.EIGHT, CardNumber.KING));
+    }
+
+    [Fact]
+    public void CreateCardGroup()
+    {
+        Open(CardNumber.KING);
+        List<Card> cards = Table.Cards(Table.VALID_HAND);
+        Assert.Equal(new[] { 4, 3, 3, 3 }, CardsManager.CreateCardGroup(cards, 4).Select(group => group.Count));
+        Assert.Equal(new[] { 5, 4, 4 }, CardsManager.CreateCardGroup(cards, 3).Select(group => group.Count));
+        Assert.Equal(cards, CardsManager.ConvertInToSingleList(CardsManager.CreateCardGroup(cards, 3)));
+        Assert.Equal(new[] { 3, 3, 3, 3 }, CardsManager.CreateCardGroup(cards.Take(12).ToList(), 4).Select(group => group.Count));
+    }
+
+    [Fact]
+    public void SpriteIndexRoundTrip()
+    {
+        Open(CardNumber.KING);
+        string[] suits = { "club", "diamond", "heart", "spade" };
+        for (int i = 0; i < 52; i++)
+        {
+            CardData data = CardsManager.getCardDataBySpriteIndex(i);
+            Assert.Same(data.cardsSprite, CardsManager.GetCardSprite(data));
+            Assert.StartsWith(i.ToString("00") + "_" + suits[(int)data.cardIcon] + "_" + data.cardNumber.ToString().ToLower(), data.cardsSprite.name);
+        }
+        CardData joker = CardsManager.getCardDataBySpriteIndex(52);
+        Assert.Equal(CardNumber.JOKER, joker.cardNumber);
+        Assert.Same(CardsManager.instance.jokerCardSprite, CardsManager.GetCardSprite(joker));
+    }
+
+    [Fact]
+    public void JokerCards()
+    {
+        Open(CardNumber.SEVEN);
+        Assert.True(CardsManager.IsJokerCard(Table.Data("7S")));
+        Assert.True(CardsManager.IsJokerCard(Table.Data("7H")));
+        Assert.True(CardsManager.IsJokerCard(Table.Data("JK")));
+        Assert.False(CardsManager.IsJokerCard(Table.Data("8S")));
+        Assert.False(CardsManager.IsJokerCard(Table.Data("AS")));
+        CardsManager.SetWildJokerCard(Table.Data("JK"));
+        Assert.True(CardsManager.IsJokerCard(Table.Data("AS")));
+        Assert.False(CardsManager.IsJokerCard(Table.Data("7S")));
+    }
+}
