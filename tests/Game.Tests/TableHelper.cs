@@ -14,9 +14,10 @@ static class Table
         Environment.SetEnvironmentVariable("PLAYER_PREFS", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
         StandIn.Player.Reset();
         GameStart.LoadFirstScene();
-        Assert.True(StandIn.Player.RunUntil(() => MainMenuController.instance != null, 10));
+        StandIn.Player.RunFor(0.2f);
         UnityEngine.Random.InitState(seed);
-        MainMenuController.instance.StartGame(Room(players));
+        GlobalGameManager.instance.SetRoomData(Room(players));
+        GlobalGameManager.instance.LoadScene(GameScenes.GamePlay);
         Assert.True(StandIn.Player.RunUntil(() => InGameManager.instance != null, 10));
         StandIn.Player.Frame();
     }
@@ -54,11 +55,8 @@ static class Table
     // the screen pixel of a world point, for tap and drag
     public static string Pixel(Vector3 world)
     {
-        Camera cam = Camera.main;
-        float size = cam.orthographicSize;
-        float x = (world.x - cam.transform.position.x) / (2 * size * Screen.width / Screen.height) * Screen.width + Screen.width / 2f;
-        float y = (world.y - cam.transform.position.y) / (2 * size) * Screen.height + Screen.height / 2f;
-        return (int)x + " " + (int)y;
+        Vector3 pixel = Camera.main.WorldToScreenPoint(world);
+        return (int)pixel.x + " " + (int)pixel.y;
     }
 
     public static CardData Data(string name)

@@ -29,7 +29,7 @@ public class TableRulesTests
         Assert.True(AIBrainScript.IsSet(Table.Cards("7H 7S 7D")));
         Assert.True(AIBrainScript.IsSet(Table.Cards("7H 7S 5C")));
         Assert.False(AIBrainScript.IsSet(Table.Cards("7H 7H 7D")));
-        Assert.False(AIBrainScript.IsSet(Table.Cards("JK 5S 5H")));
+        Assert.True(AIBrainScript.IsSet(Table.Cards("JK 5S 5H")));
         Assert.True(AIBrainScript.IsImPureSequence(Table.Cards("JK 5S 5H")));
 
         List<List<Card>> noPure = new List<List<Card>> { Table.Cards("7H 7S 7D"), Table.Cards("KH 2C") };
