@@ -192,6 +192,12 @@ public class InGameManager : MonoBehaviour
             yield break;
         }
 
+        // at the points cap no grouping helps: the card to drop is chosen at random, jokers kept
+        if (bestCardPoints >= GameConstants.MAX_CARDS_POINT)
+        {
+            List<Card> discardableCards = player.availableCards.FindAll(card => !CardsManager.IsJokerCard(card.GetCardData()));
+            bestCardToDrop = AIBrainScript.ChooseRightCard(bestCardToDrop, AIBrainScript.GetDiscardableCard(discardableCards), discardableCards);
+        }
         // melds first, the rest by suit and number, so that the next search finds them side by side
         List<Card> melds = bestCardGroups == null ? new List<Card>() : bestCardGroups.Where(group => CardsManager.GetGroupType(group) != CardsGroupType.NORMAL).SelectMany(group => group).ToList();
         if (!player.availableCards.Contains(bestCardToDrop))
