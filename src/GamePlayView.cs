@@ -1,6 +1,5 @@
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 //the GamePlay prefab: table, seats, card and strip prefabs, in-game screens, placeholder sprites
@@ -85,10 +84,7 @@ public static class GamePlayView
             seat.gameObject.SetActive(false);
             inGameManager.seats[i] = seat;
         }
-        foreach (InGameUiEvents uiEvent in new[] { InGameUiEvents.Sort, InGameUiEvents.Drop, InGameUiEvents.Chat, InGameUiEvents.Scoreboard, InGameUiEvents.Settings, InGameUiEvents.Leave_Room })
-        {
-            EventButton(canvas, "Buttons/" + uiEvent, uiEvent);
-        }
+        Buttons(canvas, "Buttons", InGameUiEvents.Sort, InGameUiEvents.Drop, InGameUiEvents.Chat, InGameUiEvents.Scoreboard, InGameUiEvents.Settings, InGameUiEvents.Leave_Room);
 
         inGameUiManager.screens = new GameObject[System.Enum.GetNames(typeof(InGameScreens)).Length];
         inGameUiManager.screens[(int)InGameScreens.Loading] = MessageScreen("Loading", "Loading...");
@@ -96,21 +92,10 @@ public static class GamePlayView
         inGameUiManager.screens[(int)InGameScreens.MessageScreen] = MessageScreen("MessageScreen", "");
         inGameUiManager.screens[(int)InGameScreens.Scoreboard] = MessageScreen("Scoreboard", "");
         inGameUiManager.screens[(int)InGameScreens.Settings] = MessageScreen("Settings", "");
-        GameObject discardPopUp = MessageScreen("DiscardPopUp", null);
-        EventButton(discardPopUp.transform, "Discard", InGameUiEvents.Discard);
-        EventButton(discardPopUp.transform, "Finish", InGameUiEvents.Finish);
-        inGameUiManager.screens[(int)InGameScreens.DiscardPopUp] = discardPopUp;
-        GameObject groupPopUp = MessageScreen("GroupPopUp", null);
-        EventButton(groupPopUp.transform, "Group", InGameUiEvents.Group);
-        inGameUiManager.screens[(int)InGameScreens.GroupPopUp] = groupPopUp;
-        GameObject resultScreen = MessageScreen("ResultScreen", "");
-        EventButton(resultScreen.transform, "Next", InGameUiEvents.Next);
-        EventButton(resultScreen.transform, "GoToLobby", InGameUiEvents.GoToLobby);
-        inGameUiManager.screens[(int)InGameScreens.ResultScreen] = resultScreen;
-        GameObject leavePopUp = MessageScreen("LeavePopUp", "Do you want to leave the table?");
-        EventButton(leavePopUp.transform, "Yes", InGameUiEvents.QuitGame);
-        EventButton(leavePopUp.transform, "No", InGameUiEvents.Leave_Room);
-        inGameUiManager.screens[(int)InGameScreens.LeavePopUp] = leavePopUp;
+        inGameUiManager.screens[(int)InGameScreens.DiscardPopUp] = Buttons(MessageScreen("DiscardPopUp", null).transform, null, InGameUiEvents.Discard, InGameUiEvents.Finish);
+        inGameUiManager.screens[(int)InGameScreens.GroupPopUp] = Buttons(MessageScreen("GroupPopUp", null).transform, null, InGameUiEvents.Group);
+        inGameUiManager.screens[(int)InGameScreens.ResultScreen] = Buttons(MessageScreen("ResultScreen", "").transform, null, InGameUiEvents.Next, InGameUiEvents.GoToLobby);
+        inGameUiManager.screens[(int)InGameScreens.LeavePopUp] = Buttons(MessageScreen("LeavePopUp", "Do you want to leave the table?").transform, null, InGameUiEvents.QuitGame, InGameUiEvents.Leave_Room);
         inGameUiManager.screens[(int)InGameScreens.Emoji] = EmojiScreen();
         return root;
     }
@@ -163,10 +148,10 @@ public static class GamePlayView
         SetField(emojiScript, "normalContainer", ViewBuilder.Make(screen.transform, "Normal").transform);
         SetField(emojiScript, "popularContainer", ViewBuilder.Make(screen.transform, "Popular").transform);
         SetField(emojiScript, "emojiObj", emojiButton);
-        SetField(emojiScript, "checkMark", ViewBuilder.Make<Image>(screen.transform, "ForAll/CheckMark").gameObject);
+        SetField(emojiScript, "checkMark", ViewBuilder.Make<Image>(screen.transform, "forAll/CheckMark").gameObject);
         SetField(emojiScript, "coinsText", ViewBuilder.Make<Text>(screen.transform, "Coins"));
-        Button(screen.transform, "Close", () => Object.FindObjectOfType<EmojiScript>().OnClickOnButton("close"));
-        Button(screen.transform, "ForAll", () => Object.FindObjectOfType<EmojiScript>().OnClickOnButton("forAll"));
+        ViewBuilder.Make<Text>(screen.transform, "close/Text").text = "Close";
+        ViewBuilder.Make<Text>(screen.transform, "forAll/Text").text = "For all";
         return screen;
     }
 
@@ -180,15 +165,14 @@ public static class GamePlayView
         return screen;
     }
 
-    static void EventButton(Transform parent, string path, InGameUiEvents uiEvent)
+    // buttons named by the event they send: call InGameUiManager HandleUiEvents <name>
+    static GameObject Buttons(Transform parent, string path, params InGameUiEvents[] uiEvents)
     {
-        Button(parent, path, () => InGameUiManager.instance.HandleUiEvents(uiEvent));
-    }
-
-    static void Button(Transform parent, string path, UnityAction action)
-    {
-        ViewBuilder.Make<Button>(parent, path).onClick.AddListener(action);
-        ViewBuilder.Make<Text>(parent, path + "/Text").text = path.Substring(path.LastIndexOf('/') + 1);
+        foreach (InGameUiEvents uiEvent in uiEvents)
+        {
+            ViewBuilder.Make<Text>(parent, (path == null ? "" : path + "/") + uiEvent + "/Text").text = uiEvent.ToString();
+        }
+        return parent.gameObject;
     }
 
     static Sprite[] Sprites(string name)
