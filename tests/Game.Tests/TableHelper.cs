@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,23 +8,36 @@ using Xunit;
 // The start's scene with an offline table, and short ways to name cards ("10H", "AS", "JK").
 static class Table
 {
-    public static void Open(int seed, int players = 2)
+    // the start's scene; a two-seat table is chosen on the offline rooms list, a bigger one by the row's call
+    public static TestGame Open(int seed, int players = 2)
     {
-        Environment.SetEnvironmentVariable("PLAYER_PREFS", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
-        StandIn.Player.Reset();
-        GameStart.LoadFirstScene();
-        StandIn.Player.RunFor(0.2f);
+        TestGame game = new TestGame().Boot();
+        Assert.True(TestGame.Until(() => TestGame.Showing(RegistrationScreens.LOGIN)));
+        RegistrationManager.instance.HandleUiEvents(RegistrationButtonEvents.ClOSE_POPUP);
+        Assert.True(TestGame.Until(() => !TestGame.Menu.IsButtonLock()));
+        TestGame.Menu.HandleUiEvents(MainMenuButtonEvent.HOME);
+        Assert.True(TestGame.Until(() => MainMenuRoomHandller.instance != null));
+        MainMenuRoomHandller.instance.OnChangeMode((int)GameMode.OFFLINE);
+        Assert.True(TestGame.Until(() => MainMenuRoomHandller.instance.roomsContainer.childCount > 0));
         UnityEngine.Random.InitState(seed);
-        GlobalGameManager.instance.SetRoomData(Room(players));
-        GlobalGameManager.instance.LoadScene(GameScenes.GamePlay);
-        Assert.True(StandIn.Player.RunUntil(() => InGameManager.instance != null, 10));
+        if (players == 2)
+        {
+            MainMenuRoomHandller.instance.roomsContainer.GetChild(0).GetComponent<Button>().onClick.Invoke();
+        }
+        else
+        {
+            TestGame.Menu.StartGame(Room(players));
+        }
+        Assert.True(TestGame.Until(() => InGameManager.instance != null));
         StandIn.Player.Frame();
+        return game;
     }
 
-    public static void Deal(int seed, int players = 2)
+    public static TestGame Deal(int seed, int players = 2)
     {
-        Open(seed, players);
-        Assert.True(StandIn.Player.RunUntil(() => Points.StartsWith("Points"), 30));
+        TestGame game = Open(seed, players);
+        Assert.True(TestGame.Until(() => Points.StartsWith("Points"), 30));
+        return game;
     }
 
     public static RoomData Room(int players) => new RoomData

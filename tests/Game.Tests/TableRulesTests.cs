@@ -5,10 +5,11 @@ using Xunit;
 // Issue 8: the rules the table rests on, one test per group.
 public class TableRulesTests
 {
-    static void Open(CardNumber wildJoker)
+    static TestGame Open(CardNumber wildJoker)
     {
-        Table.Open(10);
+        TestGame game = Table.Open(10);
         CardsManager.SetWildJokerCard(new CardData { cardNumber = wildJoker, cardIcon = CardIcon.CLUB });
+        return game;
     }
 
     static string Names(List<Card> cards) => string.Join(" ", cards.Select(card => card.GetCardData().cardNumber + "" + card.GetCardData().cardIcon));
@@ -16,7 +17,7 @@ public class TableRulesTests
     [Fact]
     public void GroupsAndPoints()
     {
-        Open(CardNumber.FIVE);
+        using TestGame game = Open(CardNumber.FIVE);
         Assert.True(AIBrainScript.IsPureSequence(Table.Cards("3H 4H 2H")));
         Assert.True(AIBrainScript.IsPureSequence(Table.Cards("QS AS KS")));
         Assert.False(AIBrainScript.IsPureSequence(Table.Cards("3H 4H 6H")));
@@ -47,7 +48,7 @@ public class TableRulesTests
     [Fact]
     public void SortCardAcesLowAndHigh()
     {
-        Open(CardNumber.KING);
+        using TestGame game = Open(CardNumber.KING);
         Assert.Equal("TWOSPADES THREESPADES FOURSPADES", Names(CardsManager.SortCard(Table.Cards("4S 2S 3S"), true)));
         Assert.Equal("ACESPADES TWOSPADES THREESPADES", Names(CardsManager.SortCard(Table.Cards("3S AS 2S"), true)));
         Assert.Equal("QUEENSPADES KINGSPADES ACESPADES", Names(CardsManager.SortCard(Table.Cards("AS QS KS"), true)));
@@ -58,7 +59,7 @@ public class TableRulesTests
     [Fact]
     public void CountCardsDistance()
     {
-        Open(CardNumber.KING);
+        using TestGame game = Open(CardNumber.KING);
         Assert.Equal(0, CardsManager.CountCardsDistance(CardNumber.THREE, CardNumber.FOUR));
         Assert.Equal(2, CardsManager.CountCardsDistance(CardNumber.THREE, CardNumber.SIX));
         Assert.Equal(13, CardsManager.CountCardsDistance(CardNumber.NINE, CardNumber.NINE));
@@ -71,7 +72,7 @@ public class TableRulesTests
     [Fact]
     public void CreateCardGroup()
     {
-        Open(CardNumber.KING);
+        using TestGame game = Open(CardNumber.KING);
         List<Card> cards = Table.Cards(Table.VALID_HAND);
         Assert.Equal(new[] { 4, 3, 3, 3 }, CardsManager.CreateCardGroup(cards, 4).Select(group => group.Count));
         Assert.Equal(new[] { 5, 4, 4 }, CardsManager.CreateCardGroup(cards, 3).Select(group => group.Count));
@@ -82,7 +83,7 @@ public class TableRulesTests
     [Fact]
     public void SpriteIndexRoundTrip()
     {
-        Open(CardNumber.KING);
+        using TestGame game = Open(CardNumber.KING);
         string[] suits = { "club", "diamond", "heart", "spade" };
         for (int i = 0; i < 52; i++)
         {
@@ -98,7 +99,7 @@ public class TableRulesTests
     [Fact]
     public void JokerCards()
     {
-        Open(CardNumber.SEVEN);
+        using TestGame game = Open(CardNumber.SEVEN);
         Assert.True(CardsManager.IsJokerCard(Table.Data("7S")));
         Assert.True(CardsManager.IsJokerCard(Table.Data("7H")));
         Assert.True(CardsManager.IsJokerCard(Table.Data("JK")));

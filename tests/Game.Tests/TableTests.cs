@@ -8,7 +8,7 @@ public class TableTests
     [Fact]
     public void StartOfflineGame()
     {
-        Table.Deal(1, 3);
+        using TestGame game = Table.Deal(1, 3);
         Assert.Equal(13, Table.Hand.Count);
         Assert.All(Table.Hand, card => Assert.Equal(card.GetCardData().cardsSprite, card.GetComponent<SpriteRenderer>().sprite));
         Assert.Equal(CardsManager.GetWildJokerCard().cardsSprite, Table.Slot(CardType.WILD_JOKER_CARD).GetComponent<SpriteRenderer>().sprite);
@@ -25,7 +25,7 @@ public class TableTests
     [Fact]
     public void PlayerTurnAndTimeOut()
     {
-        Table.Deal(2);
+        using TestGame game = Table.Deal(2);
         Table.WaitMyTurn();
         Table.Console("tap " + Table.Pixel(Table.Slot(CardType.Stack).transform.position));
         Assert.Equal(14, Table.Hand.Count);
@@ -44,7 +44,7 @@ public class TableTests
     [Fact]
     public void ComputerPlayerDeclaresAndWins()
     {
-        Table.Deal(3);
+        using TestGame game = Table.Deal(3);
         Table.Rig(Table.Bot.availableCards, Table.VALID_HAND);
         if (Table.IsMyTurn)
         {
@@ -62,7 +62,7 @@ public class TableTests
     [Fact]
     public void GroupSortAndMoveCards()
     {
-        Table.Deal(4);
+        using TestGame game = Table.Deal(4);
         Card first = Table.Hand[0], last = Table.Hand[12];
         InGameManager.instance.OnSelectCard(first, DragHandller.instance.playerAction);
         InGameManager.instance.OnSelectCard(last, DragHandller.instance.playerAction);
@@ -84,7 +84,7 @@ public class TableTests
     [Fact]
     public void DeclareNextAndLobby()
     {
-        Table.Deal(5);
+        using TestGame game = Table.Deal(5);
         Table.WaitMyTurn();
         DragHandller.instance.OnClickOnCard(CardType.Stack);
         Table.Rig(Table.Hand, Table.VALID_HAND + " 9H");
@@ -112,7 +112,7 @@ public class TableTests
     [Fact]
     public void DropFoldsCardsAndPeek()
     {
-        Table.Deal(6, 3);
+        using TestGame game = Table.Deal(6, 3);
         Table.WaitMyTurn();
         InGameUiManager.instance.HandleUiEvents(InGameUiEvents.Drop);
         Assert.True(InGameManager.instance.IsUserBlock());
@@ -127,7 +127,7 @@ public class TableTests
     [Fact]
     public void LowStackShufflesDiscards()
     {
-        Table.Deal(7);
+        using TestGame game = Table.Deal(7);
         Table.WaitMyTurn();
         DragHandller.instance.OnClickOnCard(CardType.Stack);
         while (CardsManager.GetCardFrom(CardType.Stack) != null) { }
@@ -140,7 +140,7 @@ public class TableTests
     [Fact]
     public void EmojiShowsAtReceiverSeat()
     {
-        Table.Deal(8);
+        using TestGame game = Table.Deal(8);
         InGameUiManager.instance.HandleUiEvents(InGameUiEvents.Chat);
         StandIn.Player.RunFor(0.2f);
         Assert.Equal(Table.Bot.playerCards.playerData.socketId, InGameManager.instance.emojiRecieverID);
@@ -155,7 +155,7 @@ public class TableTests
     [Fact]
     public void LeaveResumeAndQuit()
     {
-        Table.Deal(9);
+        using TestGame game = Table.Deal(9);
         InGameUiManager.instance.HandleUiEvents(InGameUiEvents.Leave_Room);
         Assert.True(Table.IsOpen(InGameScreens.LeavePopUp));
         InGameUiManager.instance.HandleUiEvents(InGameUiEvents.QuitGame);
