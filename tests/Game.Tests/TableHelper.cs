@@ -8,14 +8,22 @@ using Xunit;
 // The start's scene with an offline table, and short ways to name cards ("10H", "AS", "JK").
 static class Table
 {
-    // the start's scene; a two-seat table is chosen on the offline rooms list, a bigger one by the row's call
-    public static TestGame Open(int seed, int players = 2)
+    // the start's scene, as a new player or one signed in before; a two-seat table is chosen on the
+    // offline rooms list, a bigger one by the row's call
+    public static TestGame Open(int seed, int players = 2, string mobile = null, string password = null)
     {
-        TestGame game = new TestGame().Boot();
-        Assert.True(TestGame.Until(() => TestGame.Showing(RegistrationScreens.LOGIN)));
-        RegistrationManager.instance.HandleUiEvents(RegistrationButtonEvents.ClOSE_POPUP);
-        Assert.True(TestGame.Until(() => !TestGame.Menu.IsButtonLock()));
-        TestGame.Menu.HandleUiEvents(MainMenuButtonEvent.HOME);
+        TestGame game = new TestGame().Boot(mobile, password);
+        if (mobile == null)
+        {
+            Assert.True(TestGame.Until(() => TestGame.Showing(RegistrationScreens.LOGIN)));
+            RegistrationManager.instance.HandleUiEvents(RegistrationButtonEvents.ClOSE_POPUP);
+            Assert.True(TestGame.Until(() => !TestGame.Menu.IsButtonLock()));
+            TestGame.Menu.HandleUiEvents(MainMenuButtonEvent.HOME);
+        }
+        else
+        {
+            Assert.True(TestGame.Until(() => game.Output.Contains("Response of GetPlayerProgressData"), 15));
+        }
         Assert.True(TestGame.Until(() => MainMenuRoomHandller.instance != null));
         MainMenuRoomHandller.instance.OnChangeMode((int)GameMode.OFFLINE);
         Assert.True(TestGame.Until(() => MainMenuRoomHandller.instance.roomsContainer.childCount > 0));
@@ -33,9 +41,9 @@ static class Table
         return game;
     }
 
-    public static TestGame Deal(int seed, int players = 2)
+    public static TestGame Deal(int seed, int players = 2, string mobile = null, string password = null)
     {
-        TestGame game = Open(seed, players);
+        TestGame game = Open(seed, players, mobile, password);
         Assert.True(TestGame.Until(() => Points.StartsWith("Points"), 30));
         return game;
     }

@@ -84,15 +84,17 @@ public class TableTests
     [Fact]
     public void DeclareNextAndLobby()
     {
-        using TestGame game = Table.Deal(5);
+        using TestGame game = Table.Deal(5, 2, "9876500001", "asha1234");
+        PlayerProgressData progress = GlobalGameManager.instance.GetPlayerPrgressData();
+        int played = progress.totalMatches[(int)GameType.POINT], won = progress.winMatches[(int)GameType.POINT];
         Table.WaitMyTurn();
         DragHandller.instance.OnClickOnCard(CardType.Stack);
         Table.Rig(Table.Hand, Table.VALID_HAND + " 9H");
         StandIn.Player.RunFor(0.5f);
         Table.Console("drag " + Table.Pixel(Table.Hand[13].transform.position) + " " + Table.Pixel(Table.Slot(CardType.FinishCard).transform.position));
         Assert.True(StandIn.Player.RunUntil(() => Table.IsOpen(InGameScreens.ResultScreen), 10));
-        Assert.EndsWith("Winner : " + Table.Me.playerCards.playerData.userName, Table.ScreenText(InGameScreens.ResultScreen));
-        Assert.Equal(1, GlobalGameManager.instance.GetPlayerPrgressData().winMatches[(int)GameType.POINT]);
+        Assert.EndsWith("Winner : Asha Verma", Table.ScreenText(InGameScreens.ResultScreen));
+        Assert.Equal(won + 1, GlobalGameManager.instance.GetPlayerPrgressData().winMatches[(int)GameType.POINT]);
 
         InGameUiManager.instance.HandleUiEvents(InGameUiEvents.Next);
         Assert.True(StandIn.Player.RunUntil(() => Table.Points.StartsWith("Points") && Table.Hand.Count == 13, 30));
@@ -101,11 +103,14 @@ public class TableTests
         InGameManager.instance.OnSelectCard(Table.Hand[0], PlayerAction.PutCard);
         InGameUiManager.instance.HandleUiEvents(InGameUiEvents.Finish);
         Assert.True(StandIn.Player.RunUntil(() => Table.IsOpen(InGameScreens.ResultScreen), 10));
-        Assert.Contains(Table.Me.playerCards.playerData.userName + " : 80 Wrong Show", Table.ScreenText(InGameScreens.ResultScreen));
-        Assert.Equal(2, GlobalGameManager.instance.GetPlayerPrgressData().totalMatches[(int)GameType.POINT]);
+        Assert.Contains("Asha Verma : 80 Wrong Show", Table.ScreenText(InGameScreens.ResultScreen));
+        Assert.Equal(played + 2, GlobalGameManager.instance.GetPlayerPrgressData().totalMatches[(int)GameType.POINT]);
 
         InGameUiManager.instance.HandleUiEvents(InGameUiEvents.GoToLobby);
-        Assert.True(StandIn.Player.RunUntil(() => InGameManager.instance == null && MainMenuController.instance != null, 10));
+        int[] level = Utility.GetUserLevel(GlobalGameManager.instance.GetPlayerPrgressData());
+        Assert.True(StandIn.Player.RunUntil(() => InGameManager.instance == null && TestGame.Menu != null
+            && TestGame.Menu.levelBar.transform.Find("Bar").GetComponent<UnityEngine.UI.Image>().fillAmount == (float)level[1] / level[2], 10));
+        Assert.Equal("Level : " + level[0], TestGame.Menu.levelBar.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
         Assert.Equal("", PlayerPrefsData.GetString(PrefsKey.PreviousMatchDetails, ""));
     }
 
