@@ -82,6 +82,7 @@ public class MainMenuController : MonoBehaviour
 
         SetTableImageIcon();
         SetAmbienceIcon();
+        UpdateLevel();
 
         if (GlobalGameManager.isFirstTimeLoading)
         {
