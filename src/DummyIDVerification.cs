@@ -92,6 +92,10 @@ public class DummyIDVerification : MonoBehaviour {
 
     public void OnImageLoadedFromGallary(string imagePath)
     {
+        Texture2D tex = new Texture2D(2, 2);
+        tex.LoadImage(System.IO.File.ReadAllBytes(imagePath));
+        tex.name = imageName;
+        OnImageDownloaded(tex);
     }
 
     public void OnServerResponseFound(RequestType requestCode, string serverResponse, bool isShowErrorMessage, string errorMessage)

@@ -76,7 +76,8 @@ public class PaymentManager : MonoBehaviour
 
         if (amount >= 10)
         {
-
+            amountToAdd = amount;
+            previousAmount = float.Parse(GlobalGameManager.instance.GetPlayerPersonalDetails().gamePoints[(int)GamePoints.Coin]);
             ShowWebView();
         }
         else
