@@ -29,6 +29,7 @@
 //   updateProfile multipart {userId,user_name,email,mobile,country_name, file profileImage} -> {success,status,message:"Profile updated successfully"|...}
 //   bonusAdd {userId,amount} -> {success,status,message}; addSpinWheel {userId,coins} -> {success,status,message}
 //   getSpinPrices -> {success,status,result:[{value}] x15}; leaderBoard -> {success,status,response:[{user_name: the user id,allTotalPlayCoins}]}
+//     (the players who played, most won first; none: {success:0,status:false,message})
 //   getTournamentListByUserId {userId} -> {success,result:[{tournamentId,round,roundStatus,isEnter:"Yes"|"No"}]}
 //   getTournaments -> {success,status,getData:[{tournamentId,tournamentName,entryFees,winnerPrice,maxPlayerInTable,maxPlayerInTournament,
 //       registerPlayerCount,adminCommission,currentRound,status,tournamentDate:"yyyy-MM-dd",tournamentTime:"HH:mm:ss",roundDuration,
@@ -585,10 +586,10 @@ namespace GameServer
 
         object Leaderboard()
         {
-            var response = state.users.Where(u => u.verified && !u.blocked)
+            var response = state.users.Where(u => u.verified && !u.blocked && u.rows.Any(r => r.kind == "game"))
                 .Select(u => new { user_name = u.userId.ToString(), total = u.rows.Where(r => r.kind == "game" && r.win).Sum(r => r.amount) })
                 .OrderByDescending(u => u.total).Select(u => new { u.user_name, allTotalPlayCoins = State.Money(u.total) });
-            return new { success = 1, status = true, message = "Leaderboard", response };
+            return response.Any() ? new { success = 1, status = true, message = "Leaderboard", response } : Fail("No records found");
         }
 
         #endregion
