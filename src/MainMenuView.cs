@@ -83,6 +83,10 @@ public static class MainMenuView
             case ScreenType.ROOM_SELECTION: return RoomSelectionScreen();
             case ScreenType.TUTORIAL: return TutorialView.Build();
             case ScreenType.HOW_TO_PLAY: return GuideView.Build();
+            case ScreenType.PAYMENT: return PaymentView.Build();
+            case ScreenType.FORTUNE_WHEEL: return FortuneWheelView.Build();
+            case ScreenType.IDENTITY_SCREEN: return IdentityView.Build();
+            case ScreenType.LEADERBOARD: return LeaderboardView.Build();
             default: return MenuScreensView.Build(screenType);
         }
     }

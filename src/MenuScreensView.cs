@@ -16,22 +16,6 @@ public static class MenuScreensView
             case ScreenType.PLAYER_PROFILE:
                 PlayerProfile(screen);
                 break;
-            case ScreenType.PAYMENT:
-                screen.AddComponent<PaymentManager>().amountField = ViewBuilder.Make<InputField>(screen.transform, "Amount");
-                break;
-            case ScreenType.FORTUNE_WHEEL:
-                FortuneWheelScript fortuneWheel = screen.AddComponent<FortuneWheelScript>();
-                fortuneWheel.wheel = ViewBuilder.Make(screen.transform, "Wheel").transform;
-                fortuneWheel.remainingTimeText = MainMenuView.Label(screen.transform, "RemainingTime", "");
-                break;
-            case ScreenType.IDENTITY_SCREEN:
-                screen.AddComponent<DummyIDVerification>();
-                break;
-            case ScreenType.LEADERBOARD:
-                LeaderboardScreen leaderboard = screen.AddComponent<LeaderboardScreen>();
-                leaderboard.container = ViewBuilder.Make(screen.transform, "Container").transform;
-                leaderboard.leaderboardObj = ViewBuilder.Prefab("LeaderboardRow");
-                break;
             case ScreenType.TOURNAMENT:
                 TournamentManager tournament = screen.AddComponent<TournamentManager>();
                 tournament.tournamentListPanel = ViewBuilder.Make(screen.transform, "ListPanel");
