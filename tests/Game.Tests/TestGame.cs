@@ -92,7 +92,7 @@ public sealed class TestGame : IDisposable
 
     public static bool SignedInAs(string userName)
     {
-        return Until(() => Menu.userName.text == userName && Showing(ScreenType.MAIN_MENU) && !Showing(ScreenType.REGISTRATION));
+        return Until(() => Menu != null && Menu.userName.text == userName && Showing(ScreenType.MAIN_MENU) && !Showing(ScreenType.REGISTRATION));
     }
 
     public void Dispose()
