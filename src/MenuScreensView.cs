@@ -1,34 +1,13 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
-/// The main menu screens that the start's jobs only open: each gets its component and the objects
-/// that its Start looks up. The screens' own issues give them their full content.
+/// The main menu screens that no job fills yet (settings, table, card and ambience choice,
+/// coupons, support): a bare screen each.
 /// </summary>
 public static class MenuScreensView
 {
     public static GameObject Build(ScreenType screenType)
     {
-        GameObject screen = MainMenuView.NewScreen(screenType.ToString(), AnimationDirection.LEFT);
-        switch (screenType)
-        {
-            case ScreenType.PAYMENT:
-                screen.AddComponent<PaymentManager>().amountField = ViewBuilder.Make<InputField>(screen.transform, "Amount");
-                break;
-            case ScreenType.FORTUNE_WHEEL:
-                FortuneWheelScript fortuneWheel = screen.AddComponent<FortuneWheelScript>();
-                fortuneWheel.wheel = ViewBuilder.Make(screen.transform, "Wheel").transform;
-                fortuneWheel.remainingTimeText = MainMenuView.Label(screen.transform, "RemainingTime", "");
-                break;
-            case ScreenType.IDENTITY_SCREEN:
-                screen.AddComponent<DummyIDVerification>();
-                break;
-            case ScreenType.LEADERBOARD:
-                LeaderboardScreen leaderboard = screen.AddComponent<LeaderboardScreen>();
-                leaderboard.container = ViewBuilder.Make(screen.transform, "Container").transform;
-                leaderboard.leaderboardObj = ViewBuilder.Prefab("LeaderboardRow");
-                break;
-        }
-        return screen;
+        return MainMenuView.NewScreen(screenType.ToString(), AnimationDirection.LEFT);
     }
 }
