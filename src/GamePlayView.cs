@@ -97,6 +97,7 @@ public static class GamePlayView
         inGameUiManager.screens[(int)InGameScreens.ResultScreen] = Buttons(MessageScreen("ResultScreen", "").transform, null, InGameUiEvents.Next, InGameUiEvents.GoToLobby);
         inGameUiManager.screens[(int)InGameScreens.LeavePopUp] = Buttons(MessageScreen("LeavePopUp", "Do you want to leave the table?").transform, null, InGameUiEvents.QuitGame, InGameUiEvents.Leave_Room);
         inGameUiManager.screens[(int)InGameScreens.Emoji] = EmojiScreen();
+        inGameUiManager.screens[(int)InGameScreens.PLAY_WITH_FRIENDS] = PlayWithFriendsScreen();
         return root;
     }
 
@@ -152,6 +153,19 @@ public static class GamePlayView
         SetField(emojiScript, "coinsText", ViewBuilder.Make<Text>(screen.transform, "Coins"));
         ViewBuilder.Make<Text>(screen.transform, "close/Text").text = "Close";
         ViewBuilder.Make<Text>(screen.transform, "forAll/Text").text = "For all";
+        return screen;
+    }
+
+    // one panel per PlayWithFriendsScreen, in its order; Join is call InGameUiManager OnClickOnJoinRoom
+    static GameObject PlayWithFriendsScreen()
+    {
+        GameObject screen = ViewBuilder.Prefab("PlayWithFriends");
+        foreach (PlayWithFriendsScreen panel in System.Enum.GetValues(typeof(PlayWithFriendsScreen)))
+        {
+            ViewBuilder.Make<Text>(screen.transform, panel + "/Text");
+        }
+        ViewBuilder.Make<InputField>(screen.transform, "JoinRoom/Code");
+        ViewBuilder.Make<Text>(screen.transform, "JoinRoom/Join/Text").text = "Join";
         return screen;
     }
 

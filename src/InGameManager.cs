@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -44,31 +45,52 @@ public class InGameManager : MonoBehaviour
         PlayerPrefsData.SaveData(PrefsKey.PreviousMatchDetails, JsonUtility.ToJson(roomData));
         CardsManager.instance.LoadCardFrontAndBack();
         CardsManager.Init();
-        if (GlobalGameManager.instance.GetGameMode() == GameMode.OFFLINE)
+        StartNewGame();
+    }
+
+    #region game flow
+    //offline the cards are dealt here; online the table server deals them (a friends joiner first enters the room code)
+    public void StartNewGame()
+    {
+        Debug.Log("Starting " + GlobalGameManager.instance.GetGameMode() + " game, players = " + roomData.playersCount);
+        ResetTable();
+        if (IsOfflineGame())
         {
-            StartOfflineGame();
+            InGameUiManager.instance.ToggleScreen(InGameScreens.Loading, true);
+            CardsManager.InitializeOfflineGame(int.Parse(roomData.playersCount), OnCardsDistributed);
+        }
+        else if (GlobalGameManager.instance.GetGameMode() == GameMode.PLAY_WITH_FRIENDS && GlobalGameManager.IsRoomJoiner)
+        {
+            InGameUiManager.instance.ShowPlayWithFriendsScreen(PlayWithFriendsScreen.JoinRoom, "Enter the room code");
+        }
+        else
+        {
+            SocketController.instance.StartSocket("");
         }
     }
 
-    #region offline game
-    void StartOfflineGame()
+    void ResetTable()
     {
-        Debug.Log("Starting offline game, players = " + roomData.playersCount);
+        for (int i = 0; i < allCardsParent.childCount; i++)
+        {
+            Destroy(allCardsParent.GetChild(i).gameObject);
+        }
+        CardsManager.DestroyAllCardStrip();
         gameState = InGameState.LOADING_GAME;
         isUserBlock = false;
         isFirstDropAvailable = true;
         myCardGroups.Clear();
+        Timer.instance.StopTimer();
         DragHandller.instance.ToggleDragging(true);
         DragHandller.instance.SetPlayerAction(PlayerAction.NULL);
         CardsManager.SetDiscardedCard(null, false);
         InGameUiManager.instance.UpdatePointsText("");
-        InGameUiManager.instance.ToggleScreen(InGameScreens.Loading, true);
-        CardsManager.InitializeOfflineGame(int.Parse(roomData.playersCount), OnOfflineCardsDistributed);
     }
 
-    void OnOfflineCardsDistributed(List<AllPlayersCard> allPlayersCards, int firstTurn)
+    void OnCardsDistributed(List<AllPlayersCard> allPlayersCards, int firstTurn)
     {
         InGameUiManager.instance.ToggleScreen(InGameScreens.Loading, false);
+        currentTurn = firstTurn;
         allPlayers.Clear();
         for (int i = 0; i < seats.Length; i++)
         {
@@ -85,11 +107,13 @@ public class InGameManager : MonoBehaviour
         CardsManager.ShowCardAnimation(allPlayersCards.ToArray(), firstTurn, OnCardAnimationCompleted);
     }
 
+    //online the turn may have changed while the cards were dealt
     void OnCardAnimationCompleted(int playerWhosTurn, bool isFirstTurn)
     {
         Player myPlayer = GetMyPlayerObject();
         foreach (Player player in allPlayers)
         {
+            player.availableCards.RemoveAll(card => card == null);
             foreach (Card card in player.availableCards)
             {
                 if (player == myPlayer)
@@ -104,8 +128,11 @@ public class InGameManager : MonoBehaviour
         }
         myCardGroups = CardsManager.CreateCardGroup(myPlayer.availableCards, 4);
         RefreshMyCards();
-        CardsManager.SetDiscardedCard(CardsManager.GetCardFrom(CardType.Stack));
-        StartTurn(playerWhosTurn);
+        if (IsOfflineGame())
+        {
+            CardsManager.SetDiscardedCard(CardsManager.GetCardFrom(CardType.Stack));
+        }
+        StartTurn(currentTurn);
     }
 
     void StartTurn(int userId)
@@ -119,7 +146,7 @@ public class InGameManager : MonoBehaviour
         {
             DragHandller.instance.SetPlayerAction(PlayerAction.TakeCard);
         }
-        else
+        else if (IsOfflineGame())
         {
             StartCoroutine(PlayComputerTurn(player));
         }
@@ -233,6 +260,7 @@ public class InGameManager : MonoBehaviour
         yield return new WaitUntil(() => isFound);
     }
 
+    //online the server changes the turn
     void DiscardCard(Player player, Card card)
     {
         Debug.Log(player.playerCards.playerData.userName + " discards " + card.GetCardData().cardNumber + " " + card.GetCardData().cardIcon);
@@ -242,7 +270,14 @@ public class InGameManager : MonoBehaviour
         Destroy(card.gameObject);
         DragHandller.instance.SetPlayerAction(PlayerAction.NULL);
         CardsManager.CheckAvailableCardsInDeck();
-        ChangeTurn();
+        if (IsOfflineGame())
+        {
+            ChangeTurn();
+        }
+        else
+        {
+            SocketController.instance.SendPlayerAction(PlayerAction.PutCard, CardType.DiscardedCard, card.GetCardData());
+        }
     }
 
     void DeclareCards(Player player, Card card)
@@ -256,7 +291,15 @@ public class InGameManager : MonoBehaviour
         card.SetLayer(1);
         card.Move(tableCards[2].transform.position, GameConstants.CARD_MOVE_ANIMATION_DURATION);
         player.playerCards.points = player == GetMyPlayerObject() ? AIBrainScript.CalculateCardPoints(myCardGroups).totalCardGroupPoint : 0;
-        StartCoroutine(WaitAndShowResult(player));
+        DragHandller.instance.SetPlayerAction(PlayerAction.NULL);
+        if (IsOfflineGame())
+        {
+            StartCoroutine(WaitAndShowResult(player));
+        }
+        else
+        {
+            SocketController.instance.SendPlayerAction(PlayerAction.PutCard, CardType.FinishCard, card.GetCardData(), myCardGroups, player.playerCards.points);
+        }
     }
 
     void RemoveCard(Player player, Card card)
@@ -281,7 +324,6 @@ public class InGameManager : MonoBehaviour
     IEnumerator WaitAndShowResult(Player declarer)
     {
         gameState = InGameState.CARD_SUBMISSION;
-        DragHandller.instance.SetPlayerAction(PlayerAction.NULL);
         Player myPlayer = GetMyPlayerObject();
         foreach (Player player in allPlayers)
         {
@@ -304,8 +346,15 @@ public class InGameManager : MonoBehaviour
         {
             declarer.playerCards.points = GameConstants.MAX_CARDS_POINT;
         }
-        Player winner = allPlayers.Where(player => !player.playerCards.isBlock).OrderBy(player => player.playerCards.points).First();
+        ShowResult(declarer, allPlayers.Where(player => !player.playerCards.isBlock).OrderBy(player => player.playerCards.points).First(), isWrongShow);
+    }
+
+    void ShowResult(Player declarer, Player winner, bool isWrongShow)
+    {
         gameState = InGameState.RESULT;
+        Timer.instance.StopTimer();
+        DragHandller.instance.SetPlayerAction(PlayerAction.NULL);
+        Player myPlayer = GetMyPlayerObject();
 
         PlayerProgressData progressData = GlobalGameManager.instance.GetPlayerPrgressData();
         progressData.totalMatches[(int)roomData.gameType]++;
@@ -329,15 +378,93 @@ public class InGameManager : MonoBehaviour
         InGameUiManager.instance.ToggleScreen(InGameScreens.MessageScreen, false);
         InGameUiManager.instance.ShowScreenMessage(InGameScreens.ResultScreen, result + "Winner : " + winner.playerCards.playerData.userName);
     }
+    #endregion
 
-    public void StartNextGame()
+    #region online game
+    //the table server's events, from SocketController
+    public void OnSocketEventFound(SocketEvetns eventName, JsonData data)
     {
-        for (int i = 0; i < allCardsParent.childCount; i++)
+        switch (eventName)
         {
-            Destroy(allCardsParent.GetChild(i).gameObject);
+            case SocketEvetns.PLAY_GAME:
+                OnOnlineCardsFound(data);
+                break;
+
+            case SocketEvetns.JOKER_CARD_DETAILS:
+                CardsManager.SetWildJokerCard(data.ToJson());
+                break;
+
+            case SocketEvetns.DISCARDED_CARD_DATA:
+                CardsManager.SetDiscardedCard(GetCardData(data));
+                break;
+
+            //the player whose turn it is gets the stack's top card
+            case SocketEvetns.ON_TURN_CHANGE:
+                currentTurn = (int)data["userId"];
+                CardsManager.SetCardStack(GetCardData(data["card"]));
+                DragHandller.instance.SetPlayerAction(PlayerAction.NULL);
+                if (gameState == InGameState.GAME_RUNNING)
+                {
+                    StartTurn(currentTurn);
+                }
+                break;
+
+            //the declarer is the player whose turn it was; as offline, more than 0 points is a wrong show
+            case SocketEvetns.TABLE_RESULT:
+                for (int i = 0; i < data["players"].Count; i++)
+                {
+                    GetPlayer((int)data["players"][i]["userId"]).playerCards.points = (int)data["players"][i]["points"];
+                }
+                ShowResult(GetPlayer(currentTurn), GetPlayer((int)data["winner"]), GetPlayer(currentTurn).playerCards.points > 0);
+                break;
+
+            case SocketEvetns.ON_CHAT_RESPONSE_FOUND:
+                SendOfflineChat(data["receiverId"].ToString(), data["message"].ToString(), data["messageType"].ToString(), data["emojiName"].ToString());
+                break;
         }
-        CardsManager.DestroyAllCardStrip();
-        StartOfflineGame();
+    }
+
+    //seats start with this player; the other seats' cards stay unknown
+    void OnOnlineCardsFound(JsonData data)
+    {
+        ResetTable();
+        InGameUiManager.instance.ToggleScreen(InGameScreens.PLAY_WITH_FRIENDS, false);
+        JsonData players = data["players"];
+        int myIndex = 0;
+        for (int i = 0; i < players.Count; i++)
+        {
+            if ((int)players[i]["userId"] == GlobalGameManager.USER_ID)
+            {
+                myIndex = i;
+            }
+        }
+        List<AllPlayersCard> allPlayersCards = new List<AllPlayersCard>();
+        for (int i = 0; i < players.Count; i++)
+        {
+            AllPlayersCard player = new AllPlayersCard() { playerData = JsonUtility.FromJson<PlayerData>(players[(myIndex + i) % players.Count].ToJson()), cardData = new List<Card>() };
+            for (int j = 0; j < GameConstants.CARDS_COUNT_FOR_PLAYERS; j++)
+            {
+                JsonData card = data["cards"][j];
+                player.cardData.Add(i > 0 ? null : CardsManager.SpawnCard(card["cardId"].ToString(), card["cardIndex"].ToString(), card["cardTitle"].ToString(), card["cardType"].ToString(), card["cardValue"].ToString(),
+                    cardsPrefab, cardsAnimationStartPos, allCardsParent, 0, false, true));
+            }
+            allPlayersCards.Add(player);
+        }
+        OnCardsDistributed(allPlayersCards, (int)players[0]["userId"]);
+    }
+
+    static CardData GetCardData(JsonData card)
+    {
+        if (card == null)
+        {
+            return null;
+        }
+        ServerCardObject serverCard = JsonUtility.FromJson<ServerCardObject>(card.ToJson());
+        CardData cardData = CardsManager.ParseCardData(serverCard.cardTitle, serverCard.cardType);
+        cardData.cardId = serverCard.cardId;
+        cardData.cardIndex = serverCard.cardIndex;
+        cardData.serverCardObject = serverCard;
+        return cardData;
     }
     #endregion
 
@@ -361,6 +488,10 @@ public class InGameManager : MonoBehaviour
                 CardsManager.TakeOutDiscardedCard();
             }
             lastTakenCard = CardsManager.SpawnCard(cardsPrefab, tableCards[(int)cardType].transform, cardData, allCardsParent, 0, true);
+            if (!IsOfflineGame())
+            {
+                SocketController.instance.SendPlayerAction(PlayerAction.TakeCard, cardType);
+            }
             isFirstDropAvailable = false;
             myCardGroups.Add(new List<Card>() { lastTakenCard });
             RefreshMyCards();
@@ -495,6 +626,7 @@ public class InGameManager : MonoBehaviour
         }
     }
 
+    //online the emoji comes back from the server to every seat
     public void SendOfflineChat(string receiverId, string s1, string s2, string emojiName)
     {
         Player player = allPlayers.Find(seatPlayer => seatPlayer.playerCards.playerData.socketId == receiverId);
@@ -514,6 +646,11 @@ public class InGameManager : MonoBehaviour
     #endregion
 
     #region helping functions
+    bool IsOfflineGame()
+    {
+        return GlobalGameManager.instance.GetGameMode() == GameMode.OFFLINE;
+    }
+
     void RefreshMyCards()
     {
         Player myPlayer = GetMyPlayerObject();

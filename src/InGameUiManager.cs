@@ -53,6 +53,26 @@ public class InGameUiManager : MonoBehaviour
         ShowScreenMessage(InGameScreens.SocketMessage, message);
     }
 
+    //a friends table: the code to share, the code to enter, or the room being joined
+    public void ShowPlayWithFriendsScreen(PlayWithFriendsScreen friendsScreen, string message)
+    {
+        ToggleScreen(InGameScreens.PLAY_WITH_FRIENDS, true);
+        Transform screen = openScreens[(int)InGameScreens.PLAY_WITH_FRIENDS].transform;
+        for (int i = 0; i < screen.childCount; i++)
+        {
+            screen.GetChild(i).gameObject.SetActive(i == (int)friendsScreen);
+        }
+        screen.GetChild((int)friendsScreen).Find("Text").GetComponent<Text>().text = message;
+    }
+
+    public void OnClickOnJoinRoom()
+    {
+        string roomCode = openScreens[(int)InGameScreens.PLAY_WITH_FRIENDS].transform.Find("JoinRoom/Code").GetComponent<InputField>().text;
+        Debug.Log("Joining room " + roomCode);
+        ShowPlayWithFriendsScreen(PlayWithFriendsScreen.RoomDetails, "Room code : " + roomCode + "\nWaiting for the table to fill");
+        SocketController.instance.StartSocket(roomCode);
+    }
+
     public void UpdatePointsText(string text)
     {
         pointsText.text = text;
@@ -84,7 +104,7 @@ public class InGameUiManager : MonoBehaviour
 
             case InGameUiEvents.Next:
                 ToggleScreen(InGameScreens.ResultScreen, false);
-                InGameManager.instance.StartNextGame();
+                InGameManager.instance.StartNewGame();
                 break;
 
             case InGameUiEvents.Sort:
