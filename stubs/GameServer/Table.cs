@@ -32,7 +32,8 @@ namespace GameServer
 
     class Table
     {
-        const int MATCH_MAKING_TIME = 3, TURN_TIME = 45, BOT_TURN_MS = 1500, FRIENDS_MODE = 1;
+        // a player's turn runs out here 3 s after the client's own 45 s timer, so the client's timeout play counts
+        const int MATCH_MAKING_TIME = 3, TURN_TIME = 48, BOT_TURN_MS = 1500, FRIENDS_MODE = 1;
         static readonly string[] TITLES = { "ace", "king", "queen", "jack", "ten", "nine", "eight", "seven", "six", "five", "four", "three", "two" };
         static readonly string[] TYPES = { "spade", "heart", "club", "diamond" };
         static readonly string[] BOTS = { "Kiran", "Neha", "Arjun", "Pooja", "Sameer" };
@@ -319,14 +320,14 @@ namespace GameServer
         }
 
         // The declarer's points are the ones it sends (more than 0 is a wrong show); the others'
-        // are their cards' values, jokers free, at most 80.
+        // are their cards' values, jokers free, at most 80. A tie goes to the declarer, after a wrong show to the others.
         void Finish(Seat declarer, JObject card, int points)
         {
             declarer.hand.Remove(card);
             Dictionary<Seat, int> result = seats.ToDictionary(s => s, s => s == declarer
                 ? (points > 0 ? 80 : 0)
                 : Math.Min(80, s.hand.Where(c => (string)c["cardTitle"] != "jocker" && (string)c["cardTitle"] != (string)joker["cardTitle"]).Sum(c => (int)c["cardValue"])));
-            Seat winner = seats.OrderBy(s => result[s]).ThenBy(s => s != declarer).First();
+            Seat winner = seats.OrderBy(s => result[s]).ThenBy(s => (s == declarer) == (points > 0)).First();
             Broadcast("TABLE_RESULT", new JObject
             {
                 ["tableId"] = tableId,
