@@ -13,7 +13,8 @@ using UnityEngine.UI;
 /// </summary>
 public sealed class TestGame : IDisposable
 {
-    readonly IDisposable server;
+    IDisposable server;
+    readonly int port;
     readonly TextWriter console = Console.Out;
     readonly StringWriter output = new StringWriter();
 
@@ -21,7 +22,7 @@ public sealed class TestGame : IDisposable
     {
         TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        port = ((IPEndPoint)listener.LocalEndpoint).Port;
         listener.Stop();
         server = GameServer.Server.Start(port, seedFile);
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port);
@@ -95,10 +96,17 @@ public sealed class TestGame : IDisposable
         return Until(() => Menu != null && Menu.userName.text == userName && Showing(ScreenType.MAIN_MENU) && !Showing(ScreenType.REGISTRATION));
     }
 
+    // the server stand-in stops (or a fresh one starts on the same port)
+    public void StopServer(bool restart = false)
+    {
+        server?.Dispose();
+        server = restart ? GameServer.Server.Start(port) : null;
+    }
+
     public void Dispose()
     {
         StandIn.Player.Reset();
-        server.Dispose();
+        server?.Dispose();
         Console.SetOut(console);
     }
 }
