@@ -9,10 +9,7 @@ public static class FortuneWheelView
 {
     public static GameObject Build()
     {
-        GameObject root = ViewBuilder.Prefab("FortuneWheelScreen");
-        ScreenScript screenScript = root.AddComponent<ScreenScript>();
-        screenScript.screenType = ScreenType.FORTUNE_WHEEL;
-        screenScript.animationDirection = AnimationDirection.SCALE;
+        GameObject root = MainMenuView.NewScreen("FortuneWheelScreen", AnimationDirection.SCALE);
 
         FortuneWheelScript fortuneWheel = root.AddComponent<FortuneWheelScript>();
         fortuneWheel.prizes = new List<int>();

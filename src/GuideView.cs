@@ -11,7 +11,6 @@ public static class GuideView
     public static GameObject Build()
     {
         GameObject screen = MainMenuView.NewScreen("HowToPlay", AnimationDirection.LEFT);
-        screen.GetComponent<ScreenScript>().screenType = ScreenType.HOW_TO_PLAY;
         GuideManager guide = screen.AddComponent<GuideManager>();
         guide.myScrollRect = ViewBuilder.Make<ScrollRect>(screen.transform, "Scroll View");
         guide.scrollbar = ViewBuilder.Make<Scrollbar>(screen.transform, "Scroll View/Scrollbar");

@@ -8,10 +8,7 @@ public static class IdentityView
 {
     public static GameObject Build()
     {
-        GameObject root = ViewBuilder.Prefab("IdentityScreen");
-        ScreenScript screenScript = root.AddComponent<ScreenScript>();
-        screenScript.screenType = ScreenType.IDENTITY_SCREEN;
-        screenScript.animationDirection = AnimationDirection.SCALE;
+        GameObject root = MainMenuView.NewScreen("IdentityScreen", AnimationDirection.SCALE);
 
         DummyIDVerification verification = root.AddComponent<DummyIDVerification>();
         Transform t = root.transform;

@@ -8,10 +8,7 @@ public static class LeaderboardView
 {
     public static GameObject Build()
     {
-        GameObject root = ViewBuilder.Prefab("LeaderboardScreen");
-        ScreenScript screenScript = root.AddComponent<ScreenScript>();
-        screenScript.screenType = ScreenType.LEADERBOARD;
-        screenScript.animationDirection = AnimationDirection.SCALE;
+        GameObject root = MainMenuView.NewScreen("LeaderboardScreen", AnimationDirection.SCALE);
 
         GameObject row = ViewBuilder.Prefab("LeaderboardRow");
         ViewBuilder.Make(row.transform, "sr", typeof(Text));

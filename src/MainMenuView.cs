@@ -56,14 +56,8 @@ public static class MainMenuView
         controller.screens = new GameObject[(int)ScreenType.NULL];
         for (int i = 0; i < controller.screens.Length; i++)
         {
-            GameObject screen = BuildScreen((ScreenType)i);
-            ScreenScript script = screen.GetComponent<ScreenScript>();
-            if (script == null)
-            {
-                script = screen.AddComponent<ScreenScript>();
-            }
-            script.screenType = (ScreenType)i;
-            controller.screens[i] = screen;
+            controller.screens[i] = BuildScreen((ScreenType)i);
+            controller.screens[i].GetComponent<ScreenScript>().screenType = (ScreenType)i;
         }
 
         return root;

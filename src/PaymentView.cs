@@ -8,10 +8,7 @@ public static class PaymentView
 {
     public static GameObject Build()
     {
-        GameObject root = ViewBuilder.Prefab("PaymentScreen");
-        ScreenScript screenScript = root.AddComponent<ScreenScript>();
-        screenScript.screenType = ScreenType.PAYMENT;
-        screenScript.animationDirection = AnimationDirection.SCALE;
+        GameObject root = MainMenuView.NewScreen("PaymentScreen", AnimationDirection.SCALE);
 
         PaymentManager paymentManager = root.AddComponent<PaymentManager>();
         paymentManager.amountField = ViewBuilder.Make<InputField>(root.transform, "Panel/AmountField");

@@ -13,10 +13,7 @@ public static class ProfileView
 {
     public static GameObject Build()
     {
-        GameObject root = ViewBuilder.Prefab("PlayerProfile");
-        ScreenScript screenScript = root.AddComponent<ScreenScript>();
-        screenScript.screenType = ScreenType.PLAYER_PROFILE;
-        screenScript.animationDirection = AnimationDirection.SCALE;
+        GameObject root = MainMenuView.NewScreen("PlayerProfile", AnimationDirection.SCALE);
 
         PlayerProfileManager manager = root.AddComponent<PlayerProfileManager>();
         Transform t = root.transform;

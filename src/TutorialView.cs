@@ -10,7 +10,6 @@ public static class TutorialView
     public static GameObject Build()
     {
         GameObject screen = MainMenuView.NewScreen("Tutorial", AnimationDirection.LEFT);
-        screen.GetComponent<ScreenScript>().screenType = ScreenType.TUTORIAL;
         TutorialManager tutorial = screen.AddComponent<TutorialManager>();
         tutorial.textBg = ViewBuilder.Make(screen.transform, "TextBg", typeof(Image));
         tutorial.text = MainMenuView.Label(tutorial.textBg.transform, "Text", "");
