@@ -1334,7 +1334,8 @@ public class MainMenuController : MonoBehaviour
             PlayerPersonalDetails pDetails = GlobalGameManager.instance.GetPlayerPersonalDetails();
 
             // When the server confirms the device takeover, a fresh login is sent with the current
-            // device id. Any other reply drops OTP verification and returns to the login screen.
+            // device id; taken over from LOGIN (not signed in yet), RegistrationManager answers it as
+            // a LOGIN. Any other reply drops OTP verification and returns to the login screen.
             if (s.Contains("Device Id updated successfully"))
             {
                 LoginData ldata = new LoginData();
@@ -1348,7 +1349,7 @@ public class MainMenuController : MonoBehaviour
 
                 string jsonStr = LitJson.JsonMapper.ToJson(ldata);
 
-                WebServices.instance.SendRequest(RequestType.Login, jsonStr, true, true, OnServerResponseFound, null);
+                WebServices.instance.SendRequest(RequestType.Login, jsonStr, true, true, pDetails.IsOtpVerified ? OnServerResponseFound : RegistrationManager.instance.OnServerResponseFound, null);
             }
             else
             {
