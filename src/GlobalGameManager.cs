@@ -253,6 +253,7 @@ public class GlobalGameManager : MonoBehaviour
         if (MainMenuController.instance != null)
         {
             MainMenuController.instance.UpdateUserProfile();
+            MainMenuController.instance.UpdateLevel();
         }
         if (PlayerProfileManager.instance != null)
         {
