@@ -18,7 +18,8 @@
 //   updateReferToBalance {userId} -> {success,status,message}
 //   getplayerProgress {userId} -> {success,status,data:[{userId,playerProgress}]}; updateplayerProgress {userId,playerProgress}
 //   getrummyrooms {gameMode: GameMode number or name} -> {success,status,message,result:[RoomData fields, enums as numbers]}
-//   forceLeftPlayer (table server) -> {success,status,message}
+//   forceLeftPlayer {tableId,userId} (table server) -> {success,status,message}: the player leaves the table as its socket would;
+//     an unknown table or a player not at it is refused
 //   Kyc/getKyc {userId} -> {success,status,message,data:{adharCard_no,adharUserName,is_aadharVerified,adharFron_img,adharBack_img,
 //       panCard_no,panUserName,is_panVerified,pan_img,accno,acc_holderName,ifsc,bank_name,bank_city,is_bankVerified,kyc_status}}
 //   Kyc/addKyc {UpdateKYCData: aadhaar, PAN (images base64 PNG) or bank fields} -> {success,status,message:"kyc added succesfully"}
@@ -66,7 +67,7 @@ namespace GameServer
             ["/getplayerProgress"] = a => a.GetPlayerProgress(),
             ["/updateplayerProgress"] = a => a.UpdatePlayerProgress(),
             ["/getrummyrooms"] = a => a.GetRooms(),
-            ["/forceLeftPlayer"] = a => Ok("Player left the table"),
+            ["/forceLeftPlayer"] = a => Table.ForceLeave(a.state.tables, a.Get("tableId"), a.Get("userId")) is string error ? Fail(error) : Ok("Player left the table"),
             ["/PhpApis/index.php/Kyc/getKyc"] = a => a.GetKyc(),
             ["/PhpApis/index.php/Kyc/addKyc"] = a => a.AddKyc(),
             ["/myReferrRecord"] = a => a.ReferralRecord(),

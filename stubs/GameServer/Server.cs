@@ -42,7 +42,7 @@ namespace GameServer
             builder.Logging.ClearProviders();
             builder.WebHost.UseUrls("http://127.0.0.1:" + port);
             WebApplication app = builder.Build();
-            List<Table> tables = new List<Table>();
+            List<Table> tables = state.tables;
             app.UseWebSockets();
             app.Run(context => context.WebSockets.IsWebSocketRequest ? Table.Accept(context, tables, app.Lifetime.ApplicationStopping) : Handle(context, state));
             app.StartAsync().GetAwaiter().GetResult();

@@ -82,6 +82,7 @@ namespace GameServer
         public List<Tournament> tournaments;
         public Dictionary<string, string> otps = new Dictionary<string, string>();
         public Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+        public List<Table> tables = new List<Table>();
         static readonly Random random = new Random();
 
         public static State Load(string path)

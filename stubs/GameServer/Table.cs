@@ -83,7 +83,7 @@ namespace GameServer
                             {
                                 table = Join(tables, seat, frame["data"]);
                             }
-                            else
+                            else if (seat.socket != null)
                             {
                                 table?.OnAction(seat, name, frame["data"]);
                             }
@@ -346,6 +346,23 @@ namespace GameServer
             if (!dealt && seats.Remove(seat) && seats.Count == 0)
             {
                 tables.Remove(this);
+            }
+        }
+
+        // forceLeftPlayer: the player leaves the dealt table as when its socket leaves it, and its
+        // connection no longer plays there; null, or why it is refused.
+        public static string ForceLeave(List<Table> tables, string tableId, string userId)
+        {
+            lock (tables)
+            {
+                Table table = tables.FirstOrDefault(t => t.dealt && t.tableId == tableId);
+                Seat seat = table?.seats.FirstOrDefault(s => "" + s.userId == userId);
+                if (seat == null)
+                {
+                    return table == null ? "Table not found" : "Player is not at this table";
+                }
+                table.Leave(seat);
+                return null;
             }
         }
 
