@@ -178,12 +178,16 @@ public class MainMenuTests
             Assert.True(Until(() => Showing(RegistrationScreens.LOGIN)));
             Assert.Equal("Guest", Menu.userName.text);
         }
-        using (TestGame game = new TestGame().Boot("9876500005", "device1234"))
+        using (TestGame game = new TestGame().Boot())
         {
+            SignIn("9876500005", "device1234");
             Assert.True(Says("already used on a different device"));
             Answer("yes");
             Assert.True(SignedInAs("Meena Das"));
             Assert.Contains("POST /updateDevice", game.Output);
+            Assert.Equal(1005, PlayerPrefsData.GetInt(PrefsKey.UserId, 0));
+            Reboot(game);
+            Assert.Equal("Meena Das", Menu.userName.text);
         }
         using (TestGame game = new TestGame().Boot("9876500004", "refer1234"))
         {
@@ -202,6 +206,7 @@ public class MainMenuTests
     {
         using TestGame game = new TestGame().Boot(Asha, AshaPassword);
         Assert.True(SignedInAs("Asha Verma"));
+        Assert.True(Until(() => Menu.levelBar.transform.Find("Text").GetComponent<Text>().text == "Level : 2"));
         Until(() => !Menu.IsButtonLock());
         Menu.OnClickOnLogOut();
         Assert.True(Says("Are you sure you want to logout?"));
@@ -209,6 +214,8 @@ public class MainMenuTests
         Assert.True(Until(() => Showing(RegistrationScreens.LOGIN)));
         Assert.Equal("Guest", Menu.userName.text);
         Assert.False(GlobalGameManager.instance.GetPlayerPersonalDetails().IsOtpVerified);
+        Assert.Equal("Level : 1", Menu.levelBar.transform.Find("Text").GetComponent<Text>().text);
+        Assert.Equal(0, Menu.levelBar.transform.Find("Bar").GetComponent<Image>().fillAmount);
     }
 
     [Fact]
@@ -375,7 +382,7 @@ public class MainMenuTests
         Assert.Equal("Ambience1", Menu.AmbienceSelected.sprite.name);
 
         Menu.CloseOtherSessions("3005", "7001,7002");
-        Assert.True(Until(() => Regex.Matches(game.Output, "POST /forceLeftPlayer -> 200").Count == 2));
+        Assert.True(Until(() => Regex.Matches(game.Output, "\"Table not found\"").Count == 2));
 
         Application.Quit();
         Reboot(game);

@@ -246,6 +246,7 @@ public class PlayerProfileTests
         Assert.True(Until(() => PlayerProfileManager.instance == null));
         Assert.Equal(0, GlobalGameManager.USER_ID);
         Assert.Equal("Guest", Menu.userName.text);
+        Assert.Equal("Level : 1", Menu.levelBar.transform.Find("Text").GetComponent<Text>().text);
     }
 
     [Fact]
