@@ -411,8 +411,9 @@ public class TournamentManager : MonoBehaviour
                     if (data["success"].ToString() == "1")
                     {
                         // The server returns the updated balance in "coins", and it is stored as
-                        // the main wallet.
-                        GlobalGameManager.instance.GetPlayerPersonalDetails().mainWallet = data["coins"].ToString();
+                        // the main wallet and the coins that the top bar shows.
+                        GlobalGameManager.instance.GetPlayerPersonalDetails().gamePoints[(int)GamePoints.Coin] = GlobalGameManager.instance.GetPlayerPersonalDetails().mainWallet = data["coins"].ToString();
+                        MainMenuController.instance.UpdateAllText();
                         MainMenuController.instance.ShowMessage("Registration Success", null, "OK");
                         currentTournament.isRegistered = true;
                         // Redraws the button and status at once, without waiting for the next
@@ -431,7 +432,8 @@ public class TournamentManager : MonoBehaviour
                     JsonData data = JsonMapper.ToObject(serverResponse);
                     if (data["success"].ToString() == "1")
                     {
-                        GlobalGameManager.instance.GetPlayerPersonalDetails().mainWallet = data["coins"].ToString();
+                        GlobalGameManager.instance.GetPlayerPersonalDetails().gamePoints[(int)GamePoints.Coin] = GlobalGameManager.instance.GetPlayerPersonalDetails().mainWallet = data["coins"].ToString();
+                        MainMenuController.instance.UpdateAllText();
                         MainMenuController.instance.ShowMessage("Successfully Unregistered", null, "OK");
                         currentTournament.isRegistered = false;
                         UpdateTournamentStatus();

@@ -90,11 +90,11 @@ public class TournamentTests
         OpenRow("Morning Cup");
         Manager.OnClickOnTournamentButton();
         Assert.True(Says("Registration Success"));
-        Assert.Equal(("450", "UnRegister"), (GlobalGameManager.instance.GetPlayerPersonalDetails().mainWallet, Button));
+        Assert.Equal(("450", "450", "UnRegister"), (GlobalGameManager.instance.GetPlayerPersonalDetails().mainWallet, Menu.coinText.text, Button));
         Answer("ok");
         Manager.OnClickOnTournamentButton();
         Assert.True(Says("Successfully Unregistered"));
-        Assert.Equal(("500", "Register"), (GlobalGameManager.instance.GetPlayerPersonalDetails().mainWallet, Button));
+        Assert.Equal(("500", "500", "Register"), (GlobalGameManager.instance.GetPlayerPersonalDetails().mainWallet, Menu.coinText.text, Button));
     }
 
     [Fact]
