@@ -60,7 +60,7 @@ public class PaymentManager : MonoBehaviour
 
     public void OnClickOnCancelPurchase()
     {
-        MainMenuController.instance.ToggleScreen(ScreenType.MAIN_MENU, true, true, "", false, true, null, null, null, "", "");
+        MainMenuController.instance.ToggleScreen(ScreenType.PAYMENT, false, true, "", false, true, null, null, null, "", "");
     }
 
     public void OnClickOnPurchase()

@@ -27,7 +27,7 @@
 //   transition {userId} -> {success,data:[[game rows],[bonus rows],[deposit rows],[withdrawal rows]]} (data [] when none)
 //   Withdraw/addWithdrawAmount {WithdrawData} -> {success,status,msg:"Withdraw amount successfully"|...}
 //   updateProfile multipart {userId,user_name,email,mobile,country_name, file profileImage} -> {success,status,message:"Profile updated successfully"|...}
-//   bonusAdd {userId,amount} -> {success,status,message}; addSpinWheel {userId,coins} -> {success,status,message}
+//   bonusAdd {userId,amount} -> {success,status,message}, a Bonus row of the amount; addSpinWheel {userId,coins} -> {success,status,message}
 //   getSpinPrices -> {success,status,result:[{value}] x15}; leaderBoard -> {success,status,response:[{user_name: the user id,allTotalPlayCoins}]}
 //     (the players who played, most won first; none: {success:0,status:false,message})
 //   getTournamentListByUserId {userId} -> {success,result:[{tournamentId,round,roundStatus,isEnter:"Yes"|"No"}]}
@@ -560,6 +560,8 @@ namespace GameServer
             {
                 return Fail("User not found");
             }
+            decimal.TryParse(Get("amount"), NumberStyles.Number, CultureInfo.InvariantCulture, out decimal amount);
+            user.rows.Add(new Row { kind = "bonus", by = "Bonus", amount = amount, fromUserId = user.userId });
             return Ok("Bonus added successfully");
         }
 

@@ -17,7 +17,7 @@ namespace GameServer
         public string accno = "", acc_holderName = "", ifsc = "", bank_name = "", bank_city = "", is_bankVerified = "Not Submitted";
     }
 
-    // One wallet movement. kind: game (win or loss), bonus (by: SpinWheel, Signup, Referral),
+    // One wallet movement. kind: game (win or loss), bonus (by: SpinWheel, Signup, Referral, Bonus),
     // deposit, withdraw.
     class Row
     {

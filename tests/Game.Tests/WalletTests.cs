@@ -36,7 +36,7 @@ public class WalletTests
     }
 
     [Fact]
-    public void AddCashOpensThePaymentPageAndAddsTheBonusOnceTheWalletIsCredited()
+    public void AddCashOpensThePaymentPageAddsTheBonusOnceTheWalletIsCreditedAndCancelCloses()
     {
         using TestGame game = new TestGame().Boot(Asha, AshaPassword);
         Assert.True(SignedInAs("Asha Verma"));
@@ -66,7 +66,10 @@ public class WalletTests
         Assert.Contains("POST /bonusAdd -> 200", game.Output);
 
         payment.OnClickOnCancelPurchase();
-        Assert.True(Until(() => Showing(ScreenType.MAIN_MENU)));
+        Assert.True(Until(() => UnityEngine.Object.FindObjectOfType<PaymentManager>() == null));
+        Transform rows = Open<PlayerProfileManager>(MainMenuButtonEvent.Transaction).transactionDataContainer;
+        Assert.True(Until(() => rows.childCount > 0));
+        Assert.Equal(("Referal bonus", "50"), (rows.GetChild(0).Find("type").GetComponent<Text>().text, rows.GetChild(0).Find("amount").GetComponent<Text>().text));
     }
 
     [Fact]
