@@ -1053,7 +1053,7 @@ public class PlayerProfileManager : MonoBehaviour
                             // must be readable in that culture.
                             DateTime date = DateTime.Parse(dateandtime);
                             Debug.Log(date);
-                            obj.transform.Find("date").GetComponent<Text>().text = date.Date + ":" + date.Month + ":" + date.Year;
+                            obj.transform.Find("date").GetComponent<Text>().text = date.Day + ":" + date.Month + ":" + date.Year;
                         }
                     }
                     else
@@ -1086,7 +1086,7 @@ public class PlayerProfileManager : MonoBehaviour
                             string dateandtime = d["result"][i]["dateAndTime"].ToString();
                             DateTime date = DateTime.Parse(dateandtime);
                             Debug.Log(date);
-                            obj.transform.Find("date").GetComponent<Text>().text = date.Date + ":" + date.Month + ":" + date.Year;
+                            obj.transform.Find("date").GetComponent<Text>().text = date.Day + ":" + date.Month + ":" + date.Year;
                         }
 
                     }

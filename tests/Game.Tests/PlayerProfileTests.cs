@@ -282,7 +282,7 @@ public class PlayerProfileTests
             Answer("ok");
         }
         profile.OnServerResponseFound(RequestType.GetReferalHistory, "{\"success\":1,\"result\":[{\"referralUser\":\"Ravi Kumar\",\"singupAmt\":\"50\",\"date\":\"2026-01-05 10:00:00\"}]}", true, "");
-        Assert.Equal(new[] { "1", "Ravi Kumar", "50" }, new[] { "sr", "username", "rewardPoint" }.Select(c => profile.referalPointContainer.GetChild(0).Find(c).GetComponent<Text>().text));
+        Assert.Equal(new[] { "1", "Ravi Kumar", "50", "5:1:2026" }, new[] { "sr", "username", "rewardPoint", "date" }.Select(c => profile.referalPointContainer.GetChild(0).Find(c).GetComponent<Text>().text));
     }
 
     [Fact]
