@@ -440,6 +440,7 @@ public class PlayerProfileManager : MonoBehaviour
         }
         string referalCode = playerPersonalDetails.referralCode;
         string msg = "referal code:"+referalCode+"\nDownload the Thunder Rummy from  "+GlobalGameManager.instance.GetPortalURL();
+        Application.OpenURL("mailto:" + emailId + "?body=" + Uri.EscapeDataString(msg));
     }
 
     //on clicked on update proile button to update player details in his database
@@ -601,6 +602,10 @@ public class PlayerProfileManager : MonoBehaviour
             MainMenuController.instance.ShowMessage("Please fill  the field");
             return;
         }
+
+        string json = JsonConvert.SerializeObject(new { userId = "" + GlobalGameManager.USER_ID, message = feedBackField.text });
+        MainMenuController.instance.ToggleScreen(ScreenType.LOADING, true, true, "");
+        WebServices.instance.SendRequest(RequestType.SendSupportMessage, json, true, true, OnServerResponseFound);
     }
 
     //on clicked update button to update KYC
@@ -987,6 +992,14 @@ public class PlayerProfileManager : MonoBehaviour
                     // KYC status is re-read only after the message is closed, so the bank screen
                     // shows what the server stored.
                     MainMenuController.instance.ShowMessage(message,()=> { GetKYCStatus(); });
+
+                    break;
+
+                case RequestType.SendSupportMessage:
+
+                    MainMenuController.instance.DestroyOldScreens(ScreenType.LOADING, false, false);
+                    MainMenuController.instance.ShowMessage(JsonMapper.ToObject(serverResponse)["message"].ToString());
+                    feedBackField.text = "";
 
                     break;
 

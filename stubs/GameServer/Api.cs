@@ -27,6 +27,7 @@
 //   transition {userId} -> {success,data:[[game rows],[bonus rows],[deposit rows],[withdrawal rows]]} (data [] when none)
 //   Withdraw/addWithdrawAmount {WithdrawData} -> {success,status,msg:"Withdraw amount successfully"|...}
 //   updateProfile multipart {userId,user_name,email,mobile,country_name, file profileImage} -> {success,status,message:"Profile updated successfully"|...}
+//   addSupport {userId,message} -> {success,status,message: the user's ticket number}; the message is kept with the user
 //   bonusAdd {userId,amount} -> {success,status,message}, a Bonus row of the amount; addSpinWheel {userId,coins} -> {success,status,message}
 //   getSpinPrices -> {success,status,result:[{value}] x15}; leaderBoard -> {success,status,response:[{user_name: the user id,allTotalPlayCoins}]}
 //     (the players who played, most won first; none: {success:0,status:false,message})
@@ -74,6 +75,7 @@ namespace GameServer
             ["/transition"] = a => a.Transactions(),
             ["/PhpApis/index.php/Withdraw/addWithdrawAmount"] = a => a.Withdraw(),
             ["/updateProfile"] = a => a.UpdateProfile(),
+            ["/addSupport"] = a => a.AddSupport(),
             ["/bonusAdd"] = a => a.BonusAdd(),
             ["/addSpinWheel"] = a => a.AddSpinWheel(),
             ["/getSpinPrices"] = a => new { success = 1, status = true, message = "Spin prices", result = a.state.spinPrizes.Select(p => new { value = p.ToString() }) },
@@ -547,6 +549,17 @@ namespace GameServer
                 state.files[user.profileImage] = picture;
             }
             return Ok("Profile updated successfully");
+        }
+
+        object AddSupport()
+        {
+            User user = Caller();
+            if (user == null)
+            {
+                return Fail("User not found");
+            }
+            user.supportMessages.Add(Get("message") ?? "");
+            return Ok("Thank you, we received your message (ticket " + user.supportMessages.Count + ")");
         }
 
         #endregion

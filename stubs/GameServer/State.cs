@@ -40,6 +40,7 @@ namespace GameServer
         public DateTime created = DateTime.Now;
         public Kyc kyc = new Kyc();
         public List<Row> rows = new List<Row>();
+        public List<string> supportMessages = new List<string>();
         [JsonProperty] double spunHoursAgo { set { lastSpin = DateTime.Now.AddHours(-value); } }
         [JsonProperty] double createdDaysAgo { set { created = DateTime.Now.AddDays(-value); } }
 

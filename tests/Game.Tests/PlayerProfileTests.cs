@@ -221,7 +221,7 @@ public class PlayerProfileTests
     }
 
     [Fact]
-    public void ShareAndFeedbackAreCheckedPasswordChangeOpensRegistrationAndLogoutSignsOut()
+    public void ShareAndFeedbackAreCheckedAndSentPasswordChangeOpensRegistrationAndLogoutSignsOut()
     {
         using TestGame game = Asha();
         PlayerProfileManager profile = Open();
@@ -232,9 +232,19 @@ public class PlayerProfileTests
             Assert.True(Says(message), message);
             Answer("ok");
         }
+        profile.referalEmailAddressInputField.text = "friend@mail.example";
+        profile.OnClickOnShareReferralCode();
+        Assert.Contains("OPEN URL mailto:friend@mail.example?body=referal%20code%3ARUM1001%0A", game.Output);
         profile.OnClickSubmitFeddBack();
         Assert.True(Says("Please fill  the field"));
         Answer("ok");
+        profile.feedBackField.text = "Cards do not sort";
+        profile.OnClickSubmitFeddBack();
+        Assert.True(Says("we received your message (ticket 1)"));
+        Assert.Contains("Sending request SendSupportMessage data = {\"userId\":\"1001\",\"message\":\"Cards do not sort\"}", game.Output);
+        Assert.Equal("", profile.feedBackField.text);
+        Answer("ok");
+
 
         profile.OnClickOnChangePassword();
         Assert.True(Until(() => Showing(RegistrationScreens.CHANGE_PASSWORD)));
