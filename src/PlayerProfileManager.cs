@@ -402,6 +402,12 @@ public class PlayerProfileManager : MonoBehaviour
         imageName = "profileImage";
     }
 
+    //on clicked on a KYC image of the KYC page: "front" or "back" of the Adhaar card, "face" for the Pan card
+    public void OnClickOnKycImage(string name)
+    {
+        imageName = name;
+    }
+
     //on clicked button to share referal code by email
     public void OnClickOnShareReferralCode()
     {
@@ -621,6 +627,8 @@ public class PlayerProfileManager : MonoBehaviour
             return;
         }
 
+        UpdateKYCData data = new UpdateKYCData { userId = "" + GlobalGameManager.USER_ID, mobile = GlobalGameManager.instance.GetPlayerPersonalDetails().mobileNo };
+
         if (kyc == "adhaar")
         {
             if (adhaarCardInputField.text.Length <= 0)
@@ -648,6 +656,9 @@ public class PlayerProfileManager : MonoBehaviour
                 return;
             }
 
+            data.aadharNo = adhaarCardInputField.text;
+            data.aadharFrontImg = Convert.ToBase64String(GlobalGameManager.AdhaarFront.EncodeToPNG());
+            data.aadharBackImg = Convert.ToBase64String(GlobalGameManager.AdhaarBack.EncodeToPNG());
         }
         else if (kyc == "pan")
         {
@@ -679,7 +690,17 @@ public class PlayerProfileManager : MonoBehaviour
                 MainMenuController.instance.ShowMessage("Please select Pan card image");
                 return;
             }
+
+            data.panNo = panCardInputField.text;
+            data.panImg = Convert.ToBase64String(GlobalGameManager.Pan.EncodeToPNG());
         }
+        else
+        {
+            return;
+        }
+
+        MainMenuController.instance.ToggleScreen(ScreenType.LOADING, true, true, "");
+        WebServices.instance.SendRequest(RequestType.SetKycDetails, JsonMapper.ToJson(data), true, true, OnServerResponseFound);
     }
 
     //on script disable
@@ -982,11 +1003,11 @@ public class PlayerProfileManager : MonoBehaviour
 
                     string message = m["message"].ToString();
 
-                    // The server's success text is replaced with a player-facing sentence; other
-                    // messages are shown unchanged.
+                    // The server's success text is replaced with a player-facing sentence (the KYC
+                    // page's or the bank form's); other messages are shown unchanged.
                     if (message.Contains("kyc added succesfully"))
                     {
-                        message = "Bank details submitted successfully";
+                        message = currentScreenIndex == 2 ? "KYC details submitted successfully" : "Bank details submitted successfully";
                     }
 
                     // KYC status is re-read only after the message is closed, so the bank screen

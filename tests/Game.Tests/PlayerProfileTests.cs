@@ -187,7 +187,7 @@ public class PlayerProfileTests
     }
 
     [Fact]
-    public void KycUpdateChecksEachField()
+    public void KycUpdateChecksEachFieldThenSubmitsTheAadhaar()
     {
         using TestGame game = Asha();
         PlayerProfileManager profile = Open();
@@ -200,6 +200,17 @@ public class PlayerProfileTests
             Assert.True(Says(message), message);
             Answer("ok");
         }
+        profile.OnClickOnArrowButtons(2);
+        foreach (string side in new[] { "front", "back" })
+        {
+            profile.OnClickOnKycImage(side);
+            profile.OnImageLoadedFromGallary(Photo());
+        }
+        profile.adhaarCardInputField.text = "123412341234";
+        profile.OnClickUpdateKYC("adhaar");
+        Assert.True(Says("KYC details submitted successfully"));
+        Answer("ok");
+        Assert.True(Until(() => TextAt(profile.subScreens[2], "Adhar/Status") == "Pending"));
     }
 
     [Fact]
@@ -244,7 +255,6 @@ public class PlayerProfileTests
         Assert.Contains("Sending request SendSupportMessage data = {\"userId\":\"1001\",\"message\":\"Cards do not sort\"}", game.Output);
         Assert.Equal("", profile.feedBackField.text);
         Answer("ok");
-
 
         profile.OnClickOnChangePassword();
         Assert.True(Until(() => Showing(RegistrationScreens.CHANGE_PASSWORD)));
