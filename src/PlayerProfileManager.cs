@@ -402,6 +402,12 @@ public class PlayerProfileManager : MonoBehaviour
         imageName = "profileImage";
     }
 
+    //on clicked on a KYC image of the KYC page: "front" or "back" of the Adhaar card, "face" for the Pan card
+    public void OnClickOnKycImage(string name)
+    {
+        imageName = name;
+    }
+
     //on clicked button to share referal code by email
     public void OnClickOnShareReferralCode()
     {
@@ -440,6 +446,7 @@ public class PlayerProfileManager : MonoBehaviour
         }
         string referalCode = playerPersonalDetails.referralCode;
         string msg = "referal code:"+referalCode+"\nDownload the Thunder Rummy from  "+GlobalGameManager.instance.GetPortalURL();
+        Application.OpenURL("mailto:" + emailId + "?body=" + Uri.EscapeDataString(msg));
     }
 
     //on clicked on update proile button to update player details in his database
@@ -601,6 +608,10 @@ public class PlayerProfileManager : MonoBehaviour
             MainMenuController.instance.ShowMessage("Please fill  the field");
             return;
         }
+
+        string json = JsonConvert.SerializeObject(new { userId = "" + GlobalGameManager.USER_ID, message = feedBackField.text });
+        MainMenuController.instance.ToggleScreen(ScreenType.LOADING, true, true, "");
+        WebServices.instance.SendRequest(RequestType.SendSupportMessage, json, true, true, OnServerResponseFound);
     }
 
     //on clicked update button to update KYC
@@ -615,6 +626,8 @@ public class PlayerProfileManager : MonoBehaviour
         {
             return;
         }
+
+        UpdateKYCData data = new UpdateKYCData { userId = "" + GlobalGameManager.USER_ID, mobile = GlobalGameManager.instance.GetPlayerPersonalDetails().mobileNo };
 
         if (kyc == "adhaar")
         {
@@ -643,6 +656,9 @@ public class PlayerProfileManager : MonoBehaviour
                 return;
             }
 
+            data.aadharNo = adhaarCardInputField.text;
+            data.aadharFrontImg = Convert.ToBase64String(GlobalGameManager.AdhaarFront.EncodeToPNG());
+            data.aadharBackImg = Convert.ToBase64String(GlobalGameManager.AdhaarBack.EncodeToPNG());
         }
         else if (kyc == "pan")
         {
@@ -674,7 +690,17 @@ public class PlayerProfileManager : MonoBehaviour
                 MainMenuController.instance.ShowMessage("Please select Pan card image");
                 return;
             }
+
+            data.panNo = panCardInputField.text;
+            data.panImg = Convert.ToBase64String(GlobalGameManager.Pan.EncodeToPNG());
         }
+        else
+        {
+            return;
+        }
+
+        MainMenuController.instance.ToggleScreen(ScreenType.LOADING, true, true, "");
+        WebServices.instance.SendRequest(RequestType.SetKycDetails, JsonMapper.ToJson(data), true, true, OnServerResponseFound);
     }
 
     //on script disable
@@ -977,16 +1003,24 @@ public class PlayerProfileManager : MonoBehaviour
 
                     string message = m["message"].ToString();
 
-                    // The server's success text is replaced with a player-facing sentence; other
-                    // messages are shown unchanged.
+                    // The server's success text is replaced with a player-facing sentence (the KYC
+                    // page's or the bank form's); other messages are shown unchanged.
                     if (message.Contains("kyc added succesfully"))
                     {
-                        message = "Bank details submitted successfully";
+                        message = currentScreenIndex == 2 ? "KYC details submitted successfully" : "Bank details submitted successfully";
                     }
 
                     // KYC status is re-read only after the message is closed, so the bank screen
                     // shows what the server stored.
                     MainMenuController.instance.ShowMessage(message,()=> { GetKYCStatus(); });
+
+                    break;
+
+                case RequestType.SendSupportMessage:
+
+                    MainMenuController.instance.DestroyOldScreens(ScreenType.LOADING, false, false);
+                    MainMenuController.instance.ShowMessage(JsonMapper.ToObject(serverResponse)["message"].ToString());
+                    feedBackField.text = "";
 
                     break;
 
@@ -1053,7 +1087,7 @@ public class PlayerProfileManager : MonoBehaviour
                             // must be readable in that culture.
                             DateTime date = DateTime.Parse(dateandtime);
                             Debug.Log(date);
-                            obj.transform.Find("date").GetComponent<Text>().text = date.Date + ":" + date.Month + ":" + date.Year;
+                            obj.transform.Find("date").GetComponent<Text>().text = date.Day + ":" + date.Month + ":" + date.Year;
                         }
                     }
                     else
@@ -1086,7 +1120,7 @@ public class PlayerProfileManager : MonoBehaviour
                             string dateandtime = d["result"][i]["dateAndTime"].ToString();
                             DateTime date = DateTime.Parse(dateandtime);
                             Debug.Log(date);
-                            obj.transform.Find("date").GetComponent<Text>().text = date.Date + ":" + date.Month + ":" + date.Year;
+                            obj.transform.Find("date").GetComponent<Text>().text = date.Day + ":" + date.Month + ":" + date.Year;
                         }
 
                     }

@@ -28,7 +28,8 @@
 //   transition {userId} -> {success,data:[[game rows],[bonus rows],[deposit rows],[withdrawal rows]]} (data [] when none)
 //   Withdraw/addWithdrawAmount {WithdrawData} -> {success,status,msg:"Withdraw amount successfully"|...}
 //   updateProfile multipart {userId,user_name,email,mobile,country_name, file profileImage} -> {success,status,message:"Profile updated successfully"|...}
-//   bonusAdd {userId,amount} -> {success,status,message}; addSpinWheel {userId,coins} -> {success,status,message}
+//   addSupport {userId,message} -> {success,status,message: the user's ticket number}; the message is kept with the user
+//   bonusAdd {userId,amount} -> {success,status,message}, a Bonus row of the amount; addSpinWheel {userId,coins} -> {success,status,message}
 //   getSpinPrices -> {success,status,result:[{value}] x15}; leaderBoard -> {success,status,response:[{user_name: the user id,allTotalPlayCoins}]}
 //     (the players who played, most won first; none: {success:0,status:false,message})
 //   getTournamentListByUserId {userId} -> {success,result:[{tournamentId,round,roundStatus,isEnter:"Yes"|"No"}]}
@@ -75,6 +76,7 @@ namespace GameServer
             ["/transition"] = a => a.Transactions(),
             ["/PhpApis/index.php/Withdraw/addWithdrawAmount"] = a => a.Withdraw(),
             ["/updateProfile"] = a => a.UpdateProfile(),
+            ["/addSupport"] = a => a.AddSupport(),
             ["/bonusAdd"] = a => a.BonusAdd(),
             ["/addSpinWheel"] = a => a.AddSpinWheel(),
             ["/getSpinPrices"] = a => new { success = 1, status = true, message = "Spin prices", result = a.state.spinPrizes.Select(p => new { value = p.ToString() }) },
@@ -550,6 +552,17 @@ namespace GameServer
             return Ok("Profile updated successfully");
         }
 
+        object AddSupport()
+        {
+            User user = Caller();
+            if (user == null)
+            {
+                return Fail("User not found");
+            }
+            user.supportMessages.Add(Get("message") ?? "");
+            return Ok("Thank you, we received your message (ticket " + user.supportMessages.Count + ")");
+        }
+
         #endregion
 
         #region Wallet rewards
@@ -561,6 +574,8 @@ namespace GameServer
             {
                 return Fail("User not found");
             }
+            decimal.TryParse(Get("amount"), NumberStyles.Number, CultureInfo.InvariantCulture, out decimal amount);
+            user.rows.Add(new Row { kind = "bonus", by = "Bonus", amount = amount, fromUserId = user.userId });
             return Ok("Bonus added successfully");
         }
 

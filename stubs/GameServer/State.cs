@@ -17,7 +17,7 @@ namespace GameServer
         public string accno = "", acc_holderName = "", ifsc = "", bank_name = "", bank_city = "", is_bankVerified = "Not Submitted";
     }
 
-    // One wallet movement. kind: game (win or loss), bonus (by: SpinWheel, Signup, Referral),
+    // One wallet movement. kind: game (win or loss), bonus (by: SpinWheel, Signup, Referral, Bonus),
     // deposit, withdraw.
     class Row
     {
@@ -40,6 +40,7 @@ namespace GameServer
         public DateTime created = DateTime.Now;
         public Kyc kyc = new Kyc();
         public List<Row> rows = new List<Row>();
+        public List<string> supportMessages = new List<string>();
         [JsonProperty] double spunHoursAgo { set { lastSpin = DateTime.Now.AddHours(-value); } }
         [JsonProperty] double createdDaysAgo { set { created = DateTime.Now.AddDays(-value); } }
 

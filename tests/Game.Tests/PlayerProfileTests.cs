@@ -187,7 +187,7 @@ public class PlayerProfileTests
     }
 
     [Fact]
-    public void KycUpdateChecksEachField()
+    public void KycUpdateChecksEachFieldThenSubmitsTheAadhaar()
     {
         using TestGame game = Asha();
         PlayerProfileManager profile = Open();
@@ -200,6 +200,17 @@ public class PlayerProfileTests
             Assert.True(Says(message), message);
             Answer("ok");
         }
+        profile.OnClickOnArrowButtons(2);
+        foreach (string side in new[] { "front", "back" })
+        {
+            profile.OnClickOnKycImage(side);
+            profile.OnImageLoadedFromGallary(Photo());
+        }
+        profile.adhaarCardInputField.text = "123412341234";
+        profile.OnClickUpdateKYC("adhaar");
+        Assert.True(Says("KYC details submitted successfully"));
+        Answer("ok");
+        Assert.True(Until(() => TextAt(profile.subScreens[2], "Adhar/Status") == "Pending"));
     }
 
     [Fact]
@@ -221,7 +232,7 @@ public class PlayerProfileTests
     }
 
     [Fact]
-    public void ShareAndFeedbackAreCheckedPasswordChangeOpensRegistrationAndLogoutSignsOut()
+    public void ShareAndFeedbackAreCheckedAndSentPasswordChangeOpensRegistrationAndLogoutSignsOut()
     {
         using TestGame game = Asha();
         PlayerProfileManager profile = Open();
@@ -232,8 +243,17 @@ public class PlayerProfileTests
             Assert.True(Says(message), message);
             Answer("ok");
         }
+        profile.referalEmailAddressInputField.text = "friend@mail.example";
+        profile.OnClickOnShareReferralCode();
+        Assert.Contains("OPEN URL mailto:friend@mail.example?body=referal%20code%3ARUM1001%0A", game.Output);
         profile.OnClickSubmitFeddBack();
         Assert.True(Says("Please fill  the field"));
+        Answer("ok");
+        profile.feedBackField.text = "Cards do not sort";
+        profile.OnClickSubmitFeddBack();
+        Assert.True(Says("we received your message (ticket 1)"));
+        Assert.Contains("Sending request SendSupportMessage data = {\"userId\":\"1001\",\"message\":\"Cards do not sort\"}", game.Output);
+        Assert.Equal("", profile.feedBackField.text);
         Answer("ok");
 
         profile.OnClickOnChangePassword();
@@ -283,7 +303,7 @@ public class PlayerProfileTests
             Answer("ok");
         }
         profile.OnServerResponseFound(RequestType.GetReferalHistory, "{\"success\":1,\"result\":[{\"referralUser\":\"Ravi Kumar\",\"singupAmt\":\"50\",\"date\":\"2026-01-05 10:00:00\"}]}", true, "");
-        Assert.Equal(new[] { "1", "Ravi Kumar", "50" }, new[] { "sr", "username", "rewardPoint" }.Select(c => profile.referalPointContainer.GetChild(0).Find(c).GetComponent<Text>().text));
+        Assert.Equal(new[] { "1", "Ravi Kumar", "50", "5:1:2026" }, new[] { "sr", "username", "rewardPoint", "date" }.Select(c => profile.referalPointContainer.GetChild(0).Find(c).GetComponent<Text>().text));
     }
 
     [Fact]
