@@ -32,6 +32,7 @@ public class InGameManager : MonoBehaviour
     private List<List<Card>> bestCardGroups;
     private int bestCardPoints;
     private Card bestCardToDrop;
+    private string[] botsName;
     #endregion
 
     void Awake()
@@ -346,7 +347,7 @@ public class InGameManager : MonoBehaviour
         {
             declarer.playerCards.points = GameConstants.MAX_CARDS_POINT;
         }
-        ShowResult(declarer, allPlayers.Where(player => !player.playerCards.isBlock).OrderBy(player => player.playerCards.points).First(), isWrongShow);
+        ShowResult(declarer, allPlayers.Where(player => !player.playerCards.isBlock && !(isWrongShow && player == declarer)).OrderBy(player => player.playerCards.points).First(), isWrongShow);
     }
 
     void ShowResult(Player declarer, Player winner, bool isWrongShow)
@@ -725,9 +726,14 @@ public class InGameManager : MonoBehaviour
         return scoreboard.Count == 0 ? "No game finished yet" : string.Join("\n", scoreboard);
     }
 
+    //the computer players of a table keep their names from game to game
     public string[] GetBotsName(int playerCount)
     {
-        string[] botsName = new string[playerCount];
+        if (botsName != null)
+        {
+            return botsName;
+        }
+        botsName = new string[playerCount];
         int startIndex = UnityEngine.Random.Range(0, BOTS_NAME.Length);
         for (int i = 0; i < playerCount; i++)
         {

@@ -96,15 +96,20 @@ public class TableTests
         Assert.EndsWith("Winner : Asha Verma", Table.ScreenText(InGameScreens.ResultScreen));
         Assert.Equal(won + 1, GlobalGameManager.instance.GetPlayerPrgressData().winMatches[(int)GameType.POINT]);
 
+        string bot = Table.Bot.playerCards.playerData.userName;
         InGameUiManager.instance.HandleUiEvents(InGameUiEvents.Next);
         Assert.True(StandIn.Player.RunUntil(() => Table.Points.StartsWith("Points") && Table.Hand.Count == 13, 30));
+        Assert.Equal(bot, Table.Bot.playerCards.playerData.userName);
         Table.WaitMyTurn();
         DragHandller.instance.OnClickOnCard(CardType.Stack);
+        CardsManager.SetWildJokerCard(Table.Data("2C"));
+        Table.Rig(Table.Bot.availableCards, "AS QS 10S 8S KH JH 9H AD QD 10D 8D KC JC");
         InGameManager.instance.OnSelectCard(Table.Hand[0], PlayerAction.PutCard);
         InGameUiManager.instance.HandleUiEvents(InGameUiEvents.Finish);
         Assert.True(StandIn.Player.RunUntil(() => Table.IsOpen(InGameScreens.ResultScreen), 10));
-        Assert.Contains("Asha Verma : 80 Wrong Show", Table.ScreenText(InGameScreens.ResultScreen));
+        Assert.Equal("Asha Verma : 80 Wrong Show\n" + bot + " : 80 Winner\nWinner : " + bot, Table.ScreenText(InGameScreens.ResultScreen));
         Assert.Equal(played + 2, GlobalGameManager.instance.GetPlayerPrgressData().totalMatches[(int)GameType.POINT]);
+        Assert.Equal(won + 1, GlobalGameManager.instance.GetPlayerPrgressData().winMatches[(int)GameType.POINT]);
 
         InGameUiManager.instance.HandleUiEvents(InGameUiEvents.GoToLobby);
         int[] level = Utility.GetUserLevel(GlobalGameManager.instance.GetPlayerPrgressData());
