@@ -66,7 +66,7 @@ public class InGameManager : MonoBehaviour
         }
         else
         {
-            SocketController.instance.StartSocket("");
+            SocketController.instance.StartSocket(null);
         }
     }
 

@@ -24,7 +24,7 @@ public class SocketController : MonoBehaviour
         CloseSocket();
     }
 
-    //a joiner of a friends table passes the room code it was given
+    //a joiner of a friends table passes the room code it was given, even an empty one; other tables pass null
     public void StartSocket(string privateRoomCode)
     {
         CloseSocket();

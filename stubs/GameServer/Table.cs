@@ -117,7 +117,7 @@ namespace GameServer
             JObject room = (JObject)data["room"] ?? new JObject();
             string code = (string)data["roomCode"];
             Table table;
-            if (!string.IsNullOrEmpty(code))
+            if (code != null)
             {
                 table = tables.FirstOrDefault(t => t.roomCode == code && !t.dealt);
                 if (table == null)

@@ -138,7 +138,7 @@ public class OnlineTableTests
         string code = (string)ravi.Receive("ON_PRIVATE_ROOM_DETAILS_FOUND")["roomCode"];
         Menu.HandleUiEvents(MainMenuButtonEvent.JOIN_ROOM);
         Assert.True(Until(() => InGameManager.instance != null && Friends(PlayWithFriendsScreen.JoinRoom) == "Enter the room code", 10));
-        foreach (string typed in new[] { "000000", code })
+        foreach (string typed in new[] { "", "000000", code })
         {
             InGameUiManager.instance.screenParent.Find("PlayWithFriends(Clone)/JoinRoom/Code").GetComponent<InputField>().text = typed;
             InGameUiManager.instance.OnClickOnJoinRoom();
