@@ -425,10 +425,11 @@ public class InGameManager : MonoBehaviour
         }
     }
 
-    //seats start with this player; the other seats' cards stay unknown
+    //seats start with this player; the other seats' cards stay unknown; the room is the one the table is played in
     void OnOnlineCardsFound(JsonData data)
     {
         ResetTable();
+        roomData = JsonUtility.FromJson<RoomData>(data["room"].ToJson());
         InGameUiManager.instance.ToggleScreen(InGameScreens.PLAY_WITH_FRIENDS, false);
         JsonData players = data["players"];
         int myIndex = 0;

@@ -553,6 +553,7 @@ public class MainMenuController : MonoBehaviour
                 break;
 
             case MainMenuButtonEvent.PLAY_NOW:
+                GlobalGameManager.instance.SetRoomData(new RoomData());
                 GlobalGameManager.instance.SetGameMode(GameMode.ONLINE);
                 StartCoroutine(WaitAndLoadScene());
                 break;

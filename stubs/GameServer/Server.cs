@@ -44,7 +44,7 @@ namespace GameServer
             WebApplication app = builder.Build();
             List<Table> tables = new List<Table>();
             app.UseWebSockets();
-            app.Run(context => context.WebSockets.IsWebSocketRequest ? Table.Accept(context, tables, app.Lifetime.ApplicationStopping) : Handle(context, state));
+            app.Run(context => context.WebSockets.IsWebSocketRequest ? Table.Accept(context, tables, state.rooms, app.Lifetime.ApplicationStopping) : Handle(context, state));
             app.StartAsync().GetAwaiter().GetResult();
             lock (running) running.Add(state);
             return new Running(app, state);

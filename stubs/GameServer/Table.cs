@@ -3,7 +3,7 @@
 // (enums as numbers), roomCode (a friends joiner)}, TakeCard {cardType: Stack|DiscardedCard},
 // PutCard {cardType: DiscardedCard|FinishCard, card, groups, points}, Chat {receiverId,...}.
 // Server: ON_PRIVATE_ROOM_DETAILS_FOUND {roomCode, message?}, MATCH_MAKING_COUNT_DOWN {time},
-// BOTS_DETAILS {players}, PLAY_GAME {tableId,players,cards}, JOKER_CARD_DETAILS [card],
+// BOTS_DETAILS {players}, PLAY_GAME {tableId,players,cards,room}, JOKER_CARD_DETAILS [card],
 // DISCARDED_CARD_DATA card|null, ON_TURN_CHANGE {userId,card (the stack's top, to that player)},
 // PLAYER_TURN_COUNT_DOWN {userId,time}, TABLE_RESULT {tableId,winner,players}, ON_CHAT_RESPONSE_FOUND
 // (the chat with senderId). A card: {cardId,cardIndex,cardTitle,cardType,cardValue}.
@@ -33,7 +33,7 @@ namespace GameServer
     class Table
     {
         // a player's turn runs out here 3 s after the client's own 45 s timer, so the client's timeout play counts
-        const int MATCH_MAKING_TIME = 3, TURN_TIME = 48, BOT_TURN_MS = 1500, FRIENDS_MODE = 1;
+        const int MATCH_MAKING_TIME = 3, TURN_TIME = 48, BOT_TURN_MS = 1500, ONLINE_MODE = 0, FRIENDS_MODE = 1;
         static readonly string[] TITLES = { "ace", "king", "queen", "jack", "ten", "nine", "eight", "seven", "six", "five", "four", "three", "two" };
         static readonly string[] TYPES = { "spade", "heart", "club", "diamond" };
         static readonly string[] BOTS = { "Kiran", "Neha", "Arjun", "Pooja", "Sameer" };
@@ -45,13 +45,13 @@ namespace GameServer
         string key, roomCode, tableId;
         int size, turn;
         bool dealt, taken, over;
-        JObject joker, lastTaken;
+        JObject joker, lastTaken, room;
         TaskCompletionSource<bool> turnDone = new TaskCompletionSource<bool>();
 
         Table(List<Table> tables) => this.tables = tables;
 
         // One connection: its frames are handled under the lock of the server's table list.
-        public static async Task Accept(HttpContext context, List<Table> tables, CancellationToken stopping)
+        public static async Task Accept(HttpContext context, List<Table> tables, JArray rooms, CancellationToken stopping)
         {
             using WebSocket socket = await context.WebSockets.AcceptWebSocketAsync();
             Seat seat = new Seat { socket = socket };
@@ -81,7 +81,7 @@ namespace GameServer
                         {
                             if (name == "PLAY_GAME" && table == null)
                             {
-                                table = Join(tables, seat, frame["data"]);
+                                table = Join(tables, rooms, seat, frame["data"]);
                             }
                             else
                             {
@@ -110,7 +110,7 @@ namespace GameServer
             }
         }
 
-        static Table Join(List<Table> tables, Seat seat, JToken data)
+        static Table Join(List<Table> tables, JArray rooms, Seat seat, JToken data)
         {
             seat.userId = (int)data["userId"];
             seat.userName = (string)data["userName"];
@@ -129,11 +129,13 @@ namespace GameServer
             else
             {
                 bool isFriends = room.Value<int?>("gameMode") == FRIENDS_MODE;
+                // PLAY_NOW sends a room of nulls: its quick table is played in the first online room
+                room = isFriends || room.Value<string>("roomId") != null ? room : (JObject)rooms.First(r => (int)r["gameMode"] == ONLINE_MODE);
                 string key = room.Value<string>("gameMode") + "/" + room.Value<string>("roomId") + "/" + room.Value<string>("playersCount");
                 table = isFriends ? null : tables.FirstOrDefault(t => t.key == key && !t.dealt && t.seats.Count < t.size);
                 if (table == null)
                 {
-                    table = new Table(tables) { key = key, size = Math.Clamp(int.TryParse(room.Value<string>("playersCount"), out int n) ? n : 2, 2, 6) };
+                    table = new Table(tables) { key = key, room = room, size = Math.Clamp(int.TryParse(room.Value<string>("playersCount"), out int n) ? n : 2, 2, 6) };
                     tables.Add(table);
                     if (isFriends)
                     {
@@ -247,7 +249,7 @@ namespace GameServer
             {
                 seat.hand = stack.GetRange(0, 13);
                 stack.RemoveRange(0, 13);
-                Send(seat, "PLAY_GAME", new JObject { ["tableId"] = tableId, ["players"] = players, ["cards"] = new JArray(seat.hand) });
+                Send(seat, "PLAY_GAME", new JObject { ["tableId"] = tableId, ["players"] = players, ["cards"] = new JArray(seat.hand), ["room"] = room });
             }
             pile.Add(stack[0]);
             stack.RemoveAt(0);

@@ -68,6 +68,9 @@ public class OnlineTableTests
     public void PlayNowPlaysToTheResultAndLobby()
     {
         using TestGame game = SignIn();
+        CreateFriendsTable();
+        InGameUiManager.instance.HandleUiEvents(InGameUiEvents.QuitGame);
+        Assert.True(Until(() => InGameManager.instance == null && Menu != null));
         Menu.HandleUiEvents(MainMenuButtonEvent.PLAY_NOW);
         Assert.True(Until(() => InGameManager.instance != null && SocketMessage == "Waiting for opponents... 2", 10));
         Dealt();
@@ -212,6 +215,7 @@ public class OnlineTableTests
         {
             players = new[] { new { userId = 2002, userName = "Ravi", socketId = "2002" }, new { userId = 1001, userName = "Asha Verma", socketId = "1001" }, new { userId = -2, userName = "Neha", socketId = "-2" } },
             cards = Enumerable.Range(0, 13).Select(i => Card(i, "two", "heart")),
+            room = new { },
         });
         Feed("DISCARDED_CARD_DATA", null);
         Assert.Equal("EmptyCard", Table.Slot(CardType.DiscardedCard).GetComponent<SpriteRenderer>().sprite.name);
