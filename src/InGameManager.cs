@@ -580,7 +580,7 @@ public class InGameManager : MonoBehaviour
         RefreshMyCards();
     }
 
-    //first drop before any card is taken, middle drop after
+    //first drop before any card is taken, middle drop after; online the server scores it and sends the result
     public void DropCards()
     {
         if (currentTurn != GlobalGameManager.USER_ID || gameState != InGameState.GAME_RUNNING || DragHandller.instance.playerAction != PlayerAction.TakeCard)
@@ -605,7 +605,14 @@ public class InGameManager : MonoBehaviour
         DragHandller.instance.ToggleDragging(false);
         myPlayer.seat.Find("Status").GetComponent<Text>().text = "Drop";
         InGameUiManager.instance.ShowScreenMessage(InGameScreens.MessageScreen, "You dropped : " + myPlayer.playerCards.points + " points. Wait for this game to end.");
-        ChangeTurn();
+        if (IsOfflineGame())
+        {
+            ChangeTurn();
+        }
+        else
+        {
+            SocketController.instance.SendEvent(InGameUiEvents.Drop.ToString(), new Dictionary<string, object>());
+        }
     }
 
     public void LeaveTable()

@@ -163,7 +163,7 @@ public class SocketController : MonoBehaviour
         SendEvent(InGameUiEvents.Chat.ToString(), new Dictionary<string, object> { ["receiverId"] = receiverId, ["message"] = message, ["messageType"] = messageType, ["emojiName"] = emojiName });
     }
 
-    void SendEvent(string eventName, object data)
+    public void SendEvent(string eventName, object data)
     {
         string message = JsonMapper.ToJson(new Dictionary<string, object> { ["event"] = eventName, ["data"] = data });
         Debug.Log("Socket send = " + message);

@@ -1,7 +1,7 @@
 // Stand-in for the game's table server: the web socket at "/" of online, friends and tournament
 // tables. Frames are JSON text {"event","data"}. Client: PLAY_GAME {userId,userName,room: RoomData
 // (enums as numbers), roomCode (a friends joiner)}, TakeCard {cardType: Stack|DiscardedCard},
-// PutCard {cardType: DiscardedCard|FinishCard, card, groups, points}, Chat {receiverId,...}.
+// PutCard {cardType: DiscardedCard|FinishCard, card, groups, points}, Drop {}, Chat {receiverId,...}.
 // Server: ON_PRIVATE_ROOM_DETAILS_FOUND {roomCode, message?}, MATCH_MAKING_COUNT_DOWN {time},
 // BOTS_DETAILS {players}, PLAY_GAME {tableId,players,cards,room}, JOKER_CARD_DETAILS [card],
 // DISCARDED_CARD_DATA card|null, ON_TURN_CHANGE {userId,card (the stack's top, to that player)},
@@ -28,6 +28,8 @@ namespace GameServer
         public WebSocket socket;
         public Task sending = Task.CompletedTask;
         public List<JObject> hand = new List<JObject>();
+        public bool played;
+        public int? dropPoints;
     }
 
     class Table
@@ -215,7 +217,7 @@ namespace GameServer
                         }
                         Put(seat, lastTaken);
                     }
-                    turn = (turn + 1) % seats.Count;
+                    do { turn = (turn + 1) % seats.Count; } while (seats[turn].dropPoints != null);
                 }
             }
         }
@@ -294,6 +296,10 @@ namespace GameServer
                     Put(seat, card);
                 }
             }
+            else if (name == "Drop" && !taken)
+            {
+                Drop(seat);
+            }
         }
 
         void Take(Seat seat, string cardType)
@@ -306,7 +312,7 @@ namespace GameServer
             lastTaken = from.Last();
             from.RemoveAt(from.Count - 1);
             seat.hand.Add(lastTaken);
-            taken = true;
+            taken = seat.played = true;
             if (from == pile)
             {
                 Broadcast("DISCARDED_CARD_DATA", pile.LastOrDefault());
@@ -321,15 +327,29 @@ namespace GameServer
             turnDone.TrySetResult(true);
         }
 
-        // The declarer's points are the ones it sends (more than 0 is a wrong show); the others'
-        // are their cards' values, jokers free, at most 80. A tie goes to the declarer, after a wrong show to the others.
+        // A drop before the player's first card costs the room's first drop, after it the middle drop;
+        // the player sits out the rest of the deal, which the last player left wins as a declarer.
+        void Drop(Seat seat)
+        {
+            seat.dropPoints = room.Value<int>(seat.played ? "middleDrop" : "firstDrop");
+            Console.WriteLine("table " + tableId + ": " + seat.userName + " drops, " + seat.dropPoints + " points");
+            if (seats.Count(s => s.dropPoints == null) == 1)
+            {
+                Finish(seats.First(s => s.dropPoints == null), null, 0);
+            }
+            turnDone.TrySetResult(true);
+        }
+
+        // The declarer's points are the ones it sends (more than 0 is a wrong show); a dropper's are its
+        // drop's; the others' are their cards' values, jokers free, at most 80. A tie goes to the declarer,
+        // after a wrong show to the others.
         void Finish(Seat declarer, JObject card, int points)
         {
             declarer.hand.Remove(card);
-            Dictionary<Seat, int> result = seats.ToDictionary(s => s, s => s == declarer
+            Dictionary<Seat, int> result = seats.ToDictionary(s => s, s => s.dropPoints ?? (s == declarer
                 ? (points > 0 ? 80 : 0)
-                : Math.Min(80, s.hand.Where(c => (string)c["cardTitle"] != "jocker" && (string)c["cardTitle"] != (string)joker["cardTitle"]).Sum(c => (int)c["cardValue"])));
-            Seat winner = seats.OrderBy(s => result[s]).ThenBy(s => (s == declarer) == (points > 0)).First();
+                : Math.Min(80, s.hand.Where(c => (string)c["cardTitle"] != "jocker" && (string)c["cardTitle"] != (string)joker["cardTitle"]).Sum(c => (int)c["cardValue"]))));
+            Seat winner = seats.Where(s => s.dropPoints == null).OrderBy(s => result[s]).ThenBy(s => (s == declarer) == (points > 0)).First();
             Broadcast("TABLE_RESULT", new JObject
             {
                 ["tableId"] = tableId,

@@ -97,6 +97,15 @@ public class OnlineTableTests
         Assert.True(Until(() => Table.IsOpen(InGameScreens.ResultScreen)));
         Assert.Contains("\"cardType\":\"FinishCard\"", game.Output);
         Assert.Equal("Asha Verma : 0 Winner\nKiran : " + InGameManager.instance.GetAllPlayers()[1].playerCards.points + " \nWinner : Asha Verma", Table.ScreenText(InGameScreens.ResultScreen));
+
+        InGameUiManager.instance.HandleUiEvents(InGameUiEvents.Next);
+        Dealt();
+        Table.WaitMyTurn();
+        InGameUiManager.instance.HandleUiEvents(InGameUiEvents.Drop);
+        Assert.True(Until(() => Table.IsOpen(InGameScreens.ResultScreen)));
+        Assert.Contains("socket Drop from Asha Verma", game.Output);
+        Assert.Contains("Asha Verma drops, 20 points", game.Output);
+        Assert.Equal("Asha Verma : 20 Drop\nKiran : 0 Winner\nWinner : Kiran", Table.ScreenText(InGameScreens.ResultScreen));
         InGameUiManager.instance.HandleUiEvents(InGameUiEvents.GoToLobby);
         Assert.True(Until(() => InGameManager.instance == null && Menu != null));
     }
