@@ -32,6 +32,7 @@ public class InGameManager : MonoBehaviour
     private List<List<Card>> bestCardGroups;
     private int bestCardPoints;
     private Card bestCardToDrop;
+    private string[] botsName;
     #endregion
 
     void Awake()
@@ -65,7 +66,7 @@ public class InGameManager : MonoBehaviour
         }
         else
         {
-            SocketController.instance.StartSocket("");
+            SocketController.instance.StartSocket(null);
         }
     }
 
@@ -346,7 +347,7 @@ public class InGameManager : MonoBehaviour
         {
             declarer.playerCards.points = GameConstants.MAX_CARDS_POINT;
         }
-        ShowResult(declarer, allPlayers.Where(player => !player.playerCards.isBlock).OrderBy(player => player.playerCards.points).First(), isWrongShow);
+        ShowResult(declarer, allPlayers.Where(player => !player.playerCards.isBlock && !(isWrongShow && player == declarer)).OrderBy(player => player.playerCards.points).First(), isWrongShow);
     }
 
     void ShowResult(Player declarer, Player winner, bool isWrongShow)
@@ -424,10 +425,11 @@ public class InGameManager : MonoBehaviour
         }
     }
 
-    //seats start with this player; the other seats' cards stay unknown
+    //seats start with this player; the other seats' cards stay unknown; the room is the one the table is played in
     void OnOnlineCardsFound(JsonData data)
     {
         ResetTable();
+        roomData = JsonUtility.FromJson<RoomData>(data["room"].ToJson());
         InGameUiManager.instance.ToggleScreen(InGameScreens.PLAY_WITH_FRIENDS, false);
         JsonData players = data["players"];
         int myIndex = 0;
@@ -578,7 +580,7 @@ public class InGameManager : MonoBehaviour
         RefreshMyCards();
     }
 
-    //first drop before any card is taken, middle drop after
+    //first drop before any card is taken, middle drop after; online the server scores it and sends the result
     public void DropCards()
     {
         if (currentTurn != GlobalGameManager.USER_ID || gameState != InGameState.GAME_RUNNING || DragHandller.instance.playerAction != PlayerAction.TakeCard)
@@ -603,7 +605,14 @@ public class InGameManager : MonoBehaviour
         DragHandller.instance.ToggleDragging(false);
         myPlayer.seat.Find("Status").GetComponent<Text>().text = "Drop";
         InGameUiManager.instance.ShowScreenMessage(InGameScreens.MessageScreen, "You dropped : " + myPlayer.playerCards.points + " points. Wait for this game to end.");
-        ChangeTurn();
+        if (IsOfflineGame())
+        {
+            ChangeTurn();
+        }
+        else
+        {
+            SocketController.instance.SendEvent(InGameUiEvents.Drop.ToString(), new Dictionary<string, object>());
+        }
     }
 
     public void LeaveTable()
@@ -725,9 +734,14 @@ public class InGameManager : MonoBehaviour
         return scoreboard.Count == 0 ? "No game finished yet" : string.Join("\n", scoreboard);
     }
 
+    //the computer players of a table keep their names from game to game
     public string[] GetBotsName(int playerCount)
     {
-        string[] botsName = new string[playerCount];
+        if (botsName != null)
+        {
+            return botsName;
+        }
+        botsName = new string[playerCount];
         int startIndex = UnityEngine.Random.Range(0, BOTS_NAME.Length);
         for (int i = 0; i < playerCount; i++)
         {

@@ -24,7 +24,7 @@ public class SocketController : MonoBehaviour
         CloseSocket();
     }
 
-    //a joiner of a friends table passes the room code it was given
+    //a joiner of a friends table passes the room code it was given, even an empty one; other tables pass null
     public void StartSocket(string privateRoomCode)
     {
         CloseSocket();
@@ -163,7 +163,7 @@ public class SocketController : MonoBehaviour
         SendEvent(InGameUiEvents.Chat.ToString(), new Dictionary<string, object> { ["receiverId"] = receiverId, ["message"] = message, ["messageType"] = messageType, ["emojiName"] = emojiName });
     }
 
-    void SendEvent(string eventName, object data)
+    public void SendEvent(string eventName, object data)
     {
         string message = JsonMapper.ToJson(new Dictionary<string, object> { ["event"] = eventName, ["data"] = data });
         Debug.Log("Socket send = " + message);

@@ -1,9 +1,9 @@
 // Stand-in for the game's table server: the web socket at "/" of online, friends and tournament
 // tables. Frames are JSON text {"event","data"}. Client: PLAY_GAME {userId,userName,room: RoomData
 // (enums as numbers), roomCode (a friends joiner)}, TakeCard {cardType: Stack|DiscardedCard},
-// PutCard {cardType: DiscardedCard|FinishCard, card, groups, points}, Chat {receiverId,...}.
+// PutCard {cardType: DiscardedCard|FinishCard, card, groups, points}, Drop {}, Chat {receiverId,...}.
 // Server: ON_PRIVATE_ROOM_DETAILS_FOUND {roomCode, message?}, MATCH_MAKING_COUNT_DOWN {time},
-// BOTS_DETAILS {players}, PLAY_GAME {tableId,players,cards}, JOKER_CARD_DETAILS [card],
+// BOTS_DETAILS {players}, PLAY_GAME {tableId,players,cards,room}, JOKER_CARD_DETAILS [card],
 // DISCARDED_CARD_DATA card|null, ON_TURN_CHANGE {userId,card (the stack's top, to that player)},
 // PLAYER_TURN_COUNT_DOWN {userId,time}, TABLE_RESULT {tableId,winner,players}, ON_CHAT_RESPONSE_FOUND
 // (the chat with senderId). A card: {cardId,cardIndex,cardTitle,cardType,cardValue}.
@@ -28,12 +28,14 @@ namespace GameServer
         public WebSocket socket;
         public Task sending = Task.CompletedTask;
         public List<JObject> hand = new List<JObject>();
+        public bool played;
+        public int? dropPoints;
     }
 
     class Table
     {
         // a player's turn runs out here 3 s after the client's own 45 s timer, so the client's timeout play counts
-        const int MATCH_MAKING_TIME = 3, TURN_TIME = 48, BOT_TURN_MS = 1500, FRIENDS_MODE = 1;
+        const int MATCH_MAKING_TIME = 3, TURN_TIME = 48, BOT_TURN_MS = 1500, ONLINE_MODE = 0, FRIENDS_MODE = 1;
         static readonly string[] TITLES = { "ace", "king", "queen", "jack", "ten", "nine", "eight", "seven", "six", "five", "four", "three", "two" };
         static readonly string[] TYPES = { "spade", "heart", "club", "diamond" };
         static readonly string[] BOTS = { "Kiran", "Neha", "Arjun", "Pooja", "Sameer" };
@@ -45,13 +47,13 @@ namespace GameServer
         string key, roomCode, tableId;
         int size, turn;
         bool dealt, taken, over;
-        JObject joker, lastTaken;
+        JObject joker, lastTaken, room;
         TaskCompletionSource<bool> turnDone = new TaskCompletionSource<bool>();
 
         Table(List<Table> tables) => this.tables = tables;
 
         // One connection: its frames are handled under the lock of the server's table list.
-        public static async Task Accept(HttpContext context, List<Table> tables, CancellationToken stopping)
+        public static async Task Accept(HttpContext context, List<Table> tables, JArray rooms, CancellationToken stopping)
         {
             using WebSocket socket = await context.WebSockets.AcceptWebSocketAsync();
             Seat seat = new Seat { socket = socket };
@@ -81,7 +83,7 @@ namespace GameServer
                         {
                             if (name == "PLAY_GAME" && table == null)
                             {
-                                table = Join(tables, seat, frame["data"]);
+                                table = Join(tables, rooms, seat, frame["data"]);
                             }
                             else if (seat.socket != null)
                             {
@@ -110,14 +112,14 @@ namespace GameServer
             }
         }
 
-        static Table Join(List<Table> tables, Seat seat, JToken data)
+        static Table Join(List<Table> tables, JArray rooms, Seat seat, JToken data)
         {
             seat.userId = (int)data["userId"];
             seat.userName = (string)data["userName"];
             JObject room = (JObject)data["room"] ?? new JObject();
             string code = (string)data["roomCode"];
             Table table;
-            if (!string.IsNullOrEmpty(code))
+            if (code != null)
             {
                 table = tables.FirstOrDefault(t => t.roomCode == code && !t.dealt);
                 if (table == null)
@@ -129,11 +131,13 @@ namespace GameServer
             else
             {
                 bool isFriends = room.Value<int?>("gameMode") == FRIENDS_MODE;
+                // PLAY_NOW sends a room of nulls: its quick table is played in the first online room
+                room = isFriends || room.Value<string>("roomId") != null ? room : (JObject)rooms.First(r => (int)r["gameMode"] == ONLINE_MODE);
                 string key = room.Value<string>("gameMode") + "/" + room.Value<string>("roomId") + "/" + room.Value<string>("playersCount");
                 table = isFriends ? null : tables.FirstOrDefault(t => t.key == key && !t.dealt && t.seats.Count < t.size);
                 if (table == null)
                 {
-                    table = new Table(tables) { key = key, size = Math.Clamp(int.TryParse(room.Value<string>("playersCount"), out int n) ? n : 2, 2, 6) };
+                    table = new Table(tables) { key = key, room = room, size = Math.Clamp(int.TryParse(room.Value<string>("playersCount"), out int n) ? n : 2, 2, 6) };
                     tables.Add(table);
                     if (isFriends)
                     {
@@ -213,7 +217,7 @@ namespace GameServer
                         }
                         Put(seat, lastTaken);
                     }
-                    turn = (turn + 1) % seats.Count;
+                    do { turn = (turn + 1) % seats.Count; } while (seats[turn].dropPoints != null);
                 }
             }
         }
@@ -247,7 +251,7 @@ namespace GameServer
             {
                 seat.hand = stack.GetRange(0, 13);
                 stack.RemoveRange(0, 13);
-                Send(seat, "PLAY_GAME", new JObject { ["tableId"] = tableId, ["players"] = players, ["cards"] = new JArray(seat.hand) });
+                Send(seat, "PLAY_GAME", new JObject { ["tableId"] = tableId, ["players"] = players, ["cards"] = new JArray(seat.hand), ["room"] = room });
             }
             pile.Add(stack[0]);
             stack.RemoveAt(0);
@@ -292,6 +296,10 @@ namespace GameServer
                     Put(seat, card);
                 }
             }
+            else if (name == "Drop" && !taken)
+            {
+                Drop(seat);
+            }
         }
 
         void Take(Seat seat, string cardType)
@@ -304,7 +312,7 @@ namespace GameServer
             lastTaken = from.Last();
             from.RemoveAt(from.Count - 1);
             seat.hand.Add(lastTaken);
-            taken = true;
+            taken = seat.played = true;
             if (from == pile)
             {
                 Broadcast("DISCARDED_CARD_DATA", pile.LastOrDefault());
@@ -319,15 +327,29 @@ namespace GameServer
             turnDone.TrySetResult(true);
         }
 
-        // The declarer's points are the ones it sends (more than 0 is a wrong show); the others'
-        // are their cards' values, jokers free, at most 80. A tie goes to the declarer, after a wrong show to the others.
+        // A drop before the player's first card costs the room's first drop, after it the middle drop;
+        // the player sits out the rest of the deal, which the last player left wins as a declarer.
+        void Drop(Seat seat)
+        {
+            seat.dropPoints = room.Value<int>(seat.played ? "middleDrop" : "firstDrop");
+            Console.WriteLine("table " + tableId + ": " + seat.userName + " drops, " + seat.dropPoints + " points");
+            if (seats.Count(s => s.dropPoints == null) == 1)
+            {
+                Finish(seats.First(s => s.dropPoints == null), null, 0);
+            }
+            turnDone.TrySetResult(true);
+        }
+
+        // The declarer's points are the ones it sends (more than 0 is a wrong show); a dropper's are its
+        // drop's; the others' are their cards' values, jokers free, at most 80. A tie goes to the declarer,
+        // after a wrong show to the others.
         void Finish(Seat declarer, JObject card, int points)
         {
             declarer.hand.Remove(card);
-            Dictionary<Seat, int> result = seats.ToDictionary(s => s, s => s == declarer
+            Dictionary<Seat, int> result = seats.ToDictionary(s => s, s => s.dropPoints ?? (s == declarer
                 ? (points > 0 ? 80 : 0)
-                : Math.Min(80, s.hand.Where(c => (string)c["cardTitle"] != "jocker" && (string)c["cardTitle"] != (string)joker["cardTitle"]).Sum(c => (int)c["cardValue"])));
-            Seat winner = seats.OrderBy(s => result[s]).ThenBy(s => (s == declarer) == (points > 0)).First();
+                : Math.Min(80, s.hand.Where(c => (string)c["cardTitle"] != "jocker" && (string)c["cardTitle"] != (string)joker["cardTitle"]).Sum(c => (int)c["cardValue"]))));
+            Seat winner = seats.Where(s => s.dropPoints == null).OrderBy(s => result[s]).ThenBy(s => (s == declarer) == (points > 0)).First();
             Broadcast("TABLE_RESULT", new JObject
             {
                 ["tableId"] = tableId,

@@ -68,6 +68,9 @@ public class OnlineTableTests
     public void PlayNowPlaysToTheResultAndLobby()
     {
         using TestGame game = SignIn();
+        CreateFriendsTable();
+        InGameUiManager.instance.HandleUiEvents(InGameUiEvents.QuitGame);
+        Assert.True(Until(() => InGameManager.instance == null && Menu != null));
         Menu.HandleUiEvents(MainMenuButtonEvent.PLAY_NOW);
         Assert.True(Until(() => InGameManager.instance != null && SocketMessage == "Waiting for opponents... 2", 10));
         Dealt();
@@ -94,6 +97,15 @@ public class OnlineTableTests
         Assert.True(Until(() => Table.IsOpen(InGameScreens.ResultScreen)));
         Assert.Contains("\"cardType\":\"FinishCard\"", game.Output);
         Assert.Equal("Asha Verma : 0 Winner\nKiran : " + InGameManager.instance.GetAllPlayers()[1].playerCards.points + " \nWinner : Asha Verma", Table.ScreenText(InGameScreens.ResultScreen));
+
+        InGameUiManager.instance.HandleUiEvents(InGameUiEvents.Next);
+        Dealt();
+        Table.WaitMyTurn();
+        InGameUiManager.instance.HandleUiEvents(InGameUiEvents.Drop);
+        Assert.True(Until(() => Table.IsOpen(InGameScreens.ResultScreen)));
+        Assert.Contains("socket Drop from Asha Verma", game.Output);
+        Assert.Contains("Asha Verma drops, 20 points", game.Output);
+        Assert.Equal("Asha Verma : 20 Drop\nKiran : 0 Winner\nWinner : Kiran", Table.ScreenText(InGameScreens.ResultScreen));
         InGameUiManager.instance.HandleUiEvents(InGameUiEvents.GoToLobby);
         Assert.True(Until(() => InGameManager.instance == null && Menu != null));
     }
@@ -138,7 +150,7 @@ public class OnlineTableTests
         string code = (string)ravi.Receive("ON_PRIVATE_ROOM_DETAILS_FOUND")["roomCode"];
         Menu.HandleUiEvents(MainMenuButtonEvent.JOIN_ROOM);
         Assert.True(Until(() => InGameManager.instance != null && Friends(PlayWithFriendsScreen.JoinRoom) == "Enter the room code", 10));
-        foreach (string typed in new[] { "000000", code })
+        foreach (string typed in new[] { "", "000000", code })
         {
             InGameUiManager.instance.screenParent.Find("PlayWithFriends(Clone)/JoinRoom/Code").GetComponent<InputField>().text = typed;
             InGameUiManager.instance.OnClickOnJoinRoom();
@@ -212,6 +224,7 @@ public class OnlineTableTests
         {
             players = new[] { new { userId = 2002, userName = "Ravi", socketId = "2002" }, new { userId = 1001, userName = "Asha Verma", socketId = "1001" }, new { userId = -2, userName = "Neha", socketId = "-2" } },
             cards = Enumerable.Range(0, 13).Select(i => Card(i, "two", "heart")),
+            room = new { },
         });
         Feed("DISCARDED_CARD_DATA", null);
         Assert.Equal("EmptyCard", Table.Slot(CardType.DiscardedCard).GetComponent<SpriteRenderer>().sprite.name);
