@@ -45,6 +45,7 @@ namespace GameServer
             List<Table> tables = new List<Table>();
             app.UseWebSockets();
             app.Run(context => context.WebSockets.IsWebSocketRequest ? Table.Accept(context, tables, app.Lifetime.ApplicationStopping) : Handle(context, state));
+            app.Lifetime.ApplicationStopping.Register(() => { lock (tables) tables.Clear(); });
             app.StartAsync().GetAwaiter().GetResult();
             lock (running) running.Add(state);
             return new Running(app, state);

@@ -1,12 +1,13 @@
 // Stand-in for the game's table server: the web socket at "/" of online, friends and tournament
 // tables. Frames are JSON text {"event","data"}. Client: PLAY_GAME {userId,userName,room: RoomData
-// (enums as numbers), roomCode (a friends joiner)}, TakeCard {cardType: Stack|DiscardedCard},
+// (enums as numbers), roomCode (a friends joiner)}, Re_Join {userId,tableId}, TakeCard {cardType: Stack|DiscardedCard},
 // PutCard {cardType: DiscardedCard|FinishCard, card, groups, points}, Chat {receiverId,...}.
 // Server: ON_PRIVATE_ROOM_DETAILS_FOUND {roomCode, message?}, MATCH_MAKING_COUNT_DOWN {time},
 // BOTS_DETAILS {players}, PLAY_GAME {tableId,players,cards}, JOKER_CARD_DETAILS [card],
 // DISCARDED_CARD_DATA card|null, ON_TURN_CHANGE {userId,card (the stack's top, to that player)},
 // PLAYER_TURN_COUNT_DOWN {userId,time}, TABLE_RESULT {tableId,winner,players}, ON_CHAT_RESPONSE_FOUND
-// (the chat with senderId). A card: {cardId,cardIndex,cardTitle,cardType,cardValue}.
+// (the chat with senderId), ON_RE_JOIN_SCCESS {tableId,players,cards,joker: [card],openCard,turn: {userId,card}}
+// or {message} when the table is over. A card: {cardId,cardIndex,cardTitle,cardType,cardValue}.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -46,6 +47,7 @@ namespace GameServer
         int size, turn;
         bool dealt, taken, over;
         JObject joker, lastTaken;
+        JArray players;
         TaskCompletionSource<bool> turnDone = new TaskCompletionSource<bool>();
 
         Table(List<Table> tables) => this.tables = tables;
@@ -82,6 +84,10 @@ namespace GameServer
                             if (name == "PLAY_GAME" && table == null)
                             {
                                 table = Join(tables, seat, frame["data"]);
+                            }
+                            else if (name == "Re_Join" && table == null)
+                            {
+                                table = Rejoin(tables, seat, frame["data"]);
                             }
                             else
                             {
@@ -156,6 +162,34 @@ namespace GameServer
             return table;
         }
 
+        // A player back at the table it left takes its seat again and gets the table as it stands.
+        static Table Rejoin(List<Table> tables, Seat seat, JToken data)
+        {
+            Table table = tables.FirstOrDefault(t => t.tableId == (string)data["tableId"] && !t.over);
+            Seat held = table?.seats.FirstOrDefault(s => s.userId == (int)data["userId"]);
+            if (held == null)
+            {
+                Send(seat, "ON_RE_JOIN_SCCESS", new JObject { ["message"] = "Table not found" });
+                return null;
+            }
+            seat.userId = held.userId;
+            seat.userName = held.userName;
+            seat.hand = held.hand;
+            table.seats[table.seats.IndexOf(held)] = seat;
+            Seat turnSeat = table.seats[table.turn];
+            Send(seat, "ON_RE_JOIN_SCCESS", new JObject
+            {
+                ["tableId"] = table.tableId,
+                ["players"] = table.players,
+                ["cards"] = new JArray(seat.hand),
+                ["joker"] = new JArray(table.joker),
+                ["openCard"] = table.pile.LastOrDefault(),
+                ["turn"] = new JObject { ["userId"] = turnSeat.userId, ["card"] = turnSeat == seat ? table.stack.LastOrDefault() : null },
+            });
+            Console.WriteLine("table " + table.tableId + " rejoined by " + seat.userName);
+            return table;
+        }
+
         async Task Run()
         {
             for (int time = MATCH_MAKING_TIME; roomCode == null && time > 0; time--)
@@ -176,7 +210,7 @@ namespace GameServer
                 Seat seat;
                 lock (tables)
                 {
-                    if (over || seats.All(s => s.socket == null))
+                    if (over || !tables.Contains(this))
                     {
                         tables.Remove(this);
                         return;
@@ -194,11 +228,12 @@ namespace GameServer
                         Send(s, "ON_TURN_CHANGE", new JObject { ["userId"] = seat.userId, ["card"] = s == seat ? stack.Last() : null });
                     }
                 }
-                if (seat.socket == null)
+                // the server's own players play at once; a player's turn runs on the timer, at the table or away from it
+                if (seat.userId < 0)
                 {
                     await Task.Delay(BOT_TURN_MS);
                 }
-                for (int time = TURN_TIME; seat.socket != null && time > 0 && !turnDone.Task.IsCompleted; time--)
+                for (int time = TURN_TIME; seat.userId >= 0 && time > 0 && !turnDone.Task.IsCompleted; time--)
                 {
                     lock (tables) Broadcast("PLAYER_TURN_COUNT_DOWN", new JObject { ["userId"] = seat.userId, ["time"] = time });
                     await Task.WhenAny(turnDone.Task, Task.Delay(1000));
@@ -225,7 +260,7 @@ namespace GameServer
             {
                 seats.Add(new Seat { userId = -i, userName = BOTS[i - 1] });
             }
-            JArray players = new JArray(seats.Select(s => new JObject { ["userId"] = s.userId, ["userName"] = s.userName, ["socketId"] = "" + s.userId }));
+            players = new JArray(seats.Select(s => new JObject { ["userId"] = s.userId, ["userName"] = s.userName, ["socketId"] = "" + s.userId }));
             if (seats.Any(s => s.socket == null))
             {
                 Broadcast("BOTS_DETAILS", new JObject { ["players"] = new JArray(players.Where(p => (int)p["userId"] <= 0)) });
@@ -339,10 +374,15 @@ namespace GameServer
             turnDone.TrySetResult(true);
         }
 
-        // A player who leaves keeps the seat; the server plays it. A table nobody waits at is dropped.
+        // A player who leaves keeps the seat (a turn left after taking a card ends with that card); the
+        // server plays it until the player rejoins. A table nobody waits at is dropped.
         void Leave(Seat seat)
         {
             seat.socket = null;
+            if (dealt && !over && seats[turn] == seat && taken)
+            {
+                Put(seat, lastTaken);
+            }
             if (!dealt && seats.Remove(seat) && seats.Count == 0)
             {
                 tables.Remove(this);
