@@ -215,11 +215,20 @@ public class GlobalGameManager : MonoBehaviour
 
     public void LoadScene(GameScenes gameScene)
     {
-        if (this.previousScene != null)
+        // a scene left inactive (an offline table left with Leave_Room) stays, and is shown again when the previous match is resumed
+        if (this.previousScene != null && this.previousScene.activeSelf)
         {
             this.WaitAndDestroyOldScreen(this.previousScene);
         }
-        this.previousScene = (UnityEngine.Object.Instantiate(this.gameScensPrefabs[(int)gameScene], Vector3.zero, Quaternion.identity) as GameObject);
+        if (gameScene == GameScenes.GamePlay && this.isPreviousMatchAvailable && InGameManager.instance != null)
+        {
+            this.previousScene = InGameManager.instance.gameObject;
+            this.previousScene.SetActive(true);
+        }
+        else
+        {
+            this.previousScene = (UnityEngine.Object.Instantiate(this.gameScensPrefabs[(int)gameScene], Vector3.zero, Quaternion.identity) as GameObject);
+        }
         this.currentScene = gameScene;
     }
 

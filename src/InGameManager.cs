@@ -34,9 +34,27 @@ public class InGameManager : MonoBehaviour
     private Card bestCardToDrop;
     #endregion
 
+    //an offline table kept by LeaveTable ends when another table starts
     void Awake()
     {
+        if (instance != null)
+        {
+            Destroy(instance.gameObject);
+        }
         instance = this;
+    }
+
+    //offline there is no table server to rejoin: a table kept by LeaveTable goes on as it was left, the computer player whose turn it is playing it again
+    void OnEnable()
+    {
+        if (IsOfflineGame())
+        {
+            GlobalGameManager.instance.TogglePreviousMatchStatus(false);
+        }
+        if (gameState == InGameState.GAME_RUNNING && currentTurn != GlobalGameManager.USER_ID)
+        {
+            StartCoroutine(PlayComputerTurn(GetPlayer(currentTurn)));
+        }
     }
 
     void Start()
@@ -606,11 +624,31 @@ public class InGameManager : MonoBehaviour
         ChangeTurn();
     }
 
+    //a deal left while it runs is resumed with OnClickOnCurrentGame: online the table server plays the seat meanwhile;
+    //offline the table stays, inactive, as it was (a computer player that took its card discards it first)
     public void LeaveTable()
     {
         Debug.Log("Leaving the table");
-        gameState = InGameState.NULL;
-        Timer.instance.StopTimer();
+        bool isKept = IsOfflineGame() && gameState == InGameState.GAME_RUNNING;
+        if (gameState != InGameState.GAME_RUNNING)
+        {
+            FlushGameData(false);
+        }
+        if (isKept)
+        {
+            Player player = GetPlayer(currentTurn);
+            if (player != GetMyPlayerObject() && player.availableCards.Count > GameConstants.CARDS_COUNT_FOR_PLAYERS)
+            {
+                DiscardCard(player, player.availableCards[0]);
+            }
+            InGameUiManager.instance.ToggleScreen(InGameScreens.LeavePopUp, false);
+            gameObject.SetActive(false);
+        }
+        else
+        {
+            gameState = InGameState.NULL;
+            Timer.instance.StopTimer();
+        }
         GlobalGameManager.instance.LoadScene(GameScenes.MainMenu);
         gameObject.SetActive(false);
     }

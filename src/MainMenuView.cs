@@ -48,6 +48,7 @@ public static class MainMenuView
         controller.gamehide.SetActive(false);
         controller.dummyObject = ViewBuilder.Make(root.transform, "Dummy");
         controller.previousGameStatus = ViewBuilder.Prefab("PreviousGameStatus");
+        controller.previousGameStatus.AddComponent<PreviousGameStatus>();
 
         controller.thunderLogo = Art("SelnoVanLogo");
         controller.fairLogo = Art("GalteTecLogo");
