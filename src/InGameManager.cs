@@ -408,6 +408,14 @@ public class InGameManager : MonoBehaviour
                 OnOnlineCardsFound(data);
                 break;
 
+            //back at the table left with Leave_Room: seats and hand as at PLAY_GAME, then the joker, the open card and whose turn it is
+            case SocketEvetns.ON_RE_JOIN_SCCESS:
+                OnOnlineCardsFound(data);
+                OnSocketEventFound(SocketEvetns.JOKER_CARD_DETAILS, data["joker"]);
+                OnSocketEventFound(SocketEvetns.DISCARDED_CARD_DATA, data["openCard"]);
+                OnSocketEventFound(SocketEvetns.ON_TURN_CHANGE, data["turn"]);
+                break;
+
             case SocketEvetns.JOKER_CARD_DETAILS:
                 CardsManager.SetWildJokerCard(data.ToJson());
                 break;
@@ -442,10 +450,11 @@ public class InGameManager : MonoBehaviour
         }
     }
 
-    //seats start with this player; the other seats' cards stay unknown
+    //seats start with this player; the other seats' cards stay unknown; the table id is kept for a rejoin
     void OnOnlineCardsFound(JsonData data)
     {
         ResetTable();
+        PlayerPrefsData.SaveData(PrefsKey.TableId, data["tableId"].ToString());
         InGameUiManager.instance.ToggleScreen(InGameScreens.PLAY_WITH_FRIENDS, false);
         JsonData players = data["players"];
         int myIndex = 0;

@@ -56,10 +56,17 @@ public class SocketController : MonoBehaviour
         }
     }
 
+    //back at a table left with Leave_Room (OnClickOnCurrentGame), the table server is asked for the seat it holds
     void OnSocketOpen(WebSocket socket)
     {
         Debug.Log("Socket connected");
         SetSocketState(SocketState.WaitingForOpponent);
+        if (GlobalGameManager.instance.IsPreviousTableAvailable())
+        {
+            GlobalGameManager.instance.TogglePreviousMatchStatus(false);
+            SendEvent(FireBaseEvents.Re_Join.ToString(), new RejoinData { userId = "" + GlobalGameManager.USER_ID, tableId = PlayerPrefsData.GetString(PrefsKey.TableId, "") });
+            return;
+        }
         SendEvent(SocketEvetns.PLAY_GAME.ToString(), new Dictionary<string, object>
         {
             ["userId"] = GlobalGameManager.USER_ID,
@@ -112,7 +119,13 @@ public class SocketController : MonoBehaviour
                 }
                 break;
 
+            //a table that is over is not rejoined: a new one is asked for
+            case SocketEvetns.ON_RE_JOIN_SCCESS when data.Keys.Contains("message"):
+                OnSocketOpen(socket);
+                break;
+
             case SocketEvetns.PLAY_GAME:
+            case SocketEvetns.ON_RE_JOIN_SCCESS:
                 SetSocketState(SocketState.Game_Running);
                 InGameManager.instance.OnSocketEventFound(eventName, data);
                 break;
