@@ -75,6 +75,15 @@ public class OnlineTableTests
         Assert.Null(SocketMessage);
         Assert.Equal(CardsManager.GetWildJokerCard().cardsSprite, Table.Slot(CardType.WILD_JOKER_CARD).GetComponent<SpriteRenderer>().sprite);
         Assert.Equal(CardsManager.GetDiscardedCardObject().cardsSprite, Table.Slot(CardType.DiscardedCard).GetComponent<SpriteRenderer>().sprite);
+        int[] hand = Table.Hand.Select(card => card.GetCardData().cardId).OrderBy(id => id).ToArray();
+        int joker = CardsManager.GetWildJokerCard().cardId;
+        InGameUiManager.instance.HandleUiEvents(InGameUiEvents.QuitGame);
+        Assert.True(Until(() => game.Output.Contains("Previous game available = True")));
+        Menu.OnClickOnCurrentGame();
+        Assert.True(Until(() => game.Output.Contains("rejoined by Asha Verma")));
+        Dealt();
+        Assert.Equal(hand, Table.Hand.Select(card => card.GetCardData().cardId).OrderBy(id => id));
+        Assert.Equal(joker, CardsManager.GetWildJokerCard().cardId);
         PlayATurn(game);
         int discarded = CardsManager.GetDiscardedCardObject().cardId;
         Table.WaitMyTurn();
@@ -96,6 +105,9 @@ public class OnlineTableTests
         Assert.Equal("Asha Verma : 0 Winner\nKiran : " + InGameManager.instance.GetAllPlayers()[1].playerCards.points + " \nWinner : Asha Verma", Table.ScreenText(InGameScreens.ResultScreen));
         InGameUiManager.instance.HandleUiEvents(InGameUiEvents.GoToLobby);
         Assert.True(Until(() => InGameManager.instance == null && Menu != null));
+        StandIn.Player.RunFor(0.5f);
+        Menu.ToggleCurrentGamePopUp(true);
+        Assert.True(Until(() => Menu.noGameObject.activeSelf));
     }
 
     [Fact]
@@ -210,6 +222,7 @@ public class OnlineTableTests
         Assert.Equal("09_spade_five", Table.Slot(CardType.WILD_JOKER_CARD).GetComponent<SpriteRenderer>().sprite.name);
         Feed("PLAY_GAME", new
         {
+            tableId = "5801",
             players = new[] { new { userId = 2002, userName = "Ravi", socketId = "2002" }, new { userId = 1001, userName = "Asha Verma", socketId = "1001" }, new { userId = -2, userName = "Neha", socketId = "-2" } },
             cards = Enumerable.Range(0, 13).Select(i => Card(i, "two", "heart")),
         });

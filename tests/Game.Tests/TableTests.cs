@@ -161,13 +161,19 @@ public class TableTests
     public void LeaveResumeAndQuit()
     {
         using TestGame game = Table.Deal(9);
+        CardData[] hand = Table.Hand.Select(card => card.GetCardData()).ToArray();
+        CardData joker = CardsManager.GetWildJokerCard();
         InGameUiManager.instance.HandleUiEvents(InGameUiEvents.Leave_Room);
         Assert.True(Table.IsOpen(InGameScreens.LeavePopUp));
         InGameUiManager.instance.HandleUiEvents(InGameUiEvents.QuitGame);
-        Assert.True(StandIn.Player.RunUntil(() => InGameManager.instance == null && MainMenuController.instance != null, 10));
-        Assert.Contains("\"playersCount\":\"2\"", PlayerPrefsData.GetString(PrefsKey.PreviousMatchDetails, ""));
+        Assert.True(TestGame.Until(() => game.Output.Contains("Previous game available = True")));
+        TestGame.Menu.ToggleCurrentGamePopUp(true);
+        Assert.Equal("Practice", TestGame.Menu.runningGameObject.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
         MainMenuController.instance.OnClickOnCurrentGame();
-        Assert.True(StandIn.Player.RunUntil(() => InGameManager.instance != null && Table.Points.StartsWith("Points"), 30));
+        Assert.True(StandIn.Player.RunUntil(() => InGameManager.instance.gameObject.activeSelf, 10));
+        Assert.Equal(hand, Table.Hand.Select(card => card.GetCardData()));
+        Assert.Same(joker, CardsManager.GetWildJokerCard());
+        Table.WaitMyTurn();
         Application.Quit();
         Assert.Equal("", PlayerPrefsData.GetString(PrefsKey.PreviousMatchDetails, ""));
     }
