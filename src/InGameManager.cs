@@ -35,9 +35,27 @@ public class InGameManager : MonoBehaviour
     private string[] botsName;
     #endregion
 
+    //an offline table kept by LeaveTable ends when another table starts
     void Awake()
     {
+        if (instance != null)
+        {
+            Destroy(instance.gameObject);
+        }
         instance = this;
+    }
+
+    //offline there is no table server to rejoin: a table kept by LeaveTable goes on as it was left, the computer player whose turn it is playing it again
+    void OnEnable()
+    {
+        if (IsOfflineGame())
+        {
+            GlobalGameManager.instance.TogglePreviousMatchStatus(false);
+        }
+        if (gameState == InGameState.GAME_RUNNING && currentTurn != GlobalGameManager.USER_ID)
+        {
+            StartCoroutine(PlayComputerTurn(GetPlayer(currentTurn)));
+        }
     }
 
     void Start()
@@ -391,6 +409,14 @@ public class InGameManager : MonoBehaviour
                 OnOnlineCardsFound(data);
                 break;
 
+            //back at the table left with Leave_Room: seats and hand as at PLAY_GAME, then the joker, the open card and whose turn it is
+            case SocketEvetns.ON_RE_JOIN_SCCESS:
+                OnOnlineCardsFound(data);
+                OnSocketEventFound(SocketEvetns.JOKER_CARD_DETAILS, data["joker"]);
+                OnSocketEventFound(SocketEvetns.DISCARDED_CARD_DATA, data["openCard"]);
+                OnSocketEventFound(SocketEvetns.ON_TURN_CHANGE, data["turn"]);
+                break;
+
             case SocketEvetns.JOKER_CARD_DETAILS:
                 CardsManager.SetWildJokerCard(data.ToJson());
                 break;
@@ -425,11 +451,13 @@ public class InGameManager : MonoBehaviour
         }
     }
 
-    //seats start with this player; the other seats' cards stay unknown; the room is the one the table is played in
+    //seats start with this player; the other seats' cards stay unknown; the room is the one the table is played in; the table id is kept for a rejoin
     void OnOnlineCardsFound(JsonData data)
     {
         ResetTable();
         roomData = JsonUtility.FromJson<RoomData>(data["room"].ToJson());
+        PlayerPrefsData.SaveData(PrefsKey.PreviousMatchDetails, JsonUtility.ToJson(roomData));
+        PlayerPrefsData.SaveData(PrefsKey.TableId, data["tableId"].ToString());
         InGameUiManager.instance.ToggleScreen(InGameScreens.PLAY_WITH_FRIENDS, false);
         JsonData players = data["players"];
         int myIndex = 0;
@@ -615,11 +643,31 @@ public class InGameManager : MonoBehaviour
         }
     }
 
+    //a deal left while it runs is resumed with OnClickOnCurrentGame: online the table server plays the seat meanwhile;
+    //offline the table stays, inactive, as it was (a computer player that took its card discards it first)
     public void LeaveTable()
     {
         Debug.Log("Leaving the table");
-        gameState = InGameState.NULL;
-        Timer.instance.StopTimer();
+        bool isKept = IsOfflineGame() && gameState == InGameState.GAME_RUNNING;
+        if (gameState != InGameState.GAME_RUNNING)
+        {
+            FlushGameData(false);
+        }
+        if (isKept)
+        {
+            Player player = GetPlayer(currentTurn);
+            if (player != GetMyPlayerObject() && player.availableCards.Count > GameConstants.CARDS_COUNT_FOR_PLAYERS)
+            {
+                DiscardCard(player, player.availableCards[0]);
+            }
+            InGameUiManager.instance.ToggleScreen(InGameScreens.LeavePopUp, false);
+            gameObject.SetActive(false);
+        }
+        else
+        {
+            gameState = InGameState.NULL;
+            Timer.instance.StopTimer();
+        }
         GlobalGameManager.instance.LoadScene(GameScenes.MainMenu);
         gameObject.SetActive(false);
     }
