@@ -366,14 +366,16 @@ namespace GameServer
         }
 
         // A drop before the player's first card costs the room's first drop, after it the middle drop;
-        // the player sits out the rest of the deal, which the last player left wins as a declarer.
+        // the player sits out the rest of the deal, which ends when one player, or only the server's own
+        // players, are left in it: the first of them wins as a declarer.
         void Drop(Seat seat)
         {
             seat.dropPoints = room.Value<int>(seat.played ? "middleDrop" : "firstDrop");
             Console.WriteLine("table " + tableId + ": " + seat.userName + " drops, " + seat.dropPoints + " points");
-            if (seats.Count(s => s.dropPoints == null) == 1)
+            List<Seat> left = seats.Where(s => s.dropPoints == null).ToList();
+            if (left.Count == 1 || left.All(s => s.userId < 0))
             {
-                Finish(seats.First(s => s.dropPoints == null), null, 0);
+                Finish(left[0], null, 0);
             }
             turnDone.TrySetResult(true);
         }
