@@ -5,7 +5,7 @@
 // Server: ON_PRIVATE_ROOM_DETAILS_FOUND {roomCode, message?}, MATCH_MAKING_COUNT_DOWN {time},
 // BOTS_DETAILS {players}, PLAY_GAME {tableId,players,cards,room}, JOKER_CARD_DETAILS [card],
 // DISCARDED_CARD_DATA card|null, ON_TURN_CHANGE {userId,card (the stack's top, to that player)},
-// PLAYER_TURN_COUNT_DOWN {userId,time}, TABLE_RESULT {tableId,winner,players}, ON_CHAT_RESPONSE_FOUND
+// PLAYER_TURN_COUNT_DOWN {userId,time}, TABLE_RESULT {tableId,winner,players: {userId,userName,points,drop}}, ON_CHAT_RESPONSE_FOUND
 // (the chat with senderId), ON_RE_JOIN_SCCESS {tableId,players,cards,room,joker: [card],openCard,turn: {userId,card}}
 // or {message} when the table is over. A card: {cardId,cardIndex,cardTitle,cardType,cardValue}.
 using System;
@@ -394,7 +394,7 @@ namespace GameServer
             {
                 ["tableId"] = tableId,
                 ["winner"] = winner.userId,
-                ["players"] = new JArray(seats.Select(s => new JObject { ["userId"] = s.userId, ["userName"] = s.userName, ["points"] = result[s] })),
+                ["players"] = new JArray(seats.Select(s => new JObject { ["userId"] = s.userId, ["userName"] = s.userName, ["points"] = result[s], ["drop"] = s.dropPoints != null })),
             });
             Console.WriteLine("table " + tableId + " won by " + winner.userName);
             over = true;

@@ -253,8 +253,8 @@ public class OnlineTableTests
         Assert.True(InGameManager.instance.GetAllPlayers()[2].seat.Find("Timer").gameObject.activeSelf);
         Feed("ON_CHAT_RESPONSE_FOUND", new { receiverId = "-2", message = "", messageType = "", emojiName = "Cool", senderId = "2002" });
         Assert.Equal("Cool", InGameManager.instance.GetAllPlayers()[1].seat.Find("Emoji").GetComponent<Image>().sprite.name);
-        Feed("TABLE_RESULT", new { winner = 1001, players = new[] { new { userId = 2002, points = 80 }, new { userId = 1001, points = 12 }, new { userId = -2, points = 30 } } });
-        Assert.Equal("Asha Verma : 12 Winner\nNeha : 30 \nRavi : 80 Wrong Show\nWinner : Asha Verma", Table.ScreenText(InGameScreens.ResultScreen));
+        Feed("TABLE_RESULT", new { winner = 1001, players = new[] { new { userId = 2002, points = 80, drop = false }, new { userId = 1001, points = 12, drop = false }, new { userId = -2, points = 40, drop = true } } });
+        Assert.Equal("Asha Verma : 12 Winner\nNeha : 40 Drop\nRavi : 80 Wrong Show\nWinner : Asha Verma", Table.ScreenText(InGameScreens.ResultScreen));
         Feed("MATCH_MAKING_COUNT_DOWN", new { time = 1 });
         Assert.Null(SocketMessage);
     }
