@@ -440,8 +440,9 @@ public class InGameManager : MonoBehaviour
             case SocketEvetns.TABLE_RESULT:
                 for (int i = 0; i < data["players"].Count; i++)
                 {
-                    GetPlayer((int)data["players"][i]["userId"]).playerCards.points = (int)data["players"][i]["points"];
-                    GetPlayer((int)data["players"][i]["userId"]).playerCards.isBlock = (bool)data["players"][i]["drop"];
+                    Player player = GetPlayer((int)data["players"][i]["userId"]);
+                    player.playerCards.points = (int)data["players"][i]["points"];
+                    player.playerCards.isBlock = (bool)data["players"][i]["drop"];
                 }
                 ShowResult(GetPlayer(currentTurn), GetPlayer((int)data["winner"]), GetPlayer(currentTurn).playerCards.points > 0);
                 break;
