@@ -282,6 +282,7 @@ public class FortuneWheelScript : MonoBehaviour
 
     private void Update()
     {
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.A))
         {
             Debug.LogError(this.remainigTime);
@@ -290,6 +291,7 @@ public class FortuneWheelScript : MonoBehaviour
             this.ToggleCountDown(true);
             PlayerPrefs.SetString(PREFS_KEY, this.remainigTime.ToString());
         }
+#endif
     }
 
     private void UpdatePrizes()

@@ -1794,11 +1794,13 @@ public class MainMenuController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.C))
         {
             PlayerPrefs.DeleteAll();
             Debug.Log(PlayerPrefsData.HasKey(PrefsKey.Settings));
         }
+#endif
 
         if (Application.platform != RuntimePlatform.Android)
         {

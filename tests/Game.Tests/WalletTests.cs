@@ -93,6 +93,9 @@ public class WalletTests
 
         fortuneWheel = Open<FortuneWheelScript>(MainMenuButtonEvent.FORTUNE_WHEEL);
         Assert.True(Until(() => fortuneWheel.remainingTimeText.text.StartsWith("Please come back after 23:59:")));
+        Table.Console("key A");
+        StandIn.Player.RunFor(3);
+        Assert.StartsWith("Please come back after 23:59:", fortuneWheel.remainingTimeText.text);
         Vector3 angles = fortuneWheel.wheel.eulerAngles;
         fortuneWheel.OnClickOnButton("spin");
         StandIn.Player.RunFor(1);
