@@ -39,54 +39,54 @@ public class GameConstants : MonoBehaviour
     public const GamePackage GAME_PACKAGE = GamePackage.PriveRex;
 
     public const string GAME_PORTAL_URL = "";
-    public const string COMMON_API_URL = "http://203.0.113.10:3005";
+    public const string COMMON_API_URL = "https://203.0.113.10:3005";
     public const string How_To_play_URL = "https://games-portal.example/how-to-play-rummy.php";
     public const string Support_url = "https://games-portal.example/help-support.php";
-    public const string COMMON_API_URL_ = "http://203.0.113.10:3001";
+    public const string COMMON_API_URL_ = "https://203.0.113.10:3001";
     public static string[] GAME_URLS = new string[]
     {
-        "http://203.0.113.10:3001/getApiToken",
-        "http://203.0.113.10:3001/signUp",
-        "http://203.0.113.10:3001/login",
-        "http://203.0.113.10:3001/OtpVerify",
-        "http://203.0.113.10:3001/resendOtp",
-        "http://203.0.113.10:3001/getSettings",
-        "http://203.0.113.10:3001/forgotPassword",
-        "http://203.0.113.10:3001/changePassword",
-        "http://203.0.113.10:3001/GetUserDataByEmail",
-        "http://203.0.113.10:3001/updateProfile",
-        "http://203.0.113.10:3001/getrummyrooms",
-        "http://203.0.113.10:3001/updateplayerProgress",
-        "http://203.0.113.10:3001/getplayerProgress",
-        "http://203.0.113.10:3001/getWithdrawAmountLimit",
-        "http://203.0.113.10:3001/sendRedeemRequest",
-        "http://203.0.113.10:3001/getTournaments",
-        "http://203.0.113.10:3001/updateGameTable",
-        "http://203.0.113.10:3001/getSupport",
-        "http://203.0.113.10:3001/addSupport",
-        "http://203.0.113.10/PhpApis/index.php/Kyc/addKyc",
-        "http://203.0.113.10/PhpApis/index.php/Kyc/getKyc",
-        "http://203.0.113.10:3001/myReferrRecord",
-        "http://203.0.113.10:3001/getGameHistory",
-        "http://203.0.113.10:3001/updateDevice",
-        "http://203.0.113.10:3001/addSpinWheel",
-        "http://203.0.113.30/PhpApis/index.php/Withdraw/addWithdrawAmount",
-        "http://203.0.113.10:3001/getCoupons",
-        "http://203.0.113.10:3001/leaderBoard",
-        "http://203.0.113.10:3001/transition",
-        "http://203.0.113.10:3001/updateReferToBalance",
-        "http://203.0.113.10:3001/getTournaments",
-        "http://203.0.113.20:3032/getTournamentListByUserId",
-        "http://203.0.113.20:3032/tournamentRegistration",
-        "http://203.0.113.20:3032/tournamentUnRegistration",
-        "http://203.0.113.20:3032/getTournamentUsers",
-        "http://203.0.113.20:3032/getCurrentTime",
-        "http://203.0.113.20:3032/winnerList",
-        "http://203.0.113.10:3001/getSpinPrices",
-        "http://203.0.113.10:3001/bonusAdd"
+        "https://203.0.113.10:3001/getApiToken",
+        "https://203.0.113.10:3001/signUp",
+        "https://203.0.113.10:3001/login",
+        "https://203.0.113.10:3001/OtpVerify",
+        "https://203.0.113.10:3001/resendOtp",
+        "https://203.0.113.10:3001/getSettings",
+        "https://203.0.113.10:3001/forgotPassword",
+        "https://203.0.113.10:3001/changePassword",
+        "https://203.0.113.10:3001/GetUserDataByEmail",
+        "https://203.0.113.10:3001/updateProfile",
+        "https://203.0.113.10:3001/getrummyrooms",
+        "https://203.0.113.10:3001/updateplayerProgress",
+        "https://203.0.113.10:3001/getplayerProgress",
+        "https://203.0.113.10:3001/getWithdrawAmountLimit",
+        "https://203.0.113.10:3001/sendRedeemRequest",
+        "https://203.0.113.10:3001/getTournaments",
+        "https://203.0.113.10:3001/updateGameTable",
+        "https://203.0.113.10:3001/getSupport",
+        "https://203.0.113.10:3001/addSupport",
+        "https://203.0.113.10/PhpApis/index.php/Kyc/addKyc",
+        "https://203.0.113.10/PhpApis/index.php/Kyc/getKyc",
+        "https://203.0.113.10:3001/myReferrRecord",
+        "https://203.0.113.10:3001/getGameHistory",
+        "https://203.0.113.10:3001/updateDevice",
+        "https://203.0.113.10:3001/addSpinWheel",
+        "https://203.0.113.30/PhpApis/index.php/Withdraw/addWithdrawAmount",
+        "https://203.0.113.10:3001/getCoupons",
+        "https://203.0.113.10:3001/leaderBoard",
+        "https://203.0.113.10:3001/transition",
+        "https://203.0.113.10:3001/updateReferToBalance",
+        "https://203.0.113.10:3001/getTournaments",
+        "https://203.0.113.20:3032/getTournamentListByUserId",
+        "https://203.0.113.20:3032/tournamentRegistration",
+        "https://203.0.113.20:3032/tournamentUnRegistration",
+        "https://203.0.113.20:3032/getTournamentUsers",
+        "https://203.0.113.20:3032/getCurrentTime",
+        "https://203.0.113.20:3032/winnerList",
+        "https://203.0.113.10:3001/getSpinPrices",
+        "https://203.0.113.10:3001/bonusAdd"
     };
-    public const string NORMAL_GAMES_URL = "http://203.0.113.10:3001/";
-    public const string TOURNAMAMENT_URL = "http://203.0.113.20:3032/";
-    public const string PAYMENT_BASE_URL = "http://203.0.113.20/PhpApis/index.php";
-    public const string PAYTM_PAYMENT_URL = "http://203.0.113.20/PhpApis/index.php/Paytm/pay_by_paytm/";
+    public const string NORMAL_GAMES_URL = "https://203.0.113.10:3001/";
+    public const string TOURNAMAMENT_URL = "https://203.0.113.20:3032/";
+    public const string PAYMENT_BASE_URL = "https://203.0.113.20/PhpApis/index.php";
+    public const string PAYTM_PAYMENT_URL = "https://203.0.113.20/PhpApis/index.php/Paytm/pay_by_paytm/";
 }
