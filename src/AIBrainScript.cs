@@ -119,15 +119,15 @@ public class AIBrainScript : MonoBehaviour
 		int minimumPoint = 80;
 		List<List<Card>> finalCardGroup = null;
 
-		// This starts non-null, so the null check inside the loop is not reached until a later
-		// assignment sets cardToDrop's null value.
-		Card bestCardTillNow = new Card();
+		// Starts null, so the first non-joker card tried stands as the drop until a grouping scores
+		// below the cap.
+		Card bestCardTillNow = null;
 
 		int prefferedGroup = GetRandomGroupForBots();
 
-		// One pass per rotation; with isGetRemovableCard, card k is also removed, so
-		// availableCards must have at least cardSequence.Count cards.
-		for (int k = 0; k < cardSequence.Count; k++)
+		// One pass per rotation; with isGetRemovableCard, one pass per card of the hand with card k
+		// removed, so availableCards must then hold one card more than a rotation.
+		for (int k = 0; k < (isGetRemovableCard ? availableCards.Count : cardSequence.Count); k++)
 		{
 			List<Card> cardsToConsider = new List<Card>(availableCards);
 			Card cardToDrop = null;
@@ -146,7 +146,7 @@ public class AIBrainScript : MonoBehaviour
 				cardsToConsider.RemoveAt(k);
 			}
 
-			List<Card> originalCardData = ChangeCardOrder(cardsToConsider, cardSequence[k]);
+			List<Card> originalCardData = ChangeCardOrder(cardsToConsider, cardSequence[k % cardSequence.Count]);
 			for (int m = 0; m < cardGroups.Count; m++)
 			{
 				List<List<Card>> cardsGroup = MakeCardGroup(originalCardData, cardGroups[m]);

@@ -129,14 +129,13 @@ public class CardsManager : MonoBehaviour
         myPlayerObject.availableCards = new List<Card>();
         for (int j = 0; j < availableCards.Count(); j++)
         {
+            // Sorts the group once, before its cards are walked, so each card is added once and
+            // in its sorted place.
+            availableCards[j] = CardsManager.SortCard(availableCards[j], true);
             for (int i = 0; i < availableCards[j].Count(); i++)
             {
                 availableCards[j][i].SetGroupId(j);
                 myPlayerObject.availableCards.Add(availableCards[j][i]);
-                // Sorts the group inside the per-card loop, so it runs once for each card. Group
-                // ids are set before the sort, and a card's id depends only on j, so the
-                // reordering does not change them.
-                availableCards[j] = CardsManager.SortCard(availableCards[j], true);
             }
         }
 
@@ -177,7 +176,7 @@ public class CardsManager : MonoBehaviour
         {
             if (!isShuffling)
             {
-                if (closeCardsList.Count() < 8)
+                if (closeCardsList.Count() < 8 && openCardsList.Count() > 0)
                 {
                     if (InGameManager.instance.GetCurrentTurn() == GlobalGameManager.USER_ID)
                     {
@@ -517,8 +516,8 @@ public class CardsManager : MonoBehaviour
             {
                 if (openCardsList.Count <= 0)
                 {
-                    // Calls the refill with an empty discard pile. The refill reads the last
-                    // element of that pile.
+                    // The refill needs a discarded card to leave on the pile, so with an empty
+                    // pile it does nothing.
                     CheckAvailableCardsInDeck();
                     Debug.LogError("Null reference exception no card available in discarded card .");
                 }

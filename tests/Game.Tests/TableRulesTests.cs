@@ -56,6 +56,30 @@ public class TableRulesTests
         Assert.Equal("ACECLUB ACESPADES TWOHEART THREEHEART", Names(CardsManager.SortCard(Table.Cards("3H AS 2H AC"), true)));
     }
 
+    static (int points, Card card) DropSearch(List<Card> hand)
+    {
+        (int, Card)? found = null;
+        AIBrainScript.instance.FindBestCardSequence(hand, (groups, points, card) => found = (points, card), true);
+        Assert.True(TestGame.Until(() => found != null));
+        return found.Value;
+    }
+
+    [Fact]
+    public void DropSearchTriesEveryCardAndAlignSortsEachGroupOnce()
+    {
+        using TestGame game = Table.Deal(10);
+        CardsManager.SetWildJokerCard(new CardData { cardNumber = CardNumber.QUEEN, cardIcon = CardIcon.CLUB });
+        // the drawn card last: dropping it leaves a valid hand
+        List<Card> hand = Table.Cards("2S 3S 4S 5S 6H 7H 8H 9C 10C JC 2D 2H 2C KD");
+        Assert.Equal((0, hand[13]), DropSearch(hand));
+        // no grouping below the cap: the drop is still a card of the hand
+        List<Card> loose = Table.Cards("10S JS KS AS 10H JH KH AH 10C JC KC 10D JD KD");
+        Assert.Contains(DropSearch(loose).card, loose);
+
+        CardsManager.AlignCard(new List<List<Card>> { Table.Cards("4S 2S 3S"), Table.Cards("9H 7H") });
+        Assert.Equal("TWOSPADES THREESPADES FOURSPADES SEVENHEART NINEHEART", Names(Table.Hand));
+    }
+
     [Fact]
     public void CountCardsDistance()
     {

@@ -145,6 +145,17 @@ public class TableTests
         DragHandller.instance.OnClickOnCard(CardType.DiscardedCard, card);
         Assert.Same(card.GetCardData(), CardsManager.GetDiscardedCardObject());
         Assert.NotNull(CardsManager.GetCardFrom(CardType.Stack));
+
+        // an empty discard pile while the stack is low: the tap takes nothing and the turn's timer runs on
+        Table.WaitMyTurn();
+        while (CardsManager.GetCardFrom(CardType.DiscardedCard) != null) { CardsManager.TakeOutDiscardedCard(); }
+        while (CardsManager.GetCardFrom(CardType.Stack) != null) { }
+        Table.Console("tap " + Table.Pixel(Table.Slot(CardType.DiscardedCard).transform.position));
+        Assert.Equal(13, Table.Hand.Count);
+        UnityEngine.UI.Image timer = Table.Me.seat.Find("Timer").GetComponent<UnityEngine.UI.Image>();
+        float fill = timer.fillAmount;
+        StandIn.Player.RunFor(0.5f);
+        Assert.True(timer.fillAmount < fill);
     }
 
     [Fact]
