@@ -894,7 +894,7 @@ public class PlayerProfileManager : MonoBehaviour
 
                         obj.transform.Find("Header_").GetComponent<Text>().text = "Received from ";
                         obj.transform.Find("Header_small").GetComponent<Text>().text = "Spin Wheel";
-                        obj.transform.Find("status").GetComponent<Image>().sprite= Resources.Load<Sprite>("win");
+                        obj.transform.Find("status").GetComponentInChildren<Image>(true).sprite= Resources.Load<Sprite>("win");
                         if (tdata.created != DateTime.MinValue)
                         {
                             obj.transform.Find("Date").GetComponent<Text>().text = tdata.created.ToString("MM/dd/yyyy HH:mm");
@@ -960,7 +960,7 @@ public class PlayerProfileManager : MonoBehaviour
 
             DateTime date = tdata.created;
             Debug.Log(date);
-            obj.transform.Find("time").GetComponent<Text>().text = date.Date+":"+ date.Month+":"+date.Year;
+            obj.transform.Find("time").GetComponent<Text>().text = date.Day+":"+ date.Month+":"+date.Year;
 
             obj.transform.Find("time").GetComponent<Text>().text = "" + date;
 
@@ -1536,7 +1536,7 @@ public class PlayerProfileManager : MonoBehaviour
         }
 
         // The wait gives up after 120 steps of 0.1 seconds, so about 12 seconds, plus frame time.
-        // The response text is parsed either way.
+        // The response text is parsed only when the request finished without an error.
         while (www.progress < 1 && timeOutCount < timeOutLimit)
         {
             // Each poll feeds the bar at the same 0.1-second rate as the loop delay.
@@ -1551,6 +1551,13 @@ public class PlayerProfileManager : MonoBehaviour
         OnProgressBarUpdated(www.progress, request);
 
         Debug.Log("update profile response found = " + www.text);
+
+        if (!www.isDone || !string.IsNullOrEmpty(www.error))
+        {
+            MainMenuController.instance.ToggleScreen(ScreenType.LOADING, false, true, "");
+            MainMenuController.instance.ShowMessage("Server is not responding please try again later.");
+            yield break;
+        }
 
         JsonData data = JsonMapper.ToObject(www.text);
 

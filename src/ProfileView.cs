@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// steps through (0 account, 1 profile details, 2 KYC, 3 bank form, 4 redeem, 5 transactions,
 /// 6 game history, 7 share referral, 8 feedback, 9 referral history), the Paytm number panel and
 /// the history row prefabs. loadingScreen stays unset: the arrows look at the menu's LOADING layer.
-/// A transaction row's "status" holds its text and, for spin wheel rows, the "win" icon.
+/// A transaction row's "status" holds its text, and its child "Icon" the "win" icon of spin wheel rows.
 /// </summary>
 public static class ProfileView
 {
@@ -95,7 +95,7 @@ public static class ProfileView
         manager.referalPointObj = Row("ReferralRow", "sr", "username", "rewardPoint", "date");
         manager.gameHistoryObj = Row("GameHistoryRow", "sr", "tableid", "gametype", "betvalue", "winloss", "date");
         manager.transactionDataObj = Row("TransactionRow", "srno", "type", "amount", "orderId", "status", "time", "Amount", "Header_", "Header_small", "Date");
-        manager.transactionDataObj.transform.Find("status").gameObject.AddComponent<Image>();
+        ViewBuilder.Make(manager.transactionDataObj.transform, "status/Icon", typeof(Image));
         return root;
     }
 

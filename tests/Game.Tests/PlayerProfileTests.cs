@@ -184,6 +184,13 @@ public class PlayerProfileTests
         Assert.True(Until(() => PlayerProfileManager.instance == null));
         Open();
         Assert.Equal(File.ReadAllBytes(photo), new HttpClient().GetByteArrayAsync(GlobalGameManager.instance.GetPlayerPersonalDetails().userProfileImageUrl).Result);
+
+        game.StopServer();
+        PlayerProfileManager.instance.userNameInputField.text = "Asha W";
+        PlayerProfileManager.instance.OnClickOnUpdateProfile();
+        Assert.True(Says("Server is not responding please try again later."));
+        Assert.True(Until(() => !Showing(ScreenType.LOADING)));
+        Assert.Equal("Asha V", GlobalGameManager.instance.GetPlayerPersonalDetails().userName);
     }
 
     [Fact]
@@ -323,6 +330,7 @@ public class PlayerProfileTests
         Transform[] shown = Rows(profile.transactionDataContainer);
         Assert.Equal(new[] { "Point/Win", "+20", "Welcome bonus/Success", "/", "Deposit/Success", "Withdrawal/Pending" },
             shown.Select(r => r.Find("Amount").GetComponent<Text>().text != "" ? r.Find("Amount").GetComponent<Text>().text : r.Find("type").GetComponent<Text>().text + "/" + r.Find("status").GetComponent<Text>().text));
+        Assert.Equal("win", shown[1].Find("status").GetComponentInChildren<Image>(true).sprite.name);
         Assert.StartsWith("5701", shown[0].Find("orderId").GetComponent<Text>().text);
         Assert.Equal("Order3A0500001", shown[2].Find("orderId").GetComponent<Text>().text);
     }
