@@ -71,22 +71,25 @@ public class DummyIDVerification : MonoBehaviour {
 
         if (imageUrl == ADHAR_FRONT)
         {
+            Destroy(adharFrontTex);
             adharFront.texture = outputTex;
             adharFrontTex = outputTex;
         }
         else if (imageUrl == ADHAR_BACK)
         {
+            Destroy(adharBackTex);
             adharBack.texture = outputTex;
             adharBackTex = outputTex;
         }
         else if (imageUrl == PAN_FRONT)
         {
+            Destroy(panFrontTex);
             panFront.texture = outputTex;
             panFrontTex = outputTex;
         }
         else
         {
-            Debug.LogError("Un hnadled image name   --->  " + imageName);
+            Debug.LogError("Un hnadled image name   --->  " + imageUrl);
         }
     }
 

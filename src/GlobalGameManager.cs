@@ -379,7 +379,12 @@ public class GlobalGameManager : MonoBehaviour
         if (settings.settings == null || settings.settings.Length < num)
         {
             UnityEngine.Debug.LogError("Null Reference exception storing null value... settingsLength");
+            bool[] saved = settings.settings ?? new bool[0];
             settings.settings = new bool[num];
+            for (int i = 0; i < num; i++)
+            {
+                settings.settings[i] = i < saved.Length ? saved[i] : true;
+            }
         }
         this.settingsData = settings;
         PlayerPrefsData.SaveData(PrefsKey.Settings, JsonUtility.ToJson(this.settingsData));

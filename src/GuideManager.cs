@@ -41,9 +41,8 @@ public class GuideManager : MonoBehaviour
         }
         for (int a = 0; a < scrollBarValues.Count - 1; a++)
         {
-            // Compares scrollbar.value, not the passed value, within about 0.01; between pages no
-            // marker changes.
-            if (CloseEnoughForMe(scrollbar.value, scrollBarValues[a], 0.00999999977648258))
+            // Compares the passed value within about 0.01; between pages no marker changes.
+            if (CloseEnoughForMe(value, scrollBarValues[a], 0.00999999977648258))
             {
                 ActiveThisIndicator(a);
                 return;

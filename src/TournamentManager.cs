@@ -555,7 +555,7 @@ public class TournamentManager : MonoBehaviour
                         dataToAdd.isRegistered = true;
                         dataToAdd.userRoundNo = registeredTournamentsId[j].roundNo;
                         dataToAdd.isEntered = registeredTournamentsId[j].isEntered;
-                        if (dataToAdd.userRoundNo < registeredTournamentsId[j].roundNo)
+                        if (dataToAdd.userRoundNo < dataToAdd.roundNo)
                         {
                             dataToAdd.isLost = true;
                         }
