@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The main menu screens that no job fills yet (settings, table, card and ambience choice,
+/// The main menu screens without a view of their own (settings, table, card and ambience choice,
 /// coupons, support): a bare screen each.
 /// </summary>
 public static class MenuScreensView
