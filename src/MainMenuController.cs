@@ -330,7 +330,7 @@ public class MainMenuController : MonoBehaviour
 
     public string getCoins()
     {
-        return Utility.ConvertAmountText(GlobalGameManager.instance.GetPlayerPersonalDetails().gamePoints[0] ?? "");
+        return Utility.ConvertAmountText(GlobalGameManager.instance.GetPlayerPersonalDetails().gamePoints[(int)GamePoints.Coin] ?? "");
     }
 
     /// <summary>
@@ -616,7 +616,7 @@ public class MainMenuController : MonoBehaviour
                     if (IsScreenActive(ScreenType.PRIVATE_ROOM))
                     {
                         DestroyOldScreens(ScreenType.PRIVATE_ROOM);
-                        MainMenuRoomHandller.instance.OnChangeMode(2);
+                        MainMenuRoomHandller.instance.OnChangeMode((int)GameMode.FUN_MODE);
                     }
                     else
                     {
