@@ -199,13 +199,13 @@ public class MainMenuController : MonoBehaviour
     int DestroyOldScreens(UIScreenLayers uiLayer, ScreenType screenType, bool isShow, string messageToShow, bool isAvoidDestroy)
     {
         bool isDestroyingScreens = false;
-        ScreenScript script2 = null;
+        ScreenScript matchingScript = null;
 
-        int layerSNo = (int)(uiLayer);
+        int layerIndex = (int)uiLayer;
 
-        for (int j = 0; j < screenLayer[layerSNo].childCount; j++)
+        for (int j = 0; j < screenLayer[layerIndex].childCount; j++)
         {
-            ScreenScript script = screenLayer[layerSNo].GetChild(j).gameObject.GetComponent<ScreenScript>();
+            ScreenScript script = screenLayer[layerIndex].GetChild(j).gameObject.GetComponent<ScreenScript>();
 
             if (script.IsHiding())
             {
@@ -215,20 +215,20 @@ public class MainMenuController : MonoBehaviour
             ScreenType sType = (ScreenType)script.GetScreenType();
             if (sType == screenType)
             {
-                script2 = script;
+                matchingScript = script;
                 isDestroyingScreens = true;
             }
             else
             {
-                screenLayer[layerSNo].GetChild(j).gameObject.GetComponent<ScreenScript>().ToggleScreen(false, isAvoidDestroy);
+                screenLayer[layerIndex].GetChild(j).gameObject.GetComponent<ScreenScript>().ToggleScreen(false, isAvoidDestroy);
                 isDestroyingScreens = true;
             }
 
         }
 
-        if (isShow == false && script2 != null)
+        if (isShow == false && matchingScript != null)
         {
-            script2.ToggleScreen(false, isAvoidDestroy);
+            matchingScript.ToggleScreen(false, isAvoidDestroy);
         }
 
         // A matching screen is found whether or not others were hidden, and either way the result
@@ -236,7 +236,7 @@ public class MainMenuController : MonoBehaviour
         // if other screens on the layer were just closed.
         if (isDestroyingScreens)
         {
-            if (script2 == null)
+            if (matchingScript == null)
             {
                 return 1;
             }
@@ -247,7 +247,7 @@ public class MainMenuController : MonoBehaviour
         }
         else
         {
-            if (script2 != null)
+            if (matchingScript != null)
             {
                 return 0;
             }
@@ -1128,8 +1128,8 @@ public class MainMenuController : MonoBehaviour
                         }
                         else if (message.Contains("Device Id not matched"))
                         {
-                            PlayerPersonalDetails tPD = GlobalGameManager.instance.GetPlayerPersonalDetails();
-                            UpdateDeviceID(tPD.mobileNo, tPD.password);
+                            PlayerPersonalDetails pDetails = GlobalGameManager.instance.GetPlayerPersonalDetails();
+                            UpdateDeviceID(pDetails.mobileNo, pDetails.password);
 
                             return;
                         }
@@ -1745,13 +1745,13 @@ public class MainMenuController : MonoBehaviour
         // happens. 1 means other screens on the layer started hiding, so the call is retried after
         // their animation. 2 means the layer held nothing relevant and the screen can be spawned
         // now.
-        int val = DestroyOldScreens(layerToDestroyScreen, screenType, isShow, messageToShow, isAvoidDestroy);
+        int sweepResult = DestroyOldScreens(layerToDestroyScreen, screenType, isShow, messageToShow, isAvoidDestroy);
 
-        if (val == 0)
+        if (sweepResult == 0)
         {
             return;
         }
-        else if (val == 1)
+        else if (sweepResult == 1)
         {
             // Retrying after 0.2 s lets the hide animations finish first. The retry sweeps the
             // layer again, and children still animating are skipped by IsHiding, so a new screen
@@ -1851,32 +1851,32 @@ public class MainMenuController : MonoBehaviour
     {
         instance.ShowMessage("This account is already used on a different device. Do you want to close another session of your device and start with this app?", () =>
         {
-            UpdateDeviceIdData udpdi = new UpdateDeviceIdData();
+            UpdateDeviceIdData deviceIdData = new UpdateDeviceIdData();
             LoginType loginType = GlobalGameManager.instance.GetLoginType();
 
-            udpdi.email = mobile;
-            udpdi.password = (loginType == LoginType.Normal) ? password : GlobalGameManager.instance.GetPlayerPersonalDetails().socialId;
-            udpdi.LoginType = "phone";
-            udpdi.deviceId = GlobalGameManager.instance.GetDeviceId();
-            udpdi.playerId = "playerID";
+            deviceIdData.email = mobile;
+            deviceIdData.password = (loginType == LoginType.Normal) ? password : GlobalGameManager.instance.GetPlayerPersonalDetails().socialId;
+            deviceIdData.LoginType = "phone";
+            deviceIdData.deviceId = GlobalGameManager.instance.GetDeviceId();
+            deviceIdData.playerId = "playerID";
 
             if (SystemInfo.deviceName != "")
             {
-                udpdi.deviceName = SystemInfo.deviceName;
+                deviceIdData.deviceName = SystemInfo.deviceName;
             }
             else
             {
-                udpdi.deviceName = "Undefined";
+                deviceIdData.deviceName = "Undefined";
             }
 
-            udpdi.deviceOs = SystemInfo.operatingSystem;
-            udpdi.deviceRam = SystemInfo.systemMemorySize + "";
-            udpdi.deviceModel = SystemInfo.deviceModel;
-            udpdi.deviceProcessor = SystemInfo.processorType;
+            deviceIdData.deviceOs = SystemInfo.operatingSystem;
+            deviceIdData.deviceRam = SystemInfo.systemMemorySize + "";
+            deviceIdData.deviceModel = SystemInfo.deviceModel;
+            deviceIdData.deviceProcessor = SystemInfo.processorType;
 
             instance.ToggleScreen(ScreenType.LOADING, true);
 
-            WebServices.instance.SendRequest(RequestType.UpdateDeviceId, LitJson.JsonMapper.ToJson(udpdi), true, true, OnServerResponseFound, null);
+            WebServices.instance.SendRequest(RequestType.UpdateDeviceId, LitJson.JsonMapper.ToJson(deviceIdData), true, true, OnServerResponseFound, null);
         }, () =>
         {
             GlobalGameManager.instance.LogOut();
