@@ -448,7 +448,7 @@ public class MainMenuController : MonoBehaviour
     /// isProcessing stays set until the app regains focus after the share sheet, so repeated taps
     /// cannot open several choosers.
     /// </summary>
-    private void TakeSSAndShare()
+    private void ShareReferralCode()
     {
         if (isProcessing == false)
         {
