@@ -1330,14 +1330,12 @@ public class MainMenuController : MonoBehaviour
         {
             LitJson.JsonData registeredResult = LitJson.JsonMapper.ToObject(serverResponse);
 
-            string s = registeredResult["message"].ToString();
-
             PlayerPersonalDetails pDetails = GlobalGameManager.instance.GetPlayerPersonalDetails();
 
             // When the server confirms the device takeover, a fresh login is sent with the current
             // device id; taken over from LOGIN (not signed in yet), RegistrationManager answers it as
             // a LOGIN. Any other reply drops OTP verification and returns to the login screen.
-            if (s.Contains("Device Id updated successfully"))
+            if (registeredResult["message"].ToString().Contains("Device Id updated successfully"))
             {
                 LoginData ldata = new LoginData();
 
@@ -1897,7 +1895,7 @@ public class MainMenuController : MonoBehaviour
         levelBar.transform.Find("Text").GetComponent<Text>().text = "Level : " + data[0];
         // data holds level, current progress and the target. The fill is progress divided by
         // target, for example 30 / 120 gives 0.25.
-        levelBar.transform.Find("Bar").GetComponent<Image>().fillAmount = (float)data[1] / (float)data[2];
+        levelBar.transform.Find("Bar").GetComponent<Image>().fillAmount = (float)data[1] / data[2];
     }
 
     public void UpdateUserProfile()
