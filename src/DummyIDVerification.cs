@@ -225,7 +225,7 @@ public class DummyIDVerification : MonoBehaviour {
 
             MainMenuController.instance.ToggleScreen(ScreenType.LOADING, true);
 
-            Debug.Log(GameConstants.GAME_URLS[19]);
+            Debug.Log(GameConstants.GAME_URLS[(int)RequestType.SetKycDetails]);
 
             WebServices.instance.SendRequest(RequestType.SetKycDetails, data, true, true, OnServerResponseFound);
         }
@@ -263,7 +263,7 @@ public class DummyIDVerification : MonoBehaviour {
 
             string data = JsonMapper.ToJson(panData);
             MainMenuController.instance.ToggleScreen(ScreenType.LOADING, true);
-            Debug.Log(GameConstants.GAME_URLS[19]);
+            Debug.Log(GameConstants.GAME_URLS[(int)RequestType.SetKycDetails]);
             WebServices.instance.SendRequest(RequestType.SetKycDetails, data, true, true, OnServerResponseFound);
         }
     }

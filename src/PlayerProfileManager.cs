@@ -273,7 +273,7 @@ public class PlayerProfileManager : MonoBehaviour
 
         MainMenuController.instance.ToggleScreen(ScreenType.LOADING, true, true, "");
 
-        Debug.Log(GameConstants.GAME_URLS[19]);
+        Debug.Log(GameConstants.GAME_URLS[(int)RequestType.SetKycDetails]);
         WebServices.instance.SendRequest(RequestType.SetKycDetails, json, true, true, OnServerResponseFound);
     }
 
@@ -383,7 +383,7 @@ public class PlayerProfileManager : MonoBehaviour
     public void OnClickOnChangePassword()
     {
         SoundManager.instance.PlayClickSound();
-        MainMenuController.instance.ToggleScreen(ScreenType.REGISTRATION, true, true, "" + 2);
+        MainMenuController.instance.ToggleScreen(ScreenType.REGISTRATION, true, true, ((int)RegistrationScreens.CHANGE_PASSWORD).ToString());
     }
 
     //On clicked on logout button and waiting for confirmation of it
@@ -508,7 +508,7 @@ public class PlayerProfileManager : MonoBehaviour
 
         Debug.LogError("form data " + form.data);
 
-        WWW www = new WWW(GameConstants.GAME_URLS[9], form);
+        WWW www = new WWW(GameConstants.GAME_URLS[(int)RequestType.UpdateUserProfile], form);
 
         MainMenuController.instance.ToggleScreen(ScreenType.LOADING, true, true, "");
         StartCoroutine(WaitForFormData(www, RequestType.UpdateUserProfile));
@@ -1256,8 +1256,8 @@ public class PlayerProfileManager : MonoBehaviour
                             // Game point slots 0, 1, 3 and 5 are all taken from mainWallet with
                             // decimals removed; slots 2 and 4 are not written here. A missing
                             // value gives "000" for slots 0 and 1 but "0" for the others.
-                            playerPersonalDetails.gamePoints[0] = jsonData["result"]["mainWallet"] != null && jsonData["result"]["mainWallet"].ToString().Length > 0 ? Utility.DeleteDecimals(jsonData["result"]["mainWallet"].ToString()) : "000";
-                            playerPersonalDetails.gamePoints[1] = jsonData["result"]["mainWallet"] != null && jsonData["result"]["mainWallet"].ToString().Length > 0 ? Utility.DeleteDecimals(jsonData["result"]["mainWallet"].ToString()) : "000";
+                            playerPersonalDetails.gamePoints[(int)GamePoints.Coin] = jsonData["result"]["mainWallet"] != null && jsonData["result"]["mainWallet"].ToString().Length > 0 ? Utility.DeleteDecimals(jsonData["result"]["mainWallet"].ToString()) : "000";
+                            playerPersonalDetails.gamePoints[(int)GamePoints.AvailablePoints] = jsonData["result"]["mainWallet"] != null && jsonData["result"]["mainWallet"].ToString().Length > 0 ? Utility.DeleteDecimals(jsonData["result"]["mainWallet"].ToString()) : "000";
                             
                             // This is a raw text search of the whole response. The withdrawable
                             // and winning texts change only when "winWallet" appears anywhere in
@@ -1279,9 +1279,9 @@ public class PlayerProfileManager : MonoBehaviour
                                 }
 
                             }
-                            playerPersonalDetails.gamePoints[3] = jsonData["result"]["mainWallet"] != null && jsonData["result"]["mainWallet"].ToString().Length > 0 ? Utility.DeleteDecimals(jsonData["result"]["mainWallet"].ToString()) : "0";
-                            playerPersonalDetails.gamePoints[3] = jsonData["result"]["mainWallet"] != null && jsonData["result"]["mainWallet"].ToString().Length > 0 ? Utility.DeleteDecimals(jsonData["result"]["mainWallet"].ToString()) : "0";
-                            playerPersonalDetails.gamePoints[5] = jsonData["result"]["mainWallet"] != null && jsonData["result"]["mainWallet"].ToString().Length > 0 ? Utility.DeleteDecimals(jsonData["result"]["mainWallet"].ToString()) : "0";
+                            playerPersonalDetails.gamePoints[(int)GamePoints.Bonus] = jsonData["result"]["mainWallet"] != null && jsonData["result"]["mainWallet"].ToString().Length > 0 ? Utility.DeleteDecimals(jsonData["result"]["mainWallet"].ToString()) : "0";
+                            playerPersonalDetails.gamePoints[(int)GamePoints.Bonus] = jsonData["result"]["mainWallet"] != null && jsonData["result"]["mainWallet"].ToString().Length > 0 ? Utility.DeleteDecimals(jsonData["result"]["mainWallet"].ToString()) : "0";
+                            playerPersonalDetails.gamePoints[(int)GamePoints.TotalCoinSpent] = jsonData["result"]["mainWallet"] != null && jsonData["result"]["mainWallet"].ToString().Length > 0 ? Utility.DeleteDecimals(jsonData["result"]["mainWallet"].ToString()) : "0";
                             playerPersonalDetails.mainWallet = jsonData["result"]["mainWallet"] != null && jsonData["result"]["mainWallet"].ToString().Length > 0 ? Utility.DeleteDecimals(jsonData["result"]["mainWallet"].ToString()) : "0";
                             playerPersonalDetails.winWallet = jsonData["result"]["winWallet"] != null && jsonData["result"]["winWallet"].ToString().Length > 0 ? Utility.DeleteDecimals(jsonData["result"]["winWallet"].ToString()) : "0";
 
@@ -1289,7 +1289,7 @@ public class PlayerProfileManager : MonoBehaviour
                             // than the gamePoints array, or indexing throws.
                             for (int i = 0; i < gamePointsText.Length; i++)
                             {
-                                if (i == 0)
+                                if (i == (int)GamePoints.Coin)
                                 {
                                     string value = Utility.ConvertAmountText(playerPersonalDetails.gamePoints[i] ?? "");
                                     coinsText.text = value;
@@ -1310,7 +1310,7 @@ public class PlayerProfileManager : MonoBehaviour
                             emailIdInputField.text = playerPersonalDetails.emailId;
                             mobileNoInputField.text = playerPersonalDetails.mobileNo;
                             countrySelectionDropDown.captionText.text = playerPersonalDetails.countryName;
-                            totalCoinSpentText.text = playerPersonalDetails.gamePoints[5];
+                            totalCoinSpentText.text = playerPersonalDetails.gamePoints[(int)GamePoints.TotalCoinSpent];
 
                             GlobalGameManager.instance.SetPlayerPersonalDetails(playerPersonalDetails);
 
