@@ -549,18 +549,18 @@ public class PlayerProfileManager : MonoBehaviour
 
         // float.Parse throws on text that is not a number, and it follows the device culture's
         // decimal separator.
-        float redeemAmountInt = float.Parse(redeemInputField.text);
-        Debug.LogError("redeemAmountInt = " + redeemAmountInt);
+        float redeemAmount = float.Parse(redeemInputField.text);
+        Debug.LogError("redeemAmountInt = " + redeemAmount);
 
         // The minimum withdrawal is 100. For example, 99.5 is refused and 100 is accepted.
-        if (redeemAmountInt < 100)
+        if (redeemAmount < 100)
         {
             MainMenuController.instance.ShowMessage("Please enter redeem amount more than 100Rs");
             return;
         }
         // The limit is the winning text as displayed, parsed again here. It must hold a plain
         // number for this comparison to work.
-        if (redeemAmountInt > float.Parse(winningCoinText.text))
+        if (redeemAmount > float.Parse(winningCoinText.text))
         {
             MainMenuController.instance.ShowMessage("You do not have enough redeemable balance.");
             return;
@@ -570,7 +570,7 @@ public class PlayerProfileManager : MonoBehaviour
         delegate{
             // The Paytm path only stores the amount and opens the number panel. The request is
             // sent from OnSubmitPaytmMobile.
-            EnterPaytmNumber(true,redeemAmountInt);
+            EnterPaytmNumber(true,redeemAmount);
         },
         //Bank Button onclick callback
         delegate{
@@ -578,7 +578,7 @@ public class PlayerProfileManager : MonoBehaviour
                 userMobileNo = playerPersonalDetails.mobileNo,
                 orderId = Utility.GetOrderId(),
                 paymentType = "bank",
-                withdrawAmount = "" + redeemAmountInt });
+                withdrawAmount = "" + redeemAmount });
 
             // The amount field is cleared before the request goes out, so a second tap finds it
             // empty and stops at the length check.
@@ -1046,20 +1046,20 @@ public class PlayerProfileManager : MonoBehaviour
                         var bankAcNumber = kyc["data"]["accno"];
                         var bankAcName = kyc["data"]["acc_holderName"];
                         var bankIfsc = kyc["data"]["ifsc"];
-                        var bankkName = kyc["data"]["bank_name"];
+                        var bankName = kyc["data"]["bank_name"];
                         var bankCity = kyc["data"]["bank_city"];
                         var isBankVerified = kyc["data"]["is_bankVerified"];
-                        var bankVerificationState = kyc["data"]["kyc_status"];
+                        var kycVerificationState = kyc["data"]["kyc_status"];
 
                         // Missing bank fields become empty strings. An empty isBankVerified or
                         // isKycVerified never equals "Verified", so withdrawal stays blocked.
                         kycStatus.bankAcNumber = bankAcNumber != null ? bankAcNumber.ToString() : "";
                         kycStatus.bankAcName = bankAcName != null ? bankAcName.ToString() : "";
                         kycStatus.bankIfsc = bankIfsc != null ? bankIfsc.ToString() : "";
-                        kycStatus.bankName = bankkName != null ? bankkName.ToString() : "";
+                        kycStatus.bankName = bankName != null ? bankName.ToString() : "";
                         kycStatus.bankCity = bankCity != null ? bankCity.ToString() : "";
                         kycStatus.isBankVerified = isBankVerified != null ? isBankVerified.ToString() : "";
-                        kycStatus.isKycVerified = bankVerificationState != null ? bankVerificationState.ToString() : "";
+                        kycStatus.isKycVerified = kycVerificationState != null ? kycVerificationState.ToString() : "";
 
                         UpdateKYCUI();
                     }
