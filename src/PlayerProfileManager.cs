@@ -820,31 +820,30 @@ public class PlayerProfileManager : MonoBehaviour
     }
 
     //callback to feel transaction data in player history screen in player profile screen
-    void SpawnHistoryData_(List<List<transaction>> _data)
+    void SpawnTransactionData(List<List<transaction>> data)
     {
-        Debug.Log("transaction lenth  =  " + _data.Count);
+        Debug.Log("transaction lenth  =  " + data.Count);
         
 
-        List<transaction> transaction = new List<transaction>();
+        List<transaction> transactions = new List<transaction>();
 
-        foreach (List<transaction> sublist in _data)
+        foreach (List<transaction> sublist in data)
         {
             if(sublist.Count > 0)
             {
-                transaction.AddRange(sublist);
+                transactions.AddRange(sublist);
             }
         }
 
         // All sublists are merged and shown newest first. Rows with equal created values keep
         // their merged order because LINQ ordering is stable.
-        var sortedSubTransaction = transaction.OrderByDescending(x => x.created).ToList();
-        transaction = sortedSubTransaction;
+        transactions = transactions.OrderByDescending(x => x.created).ToList();
 
-        Debug.Log("all data count  = "+transaction.Count);
+        Debug.Log("all data count  = "+transactions.Count);
 
-        for (int srNo = 0; srNo < transaction.Count; srNo++)
+        for (int srNo = 0; srNo < transactions.Count; srNo++)
         {
-            transaction tdata = transaction[srNo];
+            transaction tdata = transactions[srNo];
 
             // winWallet is filled on the client as betvalue plus coins. For example, a bet of 50
             // and 20 coins gives 70.
@@ -1176,12 +1175,12 @@ public class PlayerProfileManager : MonoBehaviour
                             foreach (List<transaction> list in transactionData.data)
                             {
                                 // Each sublist is reversed before merging. OrderByDescending in
-                                // SpawnHistoryData_ is a stable sort, so rows with equal created
+                                // SpawnTransactionData is a stable sort, so rows with equal created
                                 // times keep this reversed order.
                                 list.Reverse();
                             }
                           
-                            SpawnHistoryData_(transactionData.data);
+                            SpawnTransactionData(transactionData.data);
                         }
                         else
                         {
