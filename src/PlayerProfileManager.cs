@@ -998,9 +998,9 @@ public class PlayerProfileManager : MonoBehaviour
 
                     MainMenuController.instance.DestroyOldScreens(ScreenType.LOADING, false, false);
 
-                    JsonData m = JsonMapper.ToObject(serverResponse);
+                    JsonData kycSaveResponse = JsonMapper.ToObject(serverResponse);
 
-                    string message = m["message"].ToString();
+                    string message = kycSaveResponse["message"].ToString();
 
                     // The server's success text is replaced with a player-facing sentence (the KYC
                     // page's or the bank form's); other messages are shown unchanged.
@@ -1067,21 +1067,21 @@ public class PlayerProfileManager : MonoBehaviour
 
                 case RequestType.GetReferalHistory:
 
-                    JsonData k = JsonMapper.ToObject(serverResponse);
+                    JsonData referralHistory = JsonMapper.ToObject(serverResponse);
 
                     MainMenuController.instance.ToggleScreen(ScreenType.LOADING, false, true, "");
 
-                    if (k["success"].ToString().Contains("1"))
+                    if (referralHistory["success"].ToString().Contains("1"))
                     {
-                        for (int i = 0; i < k["result"].Count; i++)
+                        for (int i = 0; i < referralHistory["result"].Count; i++)
                         {
                             GameObject obj = Instantiate(this.referalPointObj, this.referalPointContainer);
                             obj.transform.Find("sr").GetComponent<Text>().text = "" + (i + 1);
-                            obj.transform.Find("username").GetComponent<Text>().text = k["result"][i]["referralUser"].ToString();
+                            obj.transform.Find("username").GetComponent<Text>().text = referralHistory["result"][i]["referralUser"].ToString();
 
-                            obj.transform.Find("rewardPoint").GetComponent<Text>().text = k["result"][i]["singupAmt"].ToString();
+                            obj.transform.Find("rewardPoint").GetComponent<Text>().text = referralHistory["result"][i]["singupAmt"].ToString();
 
-                            string dateandtime = k["result"][i]["date"].ToString();
+                            string dateandtime = referralHistory["result"][i]["date"].ToString();
                             // DateTime.Parse uses the device culture, so the server's date text
                             // must be readable in that culture.
                             DateTime date = DateTime.Parse(dateandtime);
@@ -1091,7 +1091,7 @@ public class PlayerProfileManager : MonoBehaviour
                     }
                     else
                     {
-                        MainMenuController.instance.ShowMessage(k["message"].ToString());
+                        MainMenuController.instance.ShowMessage(referralHistory["message"].ToString());
                     }
 
                     break;
@@ -1099,24 +1099,24 @@ public class PlayerProfileManager : MonoBehaviour
 
                 case RequestType.GetGameHistory:
 
-                    JsonData d = JsonMapper.ToObject(serverResponse);
+                    JsonData gameHistory = JsonMapper.ToObject(serverResponse);
 
                     MainMenuController.instance.ToggleScreen(ScreenType.LOADING, false, true, "");
 
-                    if (d["success"].ToString().Contains("1"))
+                    if (gameHistory["success"].ToString().Contains("1"))
                     {
-                        for (int i = 0; i < d["result"].Count; i++)
+                        for (int i = 0; i < gameHistory["result"].Count; i++)
                         {
                             GameObject obj = Instantiate(gameHistoryObj, gameHistoryContainer);
                             obj.transform.Find("sr").GetComponent<Text>().text = "" + (i + 1);
-                            obj.transform.Find("tableid").GetComponent<Text>().text = d["result"][i]["tableId"].ToString();
-                            obj.transform.Find("gametype").GetComponent<Text>().text = d["result"][i]["gameType"].ToString();
-                            obj.transform.Find("betvalue").GetComponent<Text>().text = d["result"][i]["betValue"].ToString();
+                            obj.transform.Find("tableid").GetComponent<Text>().text = gameHistory["result"][i]["tableId"].ToString();
+                            obj.transform.Find("gametype").GetComponent<Text>().text = gameHistory["result"][i]["gameType"].ToString();
+                            obj.transform.Find("betvalue").GetComponent<Text>().text = gameHistory["result"][i]["betValue"].ToString();
                             // The sign depends on isWin reading exactly "Win"; anything else is
                             // shown as a loss with "-".
-                            obj.transform.Find("winloss").GetComponent<Text>().text = d["result"][i]["isWin"].ToString()+"\n"+"("+ (d["result"][i]["isWin"].ToString() == "Win"? "+":"-") + d["result"][i]["winOrLossAmount"].ToString()+ ")";
+                            obj.transform.Find("winloss").GetComponent<Text>().text = gameHistory["result"][i]["isWin"].ToString()+"\n"+"("+ (gameHistory["result"][i]["isWin"].ToString() == "Win"? "+":"-") + gameHistory["result"][i]["winOrLossAmount"].ToString()+ ")";
 
-                            string dateandtime = d["result"][i]["dateAndTime"].ToString();
+                            string dateandtime = gameHistory["result"][i]["dateAndTime"].ToString();
                             DateTime date = DateTime.Parse(dateandtime);
                             Debug.Log(date);
                             obj.transform.Find("date").GetComponent<Text>().text = date.Day + ":" + date.Month + ":" + date.Year;
@@ -1125,7 +1125,7 @@ public class PlayerProfileManager : MonoBehaviour
                     }
                     else
                     {
-                        MainMenuController.instance.ShowMessage(d["message"].ToString());
+                        MainMenuController.instance.ShowMessage(gameHistory["message"].ToString());
                     }
 
                     break;
@@ -1134,13 +1134,13 @@ public class PlayerProfileManager : MonoBehaviour
 
                     MainMenuController.instance.DestroyOldScreens(ScreenType.LOADING, false, false);
 
-                    JsonData w = JsonMapper.ToObject(serverResponse);
+                    JsonData withdrawResponse = JsonMapper.ToObject(serverResponse);
 
-                    string msg = w["msg"].ToString();
+                    string msg = withdrawResponse["msg"].ToString();
 
                     // The status is compared as a JSON boolean. A string "true" does not match and
                     // is shown as a failure message.
-                    if (!w["status"].Equals(true))
+                    if (!withdrawResponse["status"].Equals(true))
                     {
 
                         MainMenuController.instance.ShowMessage(msg);
@@ -1196,7 +1196,7 @@ public class PlayerProfileManager : MonoBehaviour
                 break;
 
             case RequestType.UpdateReferredAmount:
-                JsonData n = JsonMapper.ToObject(serverResponse);
+                JsonData referredAmountResponse = JsonMapper.ToObject(serverResponse);
 
                 LoginData loginData = new LoginData();
 
