@@ -1250,8 +1250,6 @@ public class PlayerProfileManager : MonoBehaviour
                                 playerPersonalDetails.referralCode = jsonData["result"]["referalCode"].ToString();
                             }
 
-                            string gamePointsValue;
-
                             // Game point slots 0, 1, 3 and 5 are all taken from mainWallet with
                             // decimals removed; slots 2 and 4 are not written here. A missing
                             // value gives "000" for slots 0 and 1 but "0" for the others.
@@ -1269,11 +1267,11 @@ public class PlayerProfileManager : MonoBehaviour
                                     // The raw winWallet string, with its decimals kept, goes to
                                     // the winning text. OnClickRedeemAmount later parses that text
                                     // as the redeemable limit.
-                                    withdrawableText.text = gamePointsValue = winningCoinText.text = jsonData["result"]["winWallet"].ToString();
+                                    withdrawableText.text = winningCoinText.text = jsonData["result"]["winWallet"].ToString();
                                 }
                                 else
                                 {
-                                    withdrawableText.text = gamePointsValue = "0";
+                                    withdrawableText.text = "0";
                                     winningCoinText.text = "0";
                                 }
 
