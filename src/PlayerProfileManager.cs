@@ -1250,9 +1250,10 @@ public class PlayerProfileManager : MonoBehaviour
                                 playerPersonalDetails.referralCode = jsonData["result"]["referalCode"].ToString();
                             }
 
-                            // Game point slots 0, 1, 3 and 5 are all taken from mainWallet with
-                            // decimals removed; slots 2 and 4 are not written here. A missing
-                            // value gives "000" for slots 0 and 1 but "0" for the others.
+                            // The Coin, AvailablePoints, Bonus and TotalCoinSpent slots are all taken
+                            // from mainWallet with decimals removed; Wallet and Reward are not written
+                            // here. A missing value gives "000" for Coin and AvailablePoints but "0"
+                            // for the others.
                             playerPersonalDetails.gamePoints[(int)GamePoints.Coin] = jsonData["result"]["mainWallet"] != null && jsonData["result"]["mainWallet"].ToString().Length > 0 ? Utility.DeleteDecimals(jsonData["result"]["mainWallet"].ToString()) : "000";
                             playerPersonalDetails.gamePoints[(int)GamePoints.AvailablePoints] = jsonData["result"]["mainWallet"] != null && jsonData["result"]["mainWallet"].ToString().Length > 0 ? Utility.DeleteDecimals(jsonData["result"]["mainWallet"].ToString()) : "000";
                             
