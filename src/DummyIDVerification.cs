@@ -67,21 +67,21 @@ public class DummyIDVerification : MonoBehaviour {
     /// </summary>
     public void OnImageDownloaded(Texture2D outputTex)
     {
-        string imageUrl = outputTex.name;
+        string textureName = outputTex.name;
 
-        if (imageUrl == ADHAR_FRONT)
+        if (textureName == ADHAR_FRONT)
         {
             Destroy(adharFrontTex);
             adharFront.texture = outputTex;
             adharFrontTex = outputTex;
         }
-        else if (imageUrl == ADHAR_BACK)
+        else if (textureName == ADHAR_BACK)
         {
             Destroy(adharBackTex);
             adharBack.texture = outputTex;
             adharBackTex = outputTex;
         }
-        else if (imageUrl == PAN_FRONT)
+        else if (textureName == PAN_FRONT)
         {
             Destroy(panFrontTex);
             panFront.texture = outputTex;
@@ -89,7 +89,7 @@ public class DummyIDVerification : MonoBehaviour {
         }
         else
         {
-            Debug.LogError("Un hnadled image name   --->  " + imageUrl);
+            Debug.LogError("Un hnadled image name   --->  " + textureName);
         }
     }
 
