@@ -769,9 +769,7 @@ public class CardsManager : MonoBehaviour
         SettingBackSideCard();
         if (InGameManager.instance != null)
         {
-            // tableCards[1] is the discard slot and tableCards[3] is the wild joker display, as
-            // used elsewhere in this class.
-            discardedCard = InGameManager.instance.tableCards[1].GetComponent<Card>();
+            discardedCard = InGameManager.instance.tableCards[(int)CardType.DiscardedCard].GetComponent<Card>();
         }
 
     }
@@ -1103,7 +1101,7 @@ public class CardsManager : MonoBehaviour
         }
         if (discardedCard == null)
         {
-            discardedCard = InGameManager.instance.tableCards[1].GetComponent<Card>();
+            discardedCard = InGameManager.instance.tableCards[(int)CardType.DiscardedCard].GetComponent<Card>();
         }
         if (cardData == null)
         {
@@ -1141,7 +1139,7 @@ public class CardsManager : MonoBehaviour
             cardIcon = cardData.cardIcon,
             cardsSprite = cardData.cardsSprite,
         };
-        InGameManager.instance.tableCards[3].GetComponent<SpriteRenderer>().sprite = wildjokerCard.cardsSprite;
+        InGameManager.instance.tableCards[(int)CardType.WILD_JOKER_CARD].GetComponent<SpriteRenderer>().sprite = wildjokerCard.cardsSprite;
     }
 
     /// <summary>
@@ -1170,7 +1168,7 @@ public class CardsManager : MonoBehaviour
         wildjokerCard.cardNumber = GetCardNumber(wildjokerCard.serverCardObject.cardTitle);
         wildjokerCard.cardsSprite = GetCardSprite(wildjokerCard);
         Debug.LogError("spawn card = " + wildjokerCard.serverCardObject.cardId + " may card id = " + wildjokerCard.cardId);
-        InGameManager.instance.tableCards[3].GetComponent<SpriteRenderer>().sprite = wildjokerCard.cardsSprite;
+        InGameManager.instance.tableCards[(int)CardType.WILD_JOKER_CARD].GetComponent<SpriteRenderer>().sprite = wildjokerCard.cardsSprite;
     }
 
     public static void ShowCardAnimation(AllPlayersCard[] listOfCards, int playerWhosTurn, Action<int, bool> callbackMethod)
