@@ -960,8 +960,8 @@ public class CardsManager : MonoBehaviour
     // this methos sets the each card group position on panel. it put space between each card groups, hence want to shift card in same line ..then they can .
     public static void SetCardGroupPos(List<List<Card>> cardGroups, Vector3 cardMidlePos, float totalCards, bool isAnimate = true)
     {
-        float DEFAULT_CARD_GAP = 1.3f;
-        float DEFAULT_CARD_GROUP_GAP = 2.2f;
+        float DEFAULT_CARD_GAP = GameConstants.DISTANCE_BETWEEN_CARDS;
+        float DEFAULT_CARD_GROUP_GAP = GameConstants.DISTANCE_BETWEEN_CARDS_GROUP;
         if (cardGroups.Count() > 9)
         {
             DEFAULT_CARD_GAP = DEFAULT_CARD_GAP - (0.07153f * cardGroups.Count());
@@ -978,7 +978,7 @@ public class CardsManager : MonoBehaviour
         // One card per group is subtracted, because the last card of each group is not followed by
         // a card step.
         totalCards = totalCards - cardGroups.Count;
-        float totalCardSize = 13 * DEFAULT_CARD_GAP;
+        float totalCardSize = GameConstants.CARDS_COUNT_FOR_PLAYERS * DEFAULT_CARD_GAP;
         float totalDistance = (totalCards * DEFAULT_CARD_GAP + totalSpace * DEFAULT_CARD_GROUP_GAP) - totalCardSize;
         if (totalDistance < 0) { totalDistance = 0; }
         totalDistance = totalDistance / totalCards;
@@ -1016,13 +1016,13 @@ public class CardsManager : MonoBehaviour
 
                 if (cardGroups[j][i].IsSelected())
                 {
-                    cardPos.y = originalCardPosY + 0.5f;
+                    cardPos.y = originalCardPosY + GameConstants.SELECTED_CARD_UPWARD_POS;
                 }
                 else
                 {
                     cardPos.y = originalCardPosY;
                 }
-                cardGroups[j][i].Move(cardPos, 0.3f, isAnimate);
+                cardGroups[j][i].Move(cardPos, GameConstants.CARD_MOVE_ANIMATION_DURATION, isAnimate);
                 if (cardPos.x < minX)
                 {
                     minX = cardPos.x;
@@ -1052,9 +1052,9 @@ public class CardsManager : MonoBehaviour
 
                 // The strip scale grows with the span. For example, cards 1.0 apart give
                 // 1.0/0.5*0.2885+1 = 1.577.
-                float scaleX = (distInTween / 0.5f) * 0.2885f + 1f;
+                float scaleX = (distInTween / 0.5f) * GameConstants.CARD_GROUP_SCALE_FACTOR + 1f;
                 Vector3 mid = new Vector3(minX + ((distInTween / 2f)), cardMidlePos.y - 1.2f, 0f);
-                mid.x += 0.053f;
+                mid.x += GameConstants.CARD_GROUP_PADDING;
                 CardStrip cardStrip = Instantiate(instance.cardGroupStripPrefab, instance.allStripsParent).GetComponent<CardStrip>();
                 CardsGroupType cardsGroupType = GetGroupType(filteredCards);
                 points[((int)cardsGroupType)]++;
@@ -1416,7 +1416,7 @@ public class CardsManager : MonoBehaviour
             }
             player.playerData = playerData;
             player.cardData = new List<Card>();
-            for (int j = 0; j < 13; j++)
+            for (int j = 0; j < GameConstants.CARDS_COUNT_FOR_PLAYERS; j++)
             {
                 Card card = SpawnCard(InGameManager.instance.cardsPrefab, InGameManager.instance.cardsAnimationStartPos, closeCardsList[0], InGameManager.instance.allCardsParent, 0, false, true);
                 closeCardsList.RemoveAt(0);
@@ -1464,7 +1464,7 @@ public class CardsManager : MonoBehaviour
                     if (j == ownDataIndex)
                     {
                         cardScript.Move(cardTargetPos, 1f);
-                        cardTargetPos.x = cardTargetPos.x + -1.3f;
+                        cardTargetPos.x = cardTargetPos.x + -GameConstants.DISTANCE_BETWEEN_CARDS;
                         cardScript.SetLayer(sortOrder);
                         sortOrder++;
                     }
