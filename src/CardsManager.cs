@@ -810,7 +810,7 @@ public class CardsManager : MonoBehaviour
             if (i == 0) { cardNumber = CardNumber.THREE; continue; }
             else
             {
-                cardNumber = (CardNumber)((int)cardNumber) + 1;
+                cardNumber = cardNumber + 1;
             }
         }
         cardNumber = CardNumber.KING;
@@ -822,7 +822,7 @@ public class CardsManager : MonoBehaviour
             }
             // Walks down from KING through the enum values, relying on the enum ordering of the
             // card numbers.
-            cardNumber = (CardNumber)((int)cardNumber) - 1;
+            cardNumber = cardNumber - 1;
         }
 
         if (missingNumberInStartAce < missingNumberInLastAce) { return true; } else { return false; }
