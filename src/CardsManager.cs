@@ -523,7 +523,6 @@ public class CardsManager : MonoBehaviour
                 }
                 else
                 {
-                    output = new CardData();
                     output = openCardsList[openCardsList.Count - 1];
                     openCardsList.RemoveAt(openCardsList.Count - 1);
                     if (openCardsList.Count <= 0)
@@ -540,7 +539,6 @@ public class CardsManager : MonoBehaviour
             }
             else
             {
-                output = new CardData();
                 output = discardedCard.GetCardData();
             }
         }
