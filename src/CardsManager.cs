@@ -54,9 +54,9 @@ public class CardsManager : MonoBehaviour
         bool IsAnyPureSequenceExist = false;
 
         //finding if pure sequence exist in list
-        foreach (List<Card> card in availableCards)
+        foreach (List<Card> cardGroup in availableCards)
         {
-            if (AIBrainScript.IsPureSequence(card)) { IsAnyPureSequenceExist = true; }
+            if (AIBrainScript.IsPureSequence(cardGroup)) { IsAnyPureSequenceExist = true; }
         }
         List<List<Card>> newCardGroup = new List<List<Card>>();
         List<Card> singleCardsList = new List<Card>();
@@ -97,15 +97,15 @@ public class CardsManager : MonoBehaviour
         }
         // GroupBy keeps the order of first appearance, so suit groups follow the order in which
         // the leftover cards were met.
-        var query = singleCardsList.GroupBy(x => x.GetCardData().cardIcon);
+        var suitGroups = singleCardsList.GroupBy(x => x.GetCardData().cardIcon);
 
         List<List<Card>> modifiedList = new List<List<Card>>();
 
-        foreach (var card in newCardGroup)
+        foreach (var cardGroup in newCardGroup)
         {
-            modifiedList.Add(card);
+            modifiedList.Add(cardGroup);
         }
-        foreach (var singleCards in query)
+        foreach (var singleCards in suitGroups)
         {
             bool isAnyCardExist = false;
             List<Card> modified = new List<Card>(); ;
@@ -319,23 +319,23 @@ public class CardsManager : MonoBehaviour
     public static List<List<Card>> CreateCardGroup(List<Card> availableCards, int totalGroups)
     {
         List<List<Card>> listOfGroups = new List<List<Card>>();
-        int lastCardAdded = availableCards.Count % totalGroups;
+        int remainder = availableCards.Count % totalGroups;
         int totalCardCountInEachGroup = 0;
-        if (lastCardAdded <= 0)
+        if (remainder <= 0)
         {
             totalCardCountInEachGroup = availableCards.Count / totalGroups;
         }
         else
         {
-            totalCardCountInEachGroup = (availableCards.Count - lastCardAdded) / totalGroups;
+            totalCardCountInEachGroup = (availableCards.Count - remainder) / totalGroups;
         }
-        int availableCardValue = lastCardAdded;
+        int nextCardIndex = remainder;
         for (int i = 0; i < totalGroups; i++)
         {
             List<Card> group = new List<Card>();
             if (i == 0)
             {
-                for (int j = 0; j < lastCardAdded; j++)
+                for (int j = 0; j < remainder; j++)
                 {
                     group.Add(availableCards[j]);
                 }
@@ -343,8 +343,8 @@ public class CardsManager : MonoBehaviour
             for (int j = 0; j < totalCardCountInEachGroup; j++)
             {
 
-                group.Add(availableCards[availableCardValue]);
-                availableCardValue++;
+                group.Add(availableCards[nextCardIndex]);
+                nextCardIndex++;
             }
             listOfGroups.Add(group);
         }
@@ -723,13 +723,13 @@ public class CardsManager : MonoBehaviour
     public static CardNumber GetNextValidCardNumber(CardNumber cardNumber)
     {
         if (cardNumber == CardNumber.ACE) { return CardNumber.TWO; }
-        int num = (int)cardNumber;
-        num++;
-        if (num > 12)
+        int nextNumber = (int)cardNumber;
+        nextNumber++;
+        if (nextNumber > 12)
         {
             return CardNumber.ACE;
         }
-        return (CardNumber)num;
+        return (CardNumber)nextNumber;
     }
 
     //return the total count of sprite available in cardSprite
@@ -972,7 +972,7 @@ public class CardsManager : MonoBehaviour
         int totalSpace = cardGroups.Count - 1;
         if (totalSpace < 0) { totalSpace = 0; }
         int sortingOrder = 10;
-        float distInterace = DEFAULT_CARD_GAP;
+        float cardGap = DEFAULT_CARD_GAP;
         // One card per group is subtracted, because the last card of each group is not followed by
         // a card step.
         totalCards = totalCards - cardGroups.Count;
@@ -980,12 +980,12 @@ public class CardsManager : MonoBehaviour
         float totalDistance = (totalCards * DEFAULT_CARD_GAP + totalSpace * DEFAULT_CARD_GROUP_GAP) - totalCardSize;
         if (totalDistance < 0) { totalDistance = 0; }
         totalDistance = totalDistance / totalCards;
-        distInterace = distInterace - totalDistance;
-        if (distInterace < 0.5f) { distInterace = 0.5f; }
-        float xxx = totalCards * distInterace + totalSpace * DEFAULT_CARD_GROUP_GAP;
-        xxx = xxx / 2f;
+        cardGap = cardGap - totalDistance;
+        if (cardGap < 0.5f) { cardGap = 0.5f; }
+        float halfRowWidth = totalCards * cardGap + totalSpace * DEFAULT_CARD_GROUP_GAP;
+        halfRowWidth = halfRowWidth / 2f;
         Vector3 cardPos = cardMidlePos;
-        cardPos.x = cardPos.x + (-xxx);
+        cardPos.x = cardPos.x + (-halfRowWidth);
         float originalCardPosY = cardPos.y;
         List<List<Card>> finalList = new List<List<Card>>();
         for (int j = 0; j < cardGroups.Count; j++)
@@ -1032,12 +1032,12 @@ public class CardsManager : MonoBehaviour
 
                 if (i < cardGroups[j].Count - 1)
                 {
-                    cardPos.x = cardPos.x + distInterace;
+                    cardPos.x = cardPos.x + cardGap;
                 }
                 ////this condition check if node to make space to put dummy card // this logic is valid for online game only 
                 if (cardGroups[j][i].IsMakeForSpaceForDummyCard())
                 {
-                    cardPos.x = cardPos.x + distInterace;
+                    cardPos.x = cardPos.x + cardGap;
                 }
             }
             finalList.Add(filteredCards);
@@ -1188,9 +1188,9 @@ public class CardsManager : MonoBehaviour
             {
                 if ((int)listOfCards[i].GetCardData().cardNumber > (int)listOfCards[i + 1].GetCardData().cardNumber)
                 {
-                    Card canObject = listOfCards[i];
+                    Card tempCard = listOfCards[i];
                     listOfCards[i] = listOfCards[i + 1];
-                    listOfCards[i + 1] = canObject;
+                    listOfCards[i + 1] = tempCard;
                 }
             }
         }
