@@ -288,10 +288,10 @@ public class DragHandller : MonoBehaviour {
 
 	void Start () {         
         cam = Camera.main;
-        // Table cards at indices 1 and 2 are used as the discard and finish drop targets. The list
+        // The discard and finish table cards are used as the drop targets. The list
         // must hold at least three entries before Start.
-        discardedCard = InGameManager.instance.tableCards[1].transform;
-        finishCard = InGameManager.instance.tableCards[2].transform;          
+        discardedCard = InGameManager.instance.tableCards[(int)CardType.DiscardedCard].transform;
+        finishCard = InGameManager.instance.tableCards[(int)CardType.FinishCard].transform;          
 	}
 
     public void ToggleDragging(bool isShow)

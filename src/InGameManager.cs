@@ -207,7 +207,7 @@ public class InGameManager : MonoBehaviour
     {
         yield return new WaitForSeconds(1f);
         // the card in front may be dropped by the search: the open card helps when another one is dropped
-        Card openCard = tableCards[1].GetComponent<Card>();
+        Card openCard = tableCards[(int)CardType.DiscardedCard].GetComponent<Card>();
         List<Card> cards = new List<Card>(player.availableCards);
         cards.Insert(0, openCard);
         yield return WaitAndFindBestCardSequence(cards);
@@ -308,7 +308,7 @@ public class InGameManager : MonoBehaviour
         card.SetSubmited(true);
         card.ShowCardPicture(false);
         card.SetLayer(1);
-        card.Move(tableCards[2].transform.position, GameConstants.CARD_MOVE_ANIMATION_DURATION);
+        card.Move(tableCards[(int)CardType.FinishCard].transform.position, GameConstants.CARD_MOVE_ANIMATION_DURATION);
         player.playerCards.points = player == GetMyPlayerObject() ? AIBrainScript.CalculateCardPoints(myCardGroups).totalCardGroupPoint : 0;
         DragHandller.instance.SetPlayerAction(PlayerAction.NULL);
         if (IsOfflineGame())
@@ -734,8 +734,8 @@ public class InGameManager : MonoBehaviour
 
     public void ToggleCardHighLight(bool isShow, CardType cardType, bool isShowAll = false)
     {
-        tableCards[1].transform.Find("HighLight").gameObject.SetActive(isShow && (isShowAll || cardType == CardType.DiscardedCard));
-        tableCards[2].transform.Find("HighLight").gameObject.SetActive(isShow && (isShowAll || cardType == CardType.FinishCard));
+        tableCards[(int)CardType.DiscardedCard].transform.Find("HighLight").gameObject.SetActive(isShow && (isShowAll || cardType == CardType.DiscardedCard));
+        tableCards[(int)CardType.FinishCard].transform.Find("HighLight").gameObject.SetActive(isShow && (isShowAll || cardType == CardType.FinishCard));
     }
 
     List<Card> GetSelectedCards()
