@@ -82,8 +82,8 @@ public class AIBrainScript : MonoBehaviour
 	{
 		// Both tables are built for 13 cards; FindBestCardSequence indexes them, so hands must
 		// match this size.
-		cardSequence = GetSomeCardSequence(13);
-		cardGroups = GetAllPossibleGroupSequence(13);
+		cardSequence = GetSomeCardSequence(GameConstants.CARDS_COUNT_FOR_PLAYERS);
+		cardGroups = GetAllPossibleGroupSequence(GameConstants.CARDS_COUNT_FOR_PLAYERS);
 
 		for (int i = 0; i < cardGroups.Count; i++)
 		{
@@ -114,9 +114,9 @@ public class AIBrainScript : MonoBehaviour
 		yield return new WaitForEndOfFrame();
 		float startTime = Time.time;
 		float iterationTime = 0;
-		// 80 is also the cap in CalculateCardPoints, so a split only replaces the result when it
+		// The same cap as in CalculateCardPoints, so a split only replaces the result when it
 		// scores below the cap.
-		int minimumPoint = 80;
+		int minimumPoint = GameConstants.MAX_CARDS_POINT;
 		List<List<Card>> finalCardGroup = null;
 
 		// Starts null, so the first non-joker card tried stands as the drop until a grouping scores
@@ -315,9 +315,9 @@ public class AIBrainScript : MonoBehaviour
 				cardGroupData.totalCardGroupPoint += point;
 			}
 		}
-		if (cardGroupData.totalCardGroupPoint > 80)
+		if (cardGroupData.totalCardGroupPoint > GameConstants.MAX_CARDS_POINT)
 		{
-			cardGroupData.totalCardGroupPoint = 80;
+			cardGroupData.totalCardGroupPoint = GameConstants.MAX_CARDS_POINT;
 		}
 
 		return cardGroupData;

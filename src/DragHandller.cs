@@ -97,7 +97,7 @@ public class DragHandller : MonoBehaviour {
         }
         else if (Input.GetMouseButtonUp(0))
         {
-            if (Vector3.Distance(Input.mousePosition, touchStartPos) < 20.0f)
+            if (Vector3.Distance(Input.mousePosition, touchStartPos) < GameConstants.MAX_MOVEMENT_FOR_DRAG)
             {
                 if (draggingObject != null)
                 {

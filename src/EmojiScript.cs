@@ -35,8 +35,7 @@ public class EmojiScript : MonoBehaviour {
         SetIsForAll(false);
 
         Sprite[] emojiSpritesList = InGameManager.instance.emojiSprites;
-        // The first game-points entry is shown as the coin balance.
-        coinsText.text = GlobalGameManager.instance.GetPlayerPersonalDetails().gamePoints[0];
+        coinsText.text = GlobalGameManager.instance.GetPlayerPersonalDetails().gamePoints[(int)GamePoints.Coin];
 
         for (int i = 0; i < emojiSpritesList.Length; i++)
         {
