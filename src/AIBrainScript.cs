@@ -439,9 +439,9 @@ public class AIBrainScript : MonoBehaviour
 				{
 					return false;
 				}
-				CardNumber num = CardsManager.GetNextValidCardNumber(availableCards[i - 1].GetCardData().cardNumber);
+				CardNumber nextNumber = CardsManager.GetNextValidCardNumber(availableCards[i - 1].GetCardData().cardNumber);
 
-				if (availableCards[i].GetCardData().cardNumber != num)
+				if (availableCards[i].GetCardData().cardNumber != nextNumber)
 				{
 					return false;
 				}

@@ -686,7 +686,7 @@ public class InGameManager : MonoBehaviour
     }
 
     //online the emoji comes back from the server to every seat
-    public void SendOfflineChat(string receiverId, string s1, string s2, string emojiName)
+    public void SendOfflineChat(string receiverId, string message, string messageType, string emojiName)
     {
         Player player = allPlayers.Find(seatPlayer => seatPlayer.playerCards.playerData.socketId == receiverId);
         if (player != null)
