@@ -58,11 +58,10 @@ public class AIBrainScript : MonoBehaviour
 	private List<List<int>> GetAllPossibleGroupSequence(int cardsCount)
 	{
 		mainVariationList.Clear();
-		int listOverLoopCount = cardsCount;
-		for (int i = 0; i < listOverLoopCount; i++)
+		for (int i = 0; i < cardsCount; i++)
 		{
 			// The first part is cardsCount - i, so i = 0 gives the whole hand as one group.
-			List<int> newVariations = new List<int>() { listOverLoopCount - i };
+			List<int> newVariations = new List<int>() { cardsCount - i };
 			if (i <= 0)
 			{
 				mainVariationList.Add(newVariations);
