@@ -582,8 +582,6 @@ public class TournamentManager : MonoBehaviour
     /// </summary>
     IEnumerator RefreshTournamentDetails()
     {
-        // Captures the manager for use after the yield.
-        TournamentManager _this = this;
         int responseFund = 0;
         MainMenuController.instance.ToggleScreen(ScreenType.LOADING, true, true);
         WebServices.instance.SendRequest(RequestType.GetListOfTournaments, "{}", true, true, delegate (RequestType requestType, string serverResponse, bool isShowErrorMessage, string errorMessage)
@@ -669,7 +667,7 @@ public class TournamentManager : MonoBehaviour
 
    
         // Redraws the panel and requests server time again, which restarts the countdown.
-        _this.OnClickOnTournament(_this.currentTournament);
+        OnClickOnTournament(currentTournament);
         yield return new WaitForSeconds(0.1f);
     }
 
