@@ -700,7 +700,7 @@ public class TournamentManager : MonoBehaviour
         }
         // Pages = ceil(count / 30). For example 65 gives 2 + 1 = 3, 60 gives 2, and 0 gives 0
         // pages with an empty popup.
-        tournamentWinners.maxIndex = (int)(validLength / 30);
+        tournamentWinners.maxIndex = validLength / 30;
         if (validLength%30>0)
         {
             tournamentWinners.maxIndex++;
@@ -954,8 +954,7 @@ public class TournamentManager : MonoBehaviour
         {
             endIndex = tournamentWinners.winners.Count;
         }
-        int indexForLoop = startIndex;
-        for (int i = indexForLoop; i < endIndex; i++)
+        for (int i = startIndex; i < endIndex; i++)
         {
             GameObject go = Instantiate(tournamentWinnerPrefab, winnersListContainer);
             go.transform.Find("Rank").GetComponent<Text>().text = "" + (i + 1);
