@@ -582,12 +582,12 @@ public class TournamentManager : MonoBehaviour
     /// </summary>
     IEnumerator RefreshTournamentDetails()
     {
-        int responseFund = 0;
+        int responseState = 0;
         MainMenuController.instance.ToggleScreen(ScreenType.LOADING, true, true);
         WebServices.instance.SendRequest(RequestType.GetListOfTournaments, "{}", true, true, delegate (RequestType requestType, string serverResponse, bool isShowErrorMessage, string errorMessage)
         {
             // Set first, so the wait below also ends when the callback returns early on an error.
-            responseFund = 1;
+            responseState = 1;
             if (isShowErrorMessage)
             {
                 if (errorMessage.Length > 0)
@@ -655,14 +655,14 @@ public class TournamentManager : MonoBehaviour
                     }
                 }
             }
-            responseFund = 2;
+            responseState = 2;
         });
 
 
         Debug.Log("waiting started = " + Time.realtimeSinceStartup);
         // Blocks until the callback has run at least once. If it never runs, the coroutine waits
         // indefinitely.
-        yield return new WaitUntil(() => responseFund > 0);
+        yield return new WaitUntil(() => responseState > 0);
         Debug.Log("waiting ended = " + Time.realtimeSinceStartup);
 
    
@@ -683,19 +683,19 @@ public class TournamentManager : MonoBehaviour
     /// </summary>
     void ShowWinnersList(JsonData data)
     {
-        int len2 = data["response"].Count;
+        int length = data["response"].Count;
         tournamentWinners = new TournamentWinners();
         int validLength = 0;
-        for (int i = 0; i < len2; i++)
+        for (int i = 0; i < length; i++)
         {
-            Winners winners = new Winners();
-            winners.name = data["response"][i]["userName"].ToString();
-            winners.winningPrize = data["response"][i]["winningPrice"].ToString();
-            if (winners.winningPrize=="0")
+            Winners winner = new Winners();
+            winner.name = data["response"][i]["userName"].ToString();
+            winner.winningPrize = data["response"][i]["winningPrice"].ToString();
+            if (winner.winningPrize=="0")
             {
                 break;
             }
-            tournamentWinners.winners.Add(winners);
+            tournamentWinners.winners.Add(winner);
             validLength++;
         }
         // Pages = ceil(count / 30). For example 65 gives 2 + 1 = 3, 60 gives 2, and 0 gives 0
@@ -979,7 +979,7 @@ public class TournamentManager : MonoBehaviour
         }
     }
 
-    IEnumerator WaitSSS()
+    IEnumerator WaitForFrameEnd()
     {
         yield return new WaitForEndOfFrame();
     }
