@@ -206,21 +206,20 @@ public class TutorialManager : MonoBehaviour
         // the text types.
         DeactivateAllPhase();
 
-        int i1 = 1;
         ShowText("Printed Joker can also be used to create an Impure Sequence.");
         yield return new WaitForSeconds(textTypeDuration);
         // The phase is activated only after the text has finished typing, unlike phase 0 which
         // shows at once.
-        ActivatePhase(i1);
+        ActivatePhase(1);
 
-        cards = new Transform[tutorialPhases[i1].transform.Find("Cards").childCount];
+        cards = new Transform[tutorialPhases[1].transform.Find("Cards").childCount];
         cardPositions = new Vector3[cards.Length];
         // Phases 1 and 2 need at least five cards with Glow children; 0 to 2 blink as valid, 3 and
         // 4 as invalid.
         glowImages = new Image[5];
-        for (int i = 0; i < tutorialPhases[i1].transform.Find("Cards").childCount; i++)
+        for (int i = 0; i < tutorialPhases[1].transform.Find("Cards").childCount; i++)
         {
-            cards[i] = tutorialPhases[i1].transform.Find("Cards").GetChild(i);
+            cards[i] = tutorialPhases[1].transform.Find("Cards").GetChild(i);
             cardPositions[i] = cards[i].position;
             cards[i].position = new Vector3(cardPositions[i].x - 20, cardPositions[i].y, cardPositions[i].z);
             if (i < 5)
@@ -236,7 +235,7 @@ public class TutorialManager : MonoBehaviour
             if (i == 2)
             {
                 yield return new WaitForSeconds(1.5f);
-                tutorialPhases[i1].transform.Find("Valid").gameObject.SetActive(true);
+                tutorialPhases[1].transform.Find("Valid").gameObject.SetActive(true);
                 float duration = .2f;
                 for (int j = 0; j < 3; j++)
                 {
@@ -260,7 +259,7 @@ public class TutorialManager : MonoBehaviour
             }
             else if (i == cards.Length - 1)
             {
-                tutorialPhases[i1].transform.Find("InValid").gameObject.SetActive(true);
+                tutorialPhases[1].transform.Find("InValid").gameObject.SetActive(true);
                 yield return new WaitForSeconds(1.5f);
                 float duration = .2f;
                 for (int j = 0; j < 3; j++)
@@ -292,17 +291,16 @@ public class TutorialManager : MonoBehaviour
         DeactivateAllPhase();
 
 
-        int i2 = 2;
         ShowText("3 or more cards of different suits but same face value form a Set.");
         yield return new WaitForSeconds(textTypeDuration);
-        ActivatePhase(i2);
+        ActivatePhase(2);
 
-        cards = new Transform[tutorialPhases[i2].transform.Find("Cards").childCount];
+        cards = new Transform[tutorialPhases[2].transform.Find("Cards").childCount];
         cardPositions = new Vector3[cards.Length];
         glowImages = new Image[5];
-        for (int i = 0; i < tutorialPhases[i2].transform.Find("Cards").childCount; i++)
+        for (int i = 0; i < tutorialPhases[2].transform.Find("Cards").childCount; i++)
         {
-            cards[i] = tutorialPhases[i2].transform.Find("Cards").GetChild(i);
+            cards[i] = tutorialPhases[2].transform.Find("Cards").GetChild(i);
             cardPositions[i] = cards[i].position;
             cards[i].position = new Vector3(cardPositions[i].x - 20, cardPositions[i].y, cardPositions[i].z);
             if (i < 5)
@@ -317,7 +315,7 @@ public class TutorialManager : MonoBehaviour
             if (i == 2)
             {
                 yield return new WaitForSeconds(1.5f);
-                tutorialPhases[i2].transform.Find("Valid").gameObject.SetActive(true);
+                tutorialPhases[2].transform.Find("Valid").gameObject.SetActive(true);
                 float duration = .2f;
                 for (int j = 0; j < 3; j++)
                 {
@@ -341,7 +339,7 @@ public class TutorialManager : MonoBehaviour
             }
             else if (i == cards.Length - 1)
             {
-                tutorialPhases[i2].transform.Find("InValid").gameObject.SetActive(true);
+                tutorialPhases[2].transform.Find("InValid").gameObject.SetActive(true);
                 yield return new WaitForSeconds(1.5f);
                 float duration = .2f;
                 for (int j = 0; j < 3; j++)
@@ -371,15 +369,14 @@ public class TutorialManager : MonoBehaviour
         yield return new WaitUntil(() => { return isGoNext; });
         DeactivateAllPhase();
 
-        int i3 = 3;
         ShowText("Wild Jokers can be used as alternate for any card to create a set or an impure Sequence.");
         yield return new WaitForSeconds(textTypeDuration);
-        ActivatePhase(i3);
+        ActivatePhase(3);
 
         // Phase 3 uses a single first child holding Card, Deck and Glow children.
-        Transform card = tutorialPhases[i3].transform.Find("Cards").GetChild(0).Find("Card");
-        Transform deck = tutorialPhases[i3].transform.Find("Cards").GetChild(0).Find("Deck");
-        Image glowImage = tutorialPhases[i3].transform.Find("Cards").GetChild(0).Find("Glow").GetComponent<Image>();
+        Transform card = tutorialPhases[3].transform.Find("Cards").GetChild(0).Find("Card");
+        Transform deck = tutorialPhases[3].transform.Find("Cards").GetChild(0).Find("Deck");
+        Image glowImage = tutorialPhases[3].transform.Find("Cards").GetChild(0).Find("Glow").GetComponent<Image>();
 
         Vector3 cardPos = card.position;
         // The card is placed on the deck with the deck's rotation, then moved to its scene
@@ -402,19 +399,18 @@ public class TutorialManager : MonoBehaviour
         yield return new WaitUntil(() => { return isGoNext; });
         DeactivateAllPhase();
 
-        int i4 = 4;
         ShowText("Printed and Wild Jokers can be used to create Sets & Impure Sequences.");
         yield return new WaitForSeconds(textTypeDuration);
-        ActivatePhase(i4);
+        ActivatePhase(4);
 
-        cards = new Transform[tutorialPhases[i4].transform.Find("Cards").childCount];
+        cards = new Transform[tutorialPhases[4].transform.Find("Cards").childCount];
         cardPositions = new Vector3[cards.Length];
         // Exactly three glow slots, so phases 4 and 5 must have exactly three cards; a fourth card
         // would go out of range.
         glowImages = new Image[3];
-        for (int i = 0; i < tutorialPhases[i4].transform.Find("Cards").childCount; i++)
+        for (int i = 0; i < tutorialPhases[4].transform.Find("Cards").childCount; i++)
         {
-            cards[i] = tutorialPhases[i4].transform.Find("Cards").GetChild(i);
+            cards[i] = tutorialPhases[4].transform.Find("Cards").GetChild(i);
             cardPositions[i] = cards[i].position;
             cards[i].position = new Vector3(cardPositions[i].x - 20, cardPositions[i].y, cardPositions[i].z);
             glowImages[i] = cards[i].Find("Glow").GetComponent<Image>();
@@ -428,7 +424,7 @@ public class TutorialManager : MonoBehaviour
             if (i == cards.Length - 1)
             {
                 yield return new WaitForSeconds(1.5f);
-                tutorialPhases[i4].transform.Find("Valid").gameObject.SetActive(true);
+                tutorialPhases[4].transform.Find("Valid").gameObject.SetActive(true);
                 float duration = .2f;
                 for (int j = 0; j < 3; j++)
                 {
@@ -457,17 +453,16 @@ public class TutorialManager : MonoBehaviour
         yield return new WaitUntil(() => { return isGoNext; });
         DeactivateAllPhase();
 
-        int i5 = 5;
         ShowText("Sequence completed using a Joker is an Impure Sequence.");
         yield return new WaitForSeconds(textTypeDuration);
-        ActivatePhase(i5);
+        ActivatePhase(5);
 
-        cards = new Transform[tutorialPhases[i5].transform.Find("Cards").childCount];
+        cards = new Transform[tutorialPhases[5].transform.Find("Cards").childCount];
         cardPositions = new Vector3[cards.Length];
         glowImages = new Image[3];
-        for (int i = 0; i < tutorialPhases[i5].transform.Find("Cards").childCount; i++)
+        for (int i = 0; i < tutorialPhases[5].transform.Find("Cards").childCount; i++)
         {
-            cards[i] = tutorialPhases[i5].transform.Find("Cards").GetChild(i);
+            cards[i] = tutorialPhases[5].transform.Find("Cards").GetChild(i);
             cardPositions[i] = cards[i].position;
             cards[i].position = new Vector3(cardPositions[i].x - 20, cardPositions[i].y, cardPositions[i].z);
             glowImages[i] = cards[i].Find("Glow").GetComponent<Image>();
@@ -481,7 +476,7 @@ public class TutorialManager : MonoBehaviour
                 yield return new WaitForSeconds(1.5f);
                 // Phase 5 shows InValid rather than Valid, though it uses the same three-card
                 // layout as phase 4.
-                tutorialPhases[i5].transform.Find("InValid").gameObject.SetActive(true);
+                tutorialPhases[5].transform.Find("InValid").gameObject.SetActive(true);
                 float duration = .2f;
                 for (int j = 0; j < 3; j++)
                 {
@@ -510,18 +505,17 @@ public class TutorialManager : MonoBehaviour
         yield return new WaitUntil(() => { return isGoNext; });
         DeactivateAllPhase();
 
-        int i6 = 6;
         ShowText("Printed and Wild Jokers can be used to create a Set or an Impure Sequence.");
         yield return new WaitForSeconds(textTypeDuration);
-        ActivatePhase(i6);
+        ActivatePhase(6);
 
-        cards = new Transform[tutorialPhases[i6].transform.Find("Cards").childCount];
+        cards = new Transform[tutorialPhases[6].transform.Find("Cards").childCount];
         cardPositions = new Vector3[cards.Length];
         // Glow slots match the card count, so phase 6 can hold any number of cards, one Glow each.
         glowImages = new Image[cards.Length];
-        for (int i = 0; i < tutorialPhases[i6].transform.Find("Cards").childCount; i++)
+        for (int i = 0; i < tutorialPhases[6].transform.Find("Cards").childCount; i++)
         {
-            cards[i] = tutorialPhases[i6].transform.Find("Cards").GetChild(i);
+            cards[i] = tutorialPhases[6].transform.Find("Cards").GetChild(i);
             cardPositions[i] = cards[i].position;
             cards[i].position = new Vector3(cardPositions[i].x - 20, cardPositions[i].y, cardPositions[i].z);
             glowImages[i] = cards[i].Find("Glow").GetComponent<Image>();
@@ -539,7 +533,7 @@ public class TutorialManager : MonoBehaviour
                 yield return new WaitForSeconds(1.0f);
                 // Each finished group shows the next child under Texts, so Texts needs one child
                 // per complete group of three.
-                tutorialPhases[i6].transform.Find("Texts").GetChild(textIndex).gameObject.SetActive(true);
+                tutorialPhases[6].transform.Find("Texts").GetChild(textIndex).gameObject.SetActive(true);
 
                 float duration = .2f;
                 for (int j = 0; j < 3; j++)
