@@ -386,11 +386,11 @@ public class TutorialManager : MonoBehaviour
         card.DOMove(cardPos, 0.5f);
         card.DORotate(new Vector3(0, 0, 30), 0.5f);
         yield return new WaitForSeconds(0.5f);
-        float duration1 = .2f;
+        float fadeInDuration = .2f;
         for (int j = 0; j < 3; j++)
         {
-            glowImage.DOFade(.7f, duration1);
-            yield return new WaitForSeconds(duration1 + .1f);
+            glowImage.DOFade(.7f, fadeInDuration);
+            yield return new WaitForSeconds(fadeInDuration + .1f);
             glowImage.DOFade(0, 0.4f);
             yield return new WaitForSeconds(0.4f);
         }
