@@ -63,12 +63,11 @@ public class GlobalGameManager : MonoBehaviour
 
     private void CalculateCameraAdjustAmount()
     {
-        float num = 2.97f;
-        float num2 = 1.44f;
-        float d = 1.5f - (float)Screen.height / (float)Screen.width;
-        float num3 = num * d;
-        this.cameraPosAdjustAmount = num2 * d;
-        Camera.main.orthographicSize += num3;
+        float camSizeFactor = 2.97f;
+        float camPosFactor = 1.44f;
+        float aspectOffset = 1.5f - (float)Screen.height / (float)Screen.width;
+        this.cameraPosAdjustAmount = camPosFactor * aspectOffset;
+        Camera.main.orthographicSize += camSizeFactor * aspectOffset;
     }
 
     private IEnumerator CollectGarbages()
@@ -343,10 +342,10 @@ public class GlobalGameManager : MonoBehaviour
 
     public void SetPlayerPersonalDetails(PlayerPersonalDetails playerDetails)
     {
-        int num = Enum.GetNames(typeof(GamePoints)).Length;
-        if (playerDetails.gamePoints == null || playerDetails.gamePoints.Length < num)
+        int pointsCount = Enum.GetNames(typeof(GamePoints)).Length;
+        if (playerDetails.gamePoints == null || playerDetails.gamePoints.Length < pointsCount)
         {
-            playerDetails.gamePoints = new string[num];
+            playerDetails.gamePoints = new string[pointsCount];
         }
         this.playerPersonalDetails = playerDetails;
         PlayerPrefsData.SaveData(PrefsKey.PersonalDetails, JsonUtility.ToJson(this.playerPersonalDetails));
@@ -375,13 +374,13 @@ public class GlobalGameManager : MonoBehaviour
 
     public void SetSettingsData(SettingsData settings)
     {
-        int num = Enum.GetNames(typeof(SettingsType)).Length;
-        if (settings.settings == null || settings.settings.Length < num)
+        int settingsCount = Enum.GetNames(typeof(SettingsType)).Length;
+        if (settings.settings == null || settings.settings.Length < settingsCount)
         {
             UnityEngine.Debug.LogError("Null Reference exception storing null value... settingsLength");
             bool[] saved = settings.settings ?? new bool[0];
-            settings.settings = new bool[num];
-            for (int i = 0; i < num; i++)
+            settings.settings = new bool[settingsCount];
+            for (int i = 0; i < settingsCount; i++)
             {
                 settings.settings[i] = i < saved.Length ? saved[i] : true;
             }
