@@ -226,7 +226,7 @@ public class GlobalGameManager : MonoBehaviour
         }
         else
         {
-            this.previousScene = (UnityEngine.Object.Instantiate(this.gameScensPrefabs[(int)gameScene], Vector3.zero, Quaternion.identity) as GameObject);
+            this.previousScene = UnityEngine.Object.Instantiate(this.gameScensPrefabs[(int)gameScene], Vector3.zero, Quaternion.identity);
         }
         this.currentScene = gameScene;
     }
