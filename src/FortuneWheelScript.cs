@@ -31,7 +31,7 @@ public class FortuneWheelScript : MonoBehaviour
         addRewardData.coins = coins;
         string str = JsonMapper.ToJson(addRewardData);
         MainMenuController.instance.ToggleScreen(ScreenType.LOADING, true, true, "", false, true, null, null, null, "", "");
-        WebServices.instance.SendRequest(RequestType.AddRewardCoins, str, true, true, new Action<RequestType, string, bool, string>(this.OnServerResponseFound), null);
+        WebServices.instance.SendRequest(RequestType.AddRewardCoins, str, true, true, this.OnServerResponseFound, null);
     }
 
     private int GetElderSiblingIndex(int difference, int fromSilblingIndex, Transform originalSibling)
@@ -56,13 +56,13 @@ public class FortuneWheelScript : MonoBehaviour
         loginData.deviceId = GlobalGameManager.instance.GetDeviceId();
         string str = JsonMapper.ToJson(loginData);
         MainMenuController.instance.ToggleScreen(ScreenType.LOADING, true, true, "", false, true, null, null, null, "", "");
-        WebServices.instance.SendRequest(RequestType.Login, str, true, true, new Action<RequestType, string, bool, string>(this.OnServerResponseFound), null);
+        WebServices.instance.SendRequest(RequestType.Login, str, true, true, this.OnServerResponseFound, null);
     }
 
     private void GetSpinPrizes()
     {
         MainMenuController.instance.ToggleScreen(ScreenType.LOADING, true, true, "", false, true, null, null, null, "", "");
-        WebServices.instance.SendRequest(RequestType.GetSpinWheelPrizes, "{}", true, true, new Action<RequestType, string, bool, string>(this.OnServerResponseFound), null);
+        WebServices.instance.SendRequest(RequestType.GetSpinWheelPrizes, "{}", true, true, this.OnServerResponseFound, null);
     }
 
     public void OnClickOnButton(string eventName)
