@@ -154,7 +154,7 @@ public class FortuneWheelScript : MonoBehaviour
         else if (requestCode == RequestType.AddRewardCoins)
         {
             MainMenuController.instance.DestroyOldScreens(ScreenType.LOADING, false, false);
-            JsonData jsonData2 = JsonMapper.ToObject(serverResponse);
+            JsonData jsonData = JsonMapper.ToObject(serverResponse);
             if (!serverResponse.Contains("message"))
             {
                 MainMenuController.instance.ShowMessage("Something went wrong.", delegate {
@@ -171,7 +171,7 @@ public class FortuneWheelScript : MonoBehaviour
                 }
                 else
                 {
-                    text = jsonData2["message"].ToString();
+                    text = jsonData["message"].ToString();
                 }
                 MainMenuController.instance.ShowMessage(text, delegate {
                     this.OnClickOnButton("close");
@@ -183,21 +183,20 @@ public class FortuneWheelScript : MonoBehaviour
         {
             MainMenuController.instance.DestroyOldScreens(ScreenType.LOADING, false, false);
             Debug.Log(serverResponse);
-            JsonData jsonData3 = JsonMapper.ToObject(serverResponse);
-            if (!jsonData3["status"].Equals(true))
+            JsonData jsonData = JsonMapper.ToObject(serverResponse);
+            if (!jsonData["status"].Equals(true))
             {
-                MainMenuController.instance.ShowMessage(jsonData3["message"].ToString(), delegate {
+                MainMenuController.instance.ShowMessage(jsonData["message"].ToString(), delegate {
                     MainMenuController.instance.ToggleScreen(ScreenType.FORTUNE_WHEEL, false, true, "", false, true, null, null, null, "", "");
                 }, "OK");
             }
             else
             {
                 this.prizes = new List<int>();
-                int num = jsonData3["result"].Count;
-                for (int i = 0; i < ((num < 15) ? num : 15); i++)
+                int prizeCount = jsonData["result"].Count;
+                for (int i = 0; i < ((prizeCount < 15) ? prizeCount : 15); i++)
                 {
-                    string s = jsonData3["result"][i]["value"].ToString();
-                    this.prizes.Add(int.Parse(s));
+                    this.prizes.Add(int.Parse(jsonData["result"][i]["value"].ToString()));
                 }
                 this.UpdatePrizes();
             }
