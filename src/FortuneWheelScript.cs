@@ -194,7 +194,7 @@ public class FortuneWheelScript : MonoBehaviour
             {
                 this.prizes = new List<int>();
                 int prizeCount = jsonData["result"].Count;
-                for (int i = 0; i < ((prizeCount < 15) ? prizeCount : 15); i++)
+                for (int i = 0; i < ((prizeCount < TOTAL_COLUMNS_IN_WHEEL) ? prizeCount : TOTAL_COLUMNS_IN_WHEEL); i++)
                 {
                     this.prizes.Add(int.Parse(jsonData["result"][i]["value"].ToString()));
                 }
@@ -236,11 +236,11 @@ public class FortuneWheelScript : MonoBehaviour
         }
         this.isSpinning = true;
         this.isSpinAvailable = false;
-        this.columnIndex = UnityEngine.Random.Range(0, 15);
+        this.columnIndex = UnityEngine.Random.Range(0, TOTAL_COLUMNS_IN_WHEEL);
         string component = this.wheel.GetChild(this.columnIndex).Find("Text").GetComponent<Text>().text;
         this.wheel.rotation = this.inititalWheelRotation;
         float z = 24f * (float)this.columnIndex + 1800f;
-        this.wheel.DORotate(Vector3.forward * z, 5f, RotateMode.LocalAxisAdd).OnComplete(delegate {
+        this.wheel.DORotate(Vector3.forward * z, duration, RotateMode.LocalAxisAdd).OnComplete(delegate {
             this.isSpinning = false;
             this.remainigTime = new TimeSpan(0, 30, 0);
             this.ToggleCountDown(true);
