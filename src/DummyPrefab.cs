@@ -7,8 +7,7 @@ public class DummyPrefab : MonoBehaviour, iCopyable
     /// </summary>
     public iCopyable Copy()
     {
-        var obj = Instantiate(this);
-        return obj;
+        return Instantiate(this);
     }
 
     // Use this for initialization
