@@ -29,9 +29,9 @@ public class FortuneWheelScript : MonoBehaviour
         AddRewardData addRewardData = new AddRewardData();
         addRewardData.userId = string.Concat(GlobalGameManager.USER_ID);
         addRewardData.coins = coins;
-        string str = JsonMapper.ToJson(addRewardData);
+        string requestData = JsonMapper.ToJson(addRewardData);
         MainMenuController.instance.ToggleScreen(ScreenType.LOADING, true, true, "", false, true, null, null, null, "", "");
-        WebServices.instance.SendRequest(RequestType.AddRewardCoins, str, true, true, this.OnServerResponseFound, null);
+        WebServices.instance.SendRequest(RequestType.AddRewardCoins, requestData, true, true, this.OnServerResponseFound, null);
     }
 
     private int GetElderSiblingIndex(int difference, int fromSilblingIndex, Transform originalSibling)
@@ -54,9 +54,9 @@ public class FortuneWheelScript : MonoBehaviour
         loginData.password = ((loginType != LoginType.Normal) ? playerPersonalDetails.socialId : playerPersonalDetails.password);
         loginData.LoginType = ((loginType != LoginType.Normal) ? "Facebook" : "phone");
         loginData.deviceId = GlobalGameManager.instance.GetDeviceId();
-        string str = JsonMapper.ToJson(loginData);
+        string requestData = JsonMapper.ToJson(loginData);
         MainMenuController.instance.ToggleScreen(ScreenType.LOADING, true, true, "", false, true, null, null, null, "", "");
-        WebServices.instance.SendRequest(RequestType.Login, str, true, true, this.OnServerResponseFound, null);
+        WebServices.instance.SendRequest(RequestType.Login, requestData, true, true, this.OnServerResponseFound, null);
     }
 
     private void GetSpinPrizes()
@@ -301,16 +301,16 @@ public class FortuneWheelScript : MonoBehaviour
         }
         for (int i = 0; i < this.wheel.childCount; i++)
         {
-            string str = "";
+            string prizeText = "";
             if (i <= this.prizes.Count - 1)
             {
-                str = string.Concat(this.prizes[i]);
+                prizeText = string.Concat(this.prizes[i]);
             }
             else
             {
-                str = string.Concat(this.prizes[UnityEngine.Random.Range(0, this.prizes.Count)]);
+                prizeText = string.Concat(this.prizes[UnityEngine.Random.Range(0, this.prizes.Count)]);
             }
-            this.wheel.GetChild(i).Find("Text").GetComponent<Text>().text = str;
+            this.wheel.GetChild(i).Find("Text").GetComponent<Text>().text = prizeText;
         }
         this.GetServerTime();
     }
