@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 using static TestGame;
 
-// The start's jobs (issue 3) through GameStart's scene and the server stand-in.
+// The start (splash, sign-in, registration, the main menu's buttons and rooms) through GameStart's scene and the server stand-in.
 public class MainMenuTests
 {
     const string Asha = "9876500001", AshaPassword = "asha1234";

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 using Xunit;
 using static TestGame;
 
-// Issue 9: online tables from the start's scene, the table server in-process.
+// Online tables from the start's scene, the table server in-process.
 public class OnlineTableTests
 {
     static TestGame SignIn()

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 using static TestGame;
 
-// The PLAYER_PROFILE jobs (issue 4) through GameStart's scene and the server stand-in, signed in as Asha.
+// The PLAYER_PROFILE screen and its sub-screens through GameStart's scene and the server stand-in, signed in as Asha.
 public class PlayerProfileTests
 {
     static bool Settled() => Menu.screenLayer[(int)UIScreenLayers.LAYER_7].childCount == 0 && !Showing(ScreenType.FETCHING_DATA);

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// Issue 8: the rules the table rests on, one test per group.
+// The rules the table rests on, one test per group of rules.
 public class TableRulesTests
 {
     static TestGame Open(CardNumber wildJoker)

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 8: the offline card table, one test per job.
+// The offline card table: the deal, turns and the time-out, declaring, grouping and sorting, the drop, a low stack, emoji, leaving and resuming.
 public class TableTests
 {
     [Fact]

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 using static TestGame;
 
-// The tournament screen's jobs (issue 6) through GameStart's scene and the server stand-in.
+// The tournament screen's list, details, registration, winners and play through GameStart's scene and the server stand-in.
 public class TournamentTests
 {
     static TournamentManager Manager => TournamentManager.instance;

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using static TestGame;
 
-// The tutorial and how-to-play screens (issue 7), opened from the main menu of the start.
+// The tutorial and how-to-play screens, opened from the main menu of the start.
 public class TutorialGuideTests
 {
     static T Open<T>(ScreenType screenType) where T : Component

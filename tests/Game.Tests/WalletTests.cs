@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 using static TestGame;
 
-// Add cash, fortune wheel, leaderboard and identity (issue 5) through GameStart's scene and the server stand-in.
+// Add cash, fortune wheel, leaderboard and identity through GameStart's scene and the server stand-in.
 public class WalletTests
 {
     const string Asha = "9876500001", AshaPassword = "asha1234";
