@@ -158,7 +158,7 @@ public class OnlineTableTests
     {
         using TestGame game = SignIn();
         using Friend ravi = new Friend();
-        ravi.Send("PLAY_GAME", new { userId = 2002, userName = "Ravi", room = new { gameMode = 1, playersCount = "2" } });
+        ravi.Send("PLAY_GAME", new { userId = 2002, userName = "Ravi", room = new { gameMode = (int)GameMode.PLAY_WITH_FRIENDS, playersCount = "2" } });
         string code = (string)ravi.Receive("ON_PRIVATE_ROOM_DETAILS_FOUND")["roomCode"];
         Menu.HandleUiEvents(MainMenuButtonEvent.JOIN_ROOM);
         Assert.True(Until(() => InGameManager.instance != null && Friends(PlayWithFriendsScreen.JoinRoom) == "Enter the room code", 10));
