@@ -57,7 +57,7 @@ public class MainMenuTests
         {
             ScreenScript fetching = UnityEngine.Object.FindObjectsOfType<ScreenScript>().FirstOrDefault(s => s.screenType == ScreenType.FETCHING_DATA);
             barFill = fetching == null ? barFill : Math.Max(barFill, fetching.transform.Find("BarBg/Bar").GetComponent<Image>().fillAmount);
-            return GlobalGameManager.instance.GetPlayerPrgressData().totalMatches?[0] == 12;
+            return GlobalGameManager.instance.GetPlayerPrgressData().totalMatches?[(int)GameType.POINT] == 12;
         }));
         Assert.Equal(1, barFill);
         Assert.True(SignedInAs("Asha Verma"));
