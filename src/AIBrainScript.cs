@@ -327,7 +327,7 @@ public class AIBrainScript : MonoBehaviour
 	/// </summary>
 	public static bool IsImPureSequence(List<Card> cardData)
 	{
-		if (System.Linq.Enumerable.Count<Card>(cardData) < 3)
+		if (cardData.Count < 3)
 		{
 			return false;
 		}
@@ -344,11 +344,11 @@ public class AIBrainScript : MonoBehaviour
 			{
 				return false;
 			}
-			else if (jokerCount >= System.Linq.Enumerable.Count<Card>(availableCards))
+			else if (jokerCount >= availableCards.Count)
 			{
 				return true;
 			}
-			else if (jokerCount == (System.Linq.Enumerable.Count<Card>(availableCards) - 1))
+			else if (jokerCount == (availableCards.Count - 1))
 			{
 				return true;
 			}
@@ -415,7 +415,7 @@ public class AIBrainScript : MonoBehaviour
 	/// </summary>
 	public static bool IsPureSequence(List<Card> cardData)
 	{
-		if (System.Linq.Enumerable.Count<Card>(cardData) < 3)
+		if (cardData.Count < 3)
 		{
 			return false;
 		}
@@ -455,7 +455,7 @@ public class AIBrainScript : MonoBehaviour
 	/// </summary>
 	public static bool IsSet(List<Card> cardData)
 	{
-		if (System.Linq.Enumerable.Count<Card>(cardData) < 3)
+		if (cardData.Count < 3)
 		{
 			return false;
 		}
