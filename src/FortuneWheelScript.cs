@@ -239,7 +239,7 @@ public class FortuneWheelScript : MonoBehaviour
         this.columnIndex = UnityEngine.Random.Range(0, TOTAL_COLUMNS_IN_WHEEL);
         string prizeText = this.wheel.GetChild(this.columnIndex).Find("Text").GetComponent<Text>().text;
         this.wheel.rotation = this.inititalWheelRotation;
-        float z = 24f * (float)this.columnIndex + 1800f;
+        float z = 24f * this.columnIndex + 1800f;
         this.wheel.DORotate(Vector3.forward * z, duration, RotateMode.LocalAxisAdd).OnComplete(delegate {
             this.isSpinning = false;
             this.remainigTime = new TimeSpan(0, 30, 0);

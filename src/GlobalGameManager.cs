@@ -65,7 +65,7 @@ public class GlobalGameManager : MonoBehaviour
     {
         float camSizeFactor = 2.97f;
         float camPosFactor = 1.44f;
-        float aspectOffset = 1.5f - (float)Screen.height / (float)Screen.width;
+        float aspectOffset = 1.5f - (float)Screen.height / Screen.width;
         this.cameraPosAdjustAmount = camPosFactor * aspectOffset;
         Camera.main.orthographicSize += camSizeFactor * aspectOffset;
     }
